@@ -1,0 +1,21 @@
+namespace AutoScaleWeb.WebPage
+{
+    public partial class aws_Rpt_WeighingBarcode
+    {
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.LinkButton btnMessage;
+
+        protected global::System.Web.UI.WebControls.Label lblBarcode;
+
+        protected global::System.Web.UI.WebControls.TextBox txtBarcode;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch_S;
+
+        protected global::Microsoft.Reporting.WebForms.ReportViewer ReportViewer1;
+
+        protected global::AutoScaleWeb.ucControls.ucMessageInfo ucMessageInfo;
+    }
+}

@@ -1,0 +1,25 @@
+namespace AutoScaleWeb.m.WebPage
+{
+    public partial class aws_FormulaEntry
+    {
+        protected global::System.Web.UI.WebControls.Label lblHome;
+
+        protected global::System.Web.UI.WebControls.Label lblFormulaManagement;
+
+        protected global::System.Web.UI.WebControls.Label lblFormulaCode;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbAddNew;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbAddNewMS;
+
+        protected global::System.Web.UI.WebControls.Label lblFormula;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.Repeater RptFormulaEntry;
+
+        protected global::AutoScaleWeb.m.uc.wucDeleteConfirm wucDeleteConfirm;
+
+        protected global::AutoScaleWeb.m.uc.wucMessageInfo wucMessageInfo;
+    }
+}

@@ -1,0 +1,17 @@
+namespace AutoScaleWeb.ucControls
+{
+    public partial class ucUserEdit
+    {
+        protected global::System.Web.UI.WebControls.Label lblEditTitle;
+        protected global::System.Web.UI.UpdatePanel UpdatePanel;
+        protected global::System.Web.UI.WebControls.Label lblUserID;
+        protected global::System.Web.UI.WebControls.TextBox txtUserID;
+        protected global::System.Web.UI.WebControls.Label lblUserName;
+        protected global::System.Web.UI.WebControls.TextBox txtUsername;
+        protected global::System.Web.UI.WebControls.Label lblPwd;
+        protected global::System.Web.UI.WebControls.TextBox txtpwd;
+        protected global::System.Web.UI.WebControls.Label lblDeptCode;
+        protected global::System.Web.UI.WebControls.TextBox txtDeptcode;
+        protected global::System.Web.UI.WebControls.Button btnSave;
+    }
+}
