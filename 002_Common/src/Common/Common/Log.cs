@@ -106,7 +106,10 @@ namespace Common
             /// <summary>
             /// WebService日志
             /// </summary>
-            WebServiceLog = 90
+            WebServiceLog = 90,
+            D_Reports_GetBatchWorkOrder = 100,
+            D_Reports_GetWeighingRecord = 110,
+            DEBUG = 120
         }
         #endregion
 

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using AutoScaleWeb.Model;
-using AutoScaleWeb.Common.Enums;
 using System.Web;
 
 namespace AutoScaleWeb.DAL.MWS
