@@ -1,8 +1,13 @@
 #!/usr/bin/env bash
 # Builds the whole solution and runs the tests under Mono; prints "N passed, N failed".
+# ./build.sh --no-test only builds.
 set -euo pipefail
 cd "$(dirname "$0")"
+(cd 004_AutoScaleWeb/web && npm install --no-audit --no-fund --silent)
+mkdir -p 004_AutoScaleWeb/web/Scripts
+cp 004_AutoScaleWeb/web/node_modules/jquery/dist/jquery.min.js 004_AutoScaleWeb/web/Scripts/
 dotnet build AutoScaleWeb.sln -nologo -v q -clp:ErrorsOnly
+[ "${1:-}" = "--no-test" ] && exit 0
 dotnet build tests/AutoScaleWeb.Tests.csproj -nologo -v q -clp:ErrorsOnly
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 set +e

@@ -992,7 +992,7 @@ namespace AutoScaleWeb.WebPage
                     ScriptManager.RegisterStartupScript(UpdatePanel1, this.Page.GetType(), "", string.Format("gvRowSelect('{0}',{1});", gvFormula.ClientID, rowIndex), true);
                 }
                 gv = gvFormula;
-                this.gvFormula.DataBound += new System.EventHandler(this.gvPageControlLang);
+                this.gvFormula.DataBound += (s, a) => gvPageControlLang(s, a);
             }
             catch
             {

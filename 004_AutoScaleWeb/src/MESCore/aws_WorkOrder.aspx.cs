@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using AutoScaleWeb.WebSrvDataLogic;
 using System.Data;
 using AutoScaleWeb.Common;
 using Newtonsoft.Json;
@@ -398,7 +397,7 @@ namespace AutoScaleWeb.WebPage
             try
             {
                 string strWorkOrderNo = this.ViewState["WorkOrderNo"] != null ? this.ViewState["WorkOrderNo"].ToString() : "";
-                int bu_code = Mtd.BU_Code;
+                string bu_code = Mtd.BU_Code;
                 int machineId = Convert.ToInt32(Session["MachineID"]);
                 if (!webManageService.awsCanBeDeleteWorkOrder(bu_code, machineId, strWorkOrderNo))
                 {
@@ -465,7 +464,7 @@ namespace AutoScaleWeb.WebPage
             try
             {
                 string strWorkOrderNo = this.ViewState["WorkOrderNo"] != null ? this.ViewState["WorkOrderNo"].ToString() : "";
-                int bu_code = Mtd.BU_Code;
+                string bu_code = Mtd.BU_Code;
                 int machineId = Convert.ToInt32(Session["MachineID"]);
                 if (!webManageService.awsCanBeEndWorkOrder(bu_code, machineId, strWorkOrderNo))
                 {

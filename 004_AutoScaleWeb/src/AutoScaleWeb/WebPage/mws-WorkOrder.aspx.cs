@@ -781,7 +781,7 @@ namespace AutoScaleWeb.WebPage
 
 
                 gv = gvWorkOrder;
-                gvWorkOrder.DataBound += new EventHandler(this.gvPageControlLang);
+                gvWorkOrder.DataBound += (s, a) => gvPageControlLang(s, a);
             }
             catch
             {

@@ -37,7 +37,7 @@ namespace AutoScaleWeb
                     }
 
                     Session.Remove("login");
-                    Session["MachineIP"] = "192.168.1.4";
+                    Session["MachineIP"] = ConfigurationManager.AppSettings["MachineIP"].ToString();
 
                     B_Common bl = new B_Common();
                     bl.SendRefreshWorkOrder();

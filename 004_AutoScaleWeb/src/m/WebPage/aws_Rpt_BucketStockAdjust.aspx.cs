@@ -1,4 +1,3 @@
-using AutoScaleWeb.BLL.Pages;
 using AutoScaleWeb.Common;
 using AutoScaleWeb.Model;
 using Newtonsoft.Json;

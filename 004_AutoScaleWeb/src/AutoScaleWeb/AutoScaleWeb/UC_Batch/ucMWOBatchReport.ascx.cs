@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Consts = AutoScaleWeb.Common.Consts;
 using Mtd = AutoScaleWeb.Common.Mtd;
 using AutoScaleWeb.Model;
 using System.Data;

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using AutoScaleWeb.Model;
-using Consts = AutoScaleWeb.Common.Consts;
 using Mtd = AutoScaleWeb.Common.Mtd;
 
 namespace AutoScaleWeb.ucControls

@@ -1554,7 +1554,7 @@ namespace AutoScaleWeb.WebPage
                     ScriptManager.RegisterStartupScript(this.UpdatePanel1, this.Page.GetType(), "", string.Format("gvRowSelect('{0}',{1});", gvFormula.ClientID, selectedIndex), true);
                 }
                 this.gv = gvFormula;
-                gvFormula.DataBound += this.gvPageControlLang;
+                gvFormula.DataBound += (s, a) => gvPageControlLang(s, a);
             }
             catch
             {

@@ -1,4 +1,3 @@
-using BLL;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -61,7 +60,7 @@ namespace AutoScaleWeb.m.WebPage
         {
             try
             {
-                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.sysGetMachineInfo(Convert.ToInt32(Mtd.BU_Code)));
+                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.sysGetMachineInfo(Mtd.BU_Code));
 
                 ViewState["MachineInfo"] = dt;
 
@@ -213,11 +212,11 @@ namespace AutoScaleWeb.m.WebPage
 
                 if (Session["EquipType"].ToString() == EquipType.AWS)//全自动生产模式
                 {
-                    jsonDt = webManageService.awsGetWorkOrder(Convert.ToInt32(Mtd.BU_Code), Convert.ToInt32(HttpContext.Current.Session["MachineID"]),  Convert.ToInt32(Session["MachineType"]), "", date2, date1, JsonConvert.SerializeObject(ls), true);
+                    jsonDt = webManageService.awsGetWorkOrder(Mtd.BU_Code, Convert.ToInt32(HttpContext.Current.Session["MachineID"]),  Convert.ToInt32(Session["MachineType"]), "", date2, date1, JsonConvert.SerializeObject(ls), true);
                 }
                 else if (Session["EquipType"].ToString() == EquipType.MWS)//人工生产模式
                 {
-                    jsonDt = webManageService.mwsGetWorkOrder(Convert.ToInt32(Mtd.BU_Code), Convert.ToInt32(HttpContext.Current.Session["MachineID"]), "", date2, date1, JsonConvert.SerializeObject(ls), true);
+                    jsonDt = webManageService.mwsGetWorkOrder(Mtd.BU_Code, Convert.ToInt32(HttpContext.Current.Session["MachineID"]), "", date2, date1, JsonConvert.SerializeObject(ls), true);
                 }
 
 

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using AutoScaleWeb.BLL;
 using AutoScaleWeb.Model;
-using AutoScaleWeb.Sys;
 using AutoScaleWeb.Common;
 using System.Data;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using BLL;
 using Newtonsoft.Json;
 using System;
 using System.Data;
@@ -70,7 +69,7 @@ namespace AutoScaleWeb.m.WebPage
                 if (ViewState["FormulaCode"] != null)
                     ViewState["FormulaCode"].ToString();
 
-                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.awsGetFormulaEntry(Convert.ToInt32(Mtd.BU_Code), Convert.ToInt32(HttpContext.Current.Session["MachineID"]),Convert.ToInt32(Session["MachineType"]), guid));
+                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.awsGetFormulaEntry(Mtd.BU_Code, Convert.ToInt32(HttpContext.Current.Session["MachineID"]),Convert.ToInt32(Session["MachineType"]), guid));
                 RptWorkOrderEntry.DataSource = dt;
                 RptWorkOrderEntry.DataBind();
                 SetRepeaterLang(RptWorkOrderEntry);
@@ -120,7 +119,7 @@ namespace AutoScaleWeb.m.WebPage
                 }
 
                 //判断是否有微量物料
-                if (!webManageService.awsOneMicroMaterialatLeast(Convert.ToInt32(Mtd.BU_Code), Convert.ToInt32(HttpContext.Current.Session["MachineID"]), txtFormualCode.Text.Trim()) && Convert.ToInt32(Session["MachineType"]) != 0)
+                if (!webManageService.awsOneMicroMaterialatLeast(Mtd.BU_Code, Convert.ToInt32(HttpContext.Current.Session["MachineID"]), txtFormualCode.Text.Trim()) && Convert.ToInt32(Session["MachineType"]) != 0)
                 {
                     string msg = SysMsg.A0047;
                     wucMessageInfo.lblMessageInfo = msg;
@@ -149,7 +148,7 @@ namespace AutoScaleWeb.m.WebPage
                         foreach (DataRow dr in localDataTable.Rows)
                         {
                             model = new Model.WorkOrderModel();
-                            model.BU_Code = System.Convert.ToInt32(Mtd.BU_Code);
+                            model.BU_Code = Mtd.BU_Code;
                             model.FormDate2 = Convert.ToDateTime(txtOrderDate.Text);
                             model.ProductNo = ViewState["ProductNo"].ToString();
                             model.FormulaGUID = ViewState["FormulaGUID"].ToString();
@@ -165,7 +164,7 @@ namespace AutoScaleWeb.m.WebPage
                 else
                 {
                     model = new Model.WorkOrderModel();
-                    model.BU_Code = Convert.ToInt32(Mtd.BU_Code);
+                    model.BU_Code = Mtd.BU_Code;
                     model.FormDate2 = Convert.ToDateTime(txtOrderDate.Text);
                     model.ProductNo = txtFormualCode.Text.Trim();
                     model.FormulaGUID = ViewState["FormulaGUID"].ToString();

@@ -1,4 +1,3 @@
-using BLL;
 using System;
 using System.Data;
 using System.Web;
@@ -37,7 +36,7 @@ namespace AutoScaleWeb.m.WebPage
         {
             try
             {
-                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.awsGetWorkOrder(Convert.ToInt32(Mtd.BU_Code), Convert.ToInt32(HttpContext.Current.Session["MachineID"]),Convert.ToInt32(Session["MachineType"]), "", null, null, "", true));
+                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.awsGetWorkOrder(Mtd.BU_Code, Convert.ToInt32(HttpContext.Current.Session["MachineID"]),Convert.ToInt32(Session["MachineType"]), "", null, null, "", true));
                 dt.DefaultView.RowFilter = "OrderState=1";
 
                 ViewState["dtWO"] = dt;

@@ -1,4 +1,3 @@
-using BLL;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -57,7 +56,7 @@ namespace AutoScaleWeb.m.WebPage
                 string channeltypejson = ViewState["listchanneltype"] != null ? ViewState["listchanneltype"].ToString() : "";
                 string partclass = ViewState["partclass"] != null ? ViewState["partclass"].ToString() : "";
                 //获得物料
-                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetMaterials(Convert.ToInt32(Mtd.BU_Code),Convert.ToInt32(HttpContext.Current.Session["MachineID"]), partclass));
+                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetMaterials(Mtd.BU_Code,Convert.ToInt32(HttpContext.Current.Session["MachineID"]), partclass));
 
                 //过滤通道中的物料类型
                 if (!string.IsNullOrWhiteSpace(channeltypejson))

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using AutoScaleWeb.m.ws;
 using AutoScaleWeb.Common;
 using AutoScaleWeb.Model;
 using Newtonsoft.Json;

@@ -8,7 +8,6 @@ using AutoScaleWeb.BLL;
 using AutoScaleWeb.Model;
 using AutoScaleWeb.Common;
 using Newtonsoft.Json;
-using AutoScaleWeb.ServiceReference2;
 
 namespace AutoScaleWeb.m.WebPage
 {

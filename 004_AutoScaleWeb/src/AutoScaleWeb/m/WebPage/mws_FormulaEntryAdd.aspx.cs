@@ -9,7 +9,6 @@ using AutoScaleWeb.BLL;
 
 using AutoScaleWeb.Common;
 using Newtonsoft.Json;
-using AutoScaleWeb.ServiceReference2;
 
 namespace AutoScaleWeb.m.WebPage
 {

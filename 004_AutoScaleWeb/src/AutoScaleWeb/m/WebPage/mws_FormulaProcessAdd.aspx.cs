@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using Newtonsoft.Json;
 using AutoScaleWeb.BLL;
 using AutoScaleWeb.Model;
-using AutoScaleWeb.ServiceReference2;
 
 namespace AutoScaleWeb.m.WebPage
 {

@@ -8,7 +8,6 @@ using System.Web.Script.Serialization;
 using System.Data;
 using AutoScaleWeb.Common;
 using AutoScaleWeb.Model;
-using WebManage;
 using Newtonsoft.Json;
 
 namespace AutoScaleWeb.WebPage
@@ -35,7 +34,7 @@ namespace AutoScaleWeb.WebPage
                         btnSearch_S.Visible = false;
                         btnPrintWorkOrder.Visible = false;
                         btnPrintBatch.Visible = false;
-                        string strMessage = AutoScaleWeb.Common.SysMsg.A0011;
+                        string strMessage = AutoScaleWeb.SysMsg.A0011;
                         ucMessageInfo.lblMessageInfo = strMessage;
                         ScriptManager.RegisterStartupScript(UpdatePanel1, typeof(UpdatePanel), Guid.NewGuid().ToString(), "ShowMessageBtn();", true);
                         return;

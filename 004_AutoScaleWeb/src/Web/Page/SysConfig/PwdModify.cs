@@ -5,7 +5,6 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using AO.WCFService;
 using AutoScaleWeb.BLL;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using AO.WCFService;
 using AutoScaleWeb.Common;
 using AutoScaleWeb.Model;
 using AutoScaleWeb.page_template;

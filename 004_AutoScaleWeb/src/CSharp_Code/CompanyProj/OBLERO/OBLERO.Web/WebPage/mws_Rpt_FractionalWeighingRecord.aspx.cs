@@ -7,7 +7,6 @@ using System.Data;
 using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using web = AutoScaleWeb.token_manage.web;
 
 namespace AutoScaleWeb.WebPage
 {

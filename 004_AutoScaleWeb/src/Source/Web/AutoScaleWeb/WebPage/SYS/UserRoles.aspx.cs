@@ -249,7 +249,7 @@ namespace AutoScaleWeb.WebPage
                         String.Format("gvRowSelect('{0}',{1});", gvUserManage.ClientID, SelectedIndex), true);
 
                 gv = gvUserManage;
-                gvUserManage.DataBound += new EventHandler(this.gvPageControlLang);
+                gvUserManage.DataBound += (s, a) => gvPageControlLang(s, a);
             }
             catch (Exception ex)
             {

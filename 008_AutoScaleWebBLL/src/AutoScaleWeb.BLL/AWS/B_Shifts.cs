@@ -1,0 +1,30 @@
+using System.Data;
+using AutoScaleWeb.DAL.AWS;
+
+namespace AutoScaleWeb.BLL.AWS
+{
+    /// <summary>
+    /// Business logic: passes each call to D_Shifts
+    /// </summary>
+    public class B_Shifts
+    {
+        private D_Shifts dShifts = new D_Shifts();
+
+        #region Shifts
+        /// <summary>
+        /// 获取班次信息
+        /// </summary>
+        public DataTable GetShiftEntryByDate(string Corp, int MachineID)
+        {
+            try
+            {
+                return dShifts.GetShiftEntryByDate(Corp, MachineID);
+            }
+            catch
+            {
+                throw;
+            }
+        }
+        #endregion
+    }
+}
