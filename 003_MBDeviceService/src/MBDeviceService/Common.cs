@@ -192,6 +192,8 @@ namespace MBDeviceService
                             else
                             {
                                 key = startPoint.Substring(0, 2) + string.Format("{0:00000}", int.Parse(startPoint.Substring(2, 5)) + i * 2);
+                                PointInfo[key] = ((values[i * 2 + 1] << 16) | (ushort)values[i * 2]).ToString(); //DD为32位双字, 低字在前
+                                continue;
                             }
                             if (!PointInfo.ContainsKey(key))
                             {

@@ -38,7 +38,7 @@ namespace MBDeviceService
 
         public Log(string strLogPath)
         {
-            LogPath = strLogPath;
+            LogPath = strLogPath.TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar; //mono-service下BaseDirectory不以分隔符结尾
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace MBDeviceService
                 lock (lockReadSeries)
                 {
                     //初始化连接
-                    if (tcpClientReadSeries == null)
+                    if (tcpClientReadSeries == null || tcpClientReadSeries.TcpClient != null) //上次请求的连接仍在用时另建, 各请求的点位与应答互不覆盖
                     {
                         tcpClientReadSeries = new TCPClient();
                     }
@@ -115,7 +115,7 @@ namespace MBDeviceService
                             }
                             if (nsImmeCL.CanRead)
                             {
-                                byte[] buffer = new byte[tcpClientReadSeries.TcpClient.Available];
+                                byte[] buffer = tcpClientReadSeries.data = new byte[260]; //应答最长260字节(Modbus TCP ADU)
                                 nsImmeCL.BeginRead(buffer, 0, buffer.Length, new AsyncCallback(ReceiveCallbackReadSeries), tcpClientReadSeries);
                             }
 
@@ -129,7 +129,7 @@ namespace MBDeviceService
                             commonHRS.StationFlag = int.Parse(StationNo).ToString("X2");
                             commonHRS.FunctionCode = 0x03.ToString("X2");
                             realPoint = int.Parse(realPoint).ToString("X4");
-                            realPoint = realPoint + length.ToString("X4");
+                            realPoint = realPoint + (startPoint.Length == 7 ? length * 2 : length).ToString("X4"); //DD双字占两个寄存器
                             byte[] reqPduHRS = commonHRS.GetRequestPDU(realPoint);
                             NetworkStream nsImmeHR = tcpClientReadSeries.TcpClient.GetStream();
                             if (nsImmeHR.CanWrite)
@@ -138,7 +138,7 @@ namespace MBDeviceService
                             }
                             if (nsImmeHR.CanRead)
                             {
-                                byte[] buffer = new byte[tcpClientReadSeries.TcpClient.Available];
+                                byte[] buffer = tcpClientReadSeries.data = new byte[260]; //应答最长260字节(Modbus TCP ADU)
                                 nsImmeHR.BeginRead(buffer, 0, buffer.Length, new AsyncCallback(ReceiveCallbackReadSeries), tcpClientReadSeries);
                             }
 
@@ -161,7 +161,18 @@ namespace MBDeviceService
             lock (lockReadSeries)
             {
                 NetworkStream ns = (NetworkStream)iAsyncResult.AsyncState;
-                ns.EndWrite(iAsyncResult); 
+                try
+                {
+                    ns.EndWrite(iAsyncResult);
+                }
+                catch (ObjectDisposedException)
+                {
+                    //应答已先读完, 连接已由接收回调关闭
+                }
+                catch (Exception exp)
+                {
+                    Log.GetIns().WriteErrorLog(exp, Log.LogType.ModbusProtocolError);
+                }
             }
         }
         /// <summary>
@@ -185,8 +196,8 @@ namespace MBDeviceService
                         string strSocket = tcpclient.ipLocalEndPoint.Port + "->" + localIpep.ToString();
                         if (networkStream.CanRead)
                         {
-                            Byte[] buffer = new Byte[tcpclient.TcpClient.Available];
-                            networkStream.BeginRead(buffer, 0, buffer.Length, new AsyncCallback(ReceiveCallbackReadSeries), tcpclient);
+                            Byte[] buffer = new Byte[networkStream.EndRead(iAsyncResult)]; //本次读到的应答
+                            Array.Copy(tcpclient.data, buffer, buffer.Length);
                             if (this.ReadSeriesDataComplete != null)
                             {
                                 Dictionary<string, string> dicPointValue = new Common().GetSeriesPointValue(buffer, tcpclient.commandCode, tcpclient.StartPoint, tcpclient.Length);
@@ -220,7 +231,7 @@ namespace MBDeviceService
                 lock(lockCustomFunCode)
                 {
                     //初始化连接
-                    if (tcpClientCustomFunCode == null)
+                    if (tcpClientCustomFunCode == null || tcpClientCustomFunCode.TcpClient != null) //上次请求的连接仍在用时另建
                     {
                         tcpClientCustomFunCode = new TCPClient();
                     }
@@ -259,7 +270,7 @@ namespace MBDeviceService
                             }
                             if (nsImmeCL.CanRead)
                             {
-                                byte[] buffer = new byte[tcpClientCustomFunCode.TcpClient.Available];
+                                byte[] buffer = tcpClientCustomFunCode.data = new byte[260]; //应答最长260字节(Modbus TCP ADU)
                                 nsImmeCL.BeginRead(buffer, 0, buffer.Length, new AsyncCallback(ReceiveCallbackCustomFunCode), tcpClientCustomFunCode);
                             }
 
@@ -283,7 +294,18 @@ namespace MBDeviceService
             lock (lockCustomFunCode)
             {
                 NetworkStream ns = (NetworkStream)iAsyncResult.AsyncState;
-                ns.EndWrite(iAsyncResult);
+                try
+                {
+                    ns.EndWrite(iAsyncResult);
+                }
+                catch (ObjectDisposedException)
+                {
+                    //应答已先读完, 连接已由接收回调关闭
+                }
+                catch (Exception exp)
+                {
+                    Log.GetIns().WriteErrorLog(exp, Log.LogType.ModbusProtocolError);
+                }
             }
         }
         /// <summary>
@@ -307,8 +329,8 @@ namespace MBDeviceService
                         string strSocket = tcpclient.ipLocalEndPoint.Port + "->" + localIpep.ToString();
                         if (networkStream.CanRead)
                         {
-                            Byte[] buffer = new Byte[tcpclient.TcpClient.Available];
-                            networkStream.BeginRead(buffer, 0, buffer.Length, new AsyncCallback(ReceiveCallbackCustomFunCode), tcpclient);
+                            Byte[] buffer = new Byte[networkStream.EndRead(iAsyncResult)]; //本次读到的应答
+                            Array.Copy(tcpclient.data, buffer, buffer.Length);
                             if (this.CustomFunCodeComplete != null)
                             {
                                 Dictionary<string, string> dicPointValue = new Common().GetSeriesPointValue(buffer, tcpclient.commandCode, tcpclient.StartPoint, tcpclient.Length);
