@@ -1,0 +1,195 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AutoScaleWeb.Common;
+using System.Data.SqlClient;
+
+namespace AutoScaleWeb.Tests.Site
+{
+    /// <summary>
+    /// Starts what start.sh starts, on free ports: the SQL Server stand-in on a fresh data folder
+    /// (database/ loaded), and a copy of the web root under fastcgi-mono-server4 behind nginx,
+    /// its settings pointing at that stand-in.
+    /// </summary>
+    public class SiteFixture : IDisposable
+    {
+        public string Root { get; private set; }
+        public string BaseUrl { get; private set; }
+        public int SqlPort { get; private set; }
+        public string WebRoot { get; private set; }
+        private readonly string work;
+        private Process sql, device, fastcgi, nginx;
+
+        public SiteFixture()
+        {
+            Root = FindRoot();
+            work = Path.Combine(Path.GetTempPath(), "autoscaleweb-tests-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(Path.Combine(work, "sql"));
+            Directory.CreateDirectory(Path.Combine(work, "tmp"));
+
+            SqlPort = FreePort();
+            sql = Start("dotnet", string.Format("\"{0}\" --port {1} --data \"{2}\" --scripts \"{3}\"",
+                Path.Combine(Root, "stubs/SqlServer/bin/Debug/SqlServer.dll"), SqlPort, Path.Combine(work, "sql"), Path.Combine(Root, "database")), Root, "sqlserver.log");
+            WaitForPort(SqlPort, 120);
+
+            int devicePort = FreePort();
+            device = Start("mono", string.Format("\"{0}\" --port {1}", Path.Combine(Root, "stubs/ModbusDevice/bin/ModbusDevice.exe"), devicePort), Root, "device.log");
+            WaitForPort(devicePort, 60);
+
+            WebRoot = Path.Combine(work, "web");
+            CopyWebRoot(Path.Combine(Root, "004_AutoScaleWeb/web"), WebRoot);
+            string config = File.ReadAllText(Path.Combine(WebRoot, "web.config"));
+            config = config.Replace("key=\"DBIP\" value=\"127.0.0.1\"", "key=\"DBIP\" value=\"127.0.0.1," + SqlPort + "\"");
+            config = ReplaceSetting(config, "pcconnstring", Mtd.Encrypt("DECRYPT_KEY_PLACEHOLDER",
+                "Data Source={0}," + SqlPort + ";Initial Catalog={1};User ID=sa;Password=AutoScale1"));
+            config = ReplaceSetting(config, "MachinePort", devicePort.ToString());
+            File.WriteAllText(Path.Combine(WebRoot, "web.config"), config);
+
+            int fcgiPort = FreePort(), webPort = FreePort();
+            var fcgiInfo = Info("fastcgi-mono-server4", string.Format("/applications=/:\"{0}\" /socket=tcp:127.0.0.1:{1}", WebRoot, fcgiPort), WebRoot);
+            fcgiInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            fastcgi = Start(fcgiInfo, "fastcgi.log");
+            string nginxConf = File.ReadAllText(Path.Combine(Root, "host/nginx.conf"))
+                .Replace("@RUN@", work).Replace("@PORT@", webPort.ToString()).Replace("@FCGI@", fcgiPort.ToString());
+            File.WriteAllText(Path.Combine(work, "nginx.conf"), nginxConf);
+            nginx = Start("nginx", string.Format("-c \"{0}\" -p \"{1}\"", Path.Combine(work, "nginx.conf"), work), work, "nginx.log");
+            BaseUrl = "http://127.0.0.1:" + webPort;
+            WaitForPort(webPort, 30);
+            WaitForSite(240);
+        }
+
+        /// <summary>Runs T-SQL on a catalog of the stand-in, as the machines do when they write records.</summary>
+        public int Execute(string catalog, string sql)
+        {
+            using (var conn = new SqlConnection(ConnectionString(catalog)))
+            {
+                conn.Open();
+                return new SqlCommand(sql, conn).ExecuteNonQuery();
+            }
+        }
+
+        public object Scalar(string catalog, string sql)
+        {
+            using (var conn = new SqlConnection(ConnectionString(catalog)))
+            {
+                conn.Open();
+                return new SqlCommand(sql, conn).ExecuteScalar();
+            }
+        }
+
+        public string ConnectionString(string catalog)
+        {
+            return string.Format("Data Source=127.0.0.1,{0};Initial Catalog={1};User ID=sa;Password=AutoScale1", SqlPort, catalog);
+        }
+
+        public void Dispose()
+        {
+            foreach (var p in new[] { nginx, fastcgi, device, sql })
+            {
+                try { if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(5000); } } catch { }
+            }
+            try { Directory.Delete(work, true); } catch { }
+        }
+
+        private static string ReplaceSetting(string config, string key, string value)
+        {
+            int i = config.IndexOf("key=\"" + key + "\"");
+            int v = config.IndexOf("value=\"", i) + 7;
+            int e = config.IndexOf('"', v);
+            return config.Substring(0, v) + value + config.Substring(e);
+        }
+
+        private static void CopyWebRoot(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            {
+                if (dir.Contains("node_modules")) continue;
+                Directory.CreateDirectory(dir.Replace(from, to));
+            }
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                if (file.Contains("node_modules")) continue;
+                File.Copy(file, file.Replace(from, to), true);
+            }
+        }
+
+        private void WaitForSite(int seconds)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds);
+            Exception last = null;
+            while (DateTime.Now < until)
+            {
+                try
+                {
+                    var request = (HttpWebRequest)WebRequest.Create(BaseUrl + "/Login.aspx");
+                    request.Timeout = 120000;
+                    using (var response = (HttpWebResponse)request.GetResponse())
+                    {
+                        if (response.StatusCode == HttpStatusCode.OK) return;
+                    }
+                }
+                catch (Exception ex) { last = ex; }
+                Thread.Sleep(1000);
+            }
+            throw new Exception("The site did not start: " + last + "\n" + Log("fastcgi.log"));
+        }
+
+        public string Log(string name)
+        {
+            try { return File.ReadAllText(Path.Combine(work, name)); } catch { return ""; }
+        }
+
+        private static void WaitForPort(int port, int seconds)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return; } }
+                catch { Thread.Sleep(300); }
+            }
+            throw new Exception("Nothing answers on port " + port);
+        }
+
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private ProcessStartInfo Info(string file, string args, string dir)
+        {
+            return new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+        }
+
+        private Process Start(string file, string args, string dir, string log)
+        {
+            return Start(Info(file, args, dir), log);
+        }
+
+        private Process Start(ProcessStartInfo info, string log)
+        {
+            var p = new Process { StartInfo = info };
+            var writer = TextWriter.Synchronized(new StreamWriter(Path.Combine(work, log)) { AutoFlush = true });
+            p.OutputDataReceived += (s, e) => { if (e.Data != null) writer.WriteLine(e.Data); };
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) writer.WriteLine(e.Data); };
+            p.Start();
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            return p;
+        }
+
+        private static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "AutoScaleWeb.sln"))) dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+}
