@@ -118,6 +118,7 @@ public static class Fn
             case double d: return d != 0 ? 1L : 0L;
         }
         string s = Convert.ToString(v, Inv).Trim();
+        if (s.Length == 0) return 0L; // SQL Server converts '' to bit 0
         if (s.Equals("true", StringComparison.OrdinalIgnoreCase)) return 1L;
         if (s.Equals("false", StringComparison.OrdinalIgnoreCase)) return 0L;
         if (double.TryParse(s, NumberStyles.Float, Inv, out var x)) return x != 0 ? 1L : 0L;

@@ -473,7 +473,7 @@ public partial class Session : IDisposable
             {
                 if (row.Count != cols.Count) throw new SqlError("There are more columns in the INSERT statement than values specified in the VALUES clause. The number of values in the VALUES clause must match the number of columns specified in the INSERT statement.", 109);
                 if (row.Any(x => x == null)) throw new SqlError("DEFAULT in VALUES is not supported by the SQL stand-in; leave the column out.");
-                rows.Add("(" + string.Join(", ", row.Select((x, i) => { var e = Emit(x, scope); return Coerce(e.IsStrLit && cols[i].T.IsNumeric ? NumFromString(e) : e.Sql, e.T, cols[i].T); })) + ")");
+                rows.Add("(" + string.Join(", ", row.Select((x, i) => { var e = Emit(x, scope); return Coerce(e.IsStrLit && cols[i].T.IsNumeric && cols[i].T.Kind != TypeKind.Bit ? NumFromString(e) : e.Sql, e.T, cols[i].T); })) + ")");
             }
             sql = $"INSERT INTO {r.Sql} {colList} VALUES {string.Join(", ", rows)}";
         }
@@ -591,7 +591,7 @@ public partial class Session : IDisposable
             Expr ex = a.E;
             if (a.Op != "=") ex = new Bin { Op = a.Op.Substring(0, 1), L = new ColRef { Parts = new List<string> { alias, cn } }, R = new Paren { E = a.E } };
             var e = Emit(ex, scope);
-            sets.Add(Q(col.Name) + " = " + Coerce(e.IsStrLit && col.T.IsNumeric ? NumFromString(e) : e.Sql, e.T, col.T));
+            sets.Add(Q(col.Name) + " = " + Coerce(e.IsStrLit && col.T.IsNumeric && col.T.Kind != TypeKind.Bit ? NumFromString(e) : e.Sql, e.T, col.T));
         }
         var sb = new StringBuilder(prefix + "UPDATE " + r.Sql + " AS " + Q(alias) + " SET " + string.Join(", ", sets));
         if (fromSql != null) sb.Append(" FROM ").Append(fromSql);

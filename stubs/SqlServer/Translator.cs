@@ -253,6 +253,9 @@ public partial class Session
         // ORDER BY <select alias> (not a column of the sources): let SQLite resolve the alias
         if (o.E is ColRef cr && cr.Parts.Count == 1 && s.Items.Any(i => i.Alias != null && i.Alias.Equals(cr.Parts[0], StringComparison.OrdinalIgnoreCase)))
             sql = Q(cr.Parts[0]);
+        // ORDER BY <name> of an unaliased select-list column (t1.X): SQL Server binds it to that column first
+        else if (o.E is ColRef cn && cn.Parts.Count == 1 && s.Items.FirstOrDefault(i => i.Alias == null && i.E is ColRef c && c.Parts[^1].Equals(cn.Parts[0], StringComparison.OrdinalIgnoreCase)) is SelectItem item)
+            sql = Emit(item.E, scope).Sql;
         else if (o.E is Lit l && l.IsNumber) sql = l.Value;
         else sql = Emit(o.E, scope).Sql;
         return sql + (o.Desc ? " DESC" : "");

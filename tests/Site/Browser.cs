@@ -29,11 +29,15 @@ namespace AutoScaleWeb.Tests.Site
             return Send(path.StartsWith("http") ? path : baseUrl + path, null);
         }
 
-        /// <summary>Posts the current page's form, pressing a button (its name) or raising __doPostBack(target).</summary>
+        /// <summary>Posts the current page's form, pressing a button (its name) or raising __doPostBack(target); a null value leaves a field out, as an unticked box.</summary>
         public string Post(Dictionary<string, string> fields, string button = null, string eventTarget = null, string eventArgument = "")
         {
             var form = Fields();
-            foreach (var f in fields ?? new Dictionary<string, string>()) form[f.Key] = f.Value;
+            foreach (var f in fields ?? new Dictionary<string, string>())
+            {
+                if (f.Value == null) form.Remove(f.Key);
+                else form[f.Key] = f.Value;
+            }
             if (button != null) form[button] = Value(button) ?? button;
             if (eventTarget != null)
             {

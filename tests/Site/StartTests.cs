@@ -31,7 +31,7 @@ namespace AutoScaleWeb.Tests.Site
         public void DesktopLoginOpensTheIndexWithTheMachinesAndTheirWorkOrders()
         {
             site.Execute("AWS_V5", "INSERT INTO t_MFG_WorkOrder (WorkOrderNo, BU_Code, FormDate, ProductNo, MachineID, TargetBatchNum, OrderState, SortID)"
-                + " VALUES ('AW-START-1', '1', CONVERT(varchar(10), GETDATE(), 120), 'P-START', 1, 5, 1, 1)");
+                + " VALUES ('AW-START-1', '1', CONVERT(varchar(10), GETDATE(), 120), 'P-START', 1, 5, 2, -1000)");
             Browser browser = LogIn(site);
 
             Assert.EndsWith("/WebPage/index.aspx", browser.Url);

@@ -19,6 +19,8 @@
  *       EntryEditIMPopX ucAwsFormulaEntryEditIntelligentMode      (ShowEntryEditIntelligentMode)
  *       ProcessEditPopX ucMwsFormulaProcessEdit                   (ShowEditProcess)
  *       RoleEditPopX    ucRoleEdit                                (ShowEdit)
+ *       UserEditPopX    ucUserEdit                                (ShowUserEdit)
+ *       ResetPwdPopX    ucResetPwd                                (ShowResetPwd)
  *       ReportPopX      ucAWorkOrderReport                        (ShowReport)
  *       BatchReportPopX ucAWorkOrderBatchReport                   (ShowBatchReport)
  *       WOBatchReportPopX      ucMWOBatchReport                   (ShowWOBatchReport)
@@ -112,6 +114,8 @@ function ShowEntryEdit() { ShowDiv('EntryEditPopX'); }
 function ShowEntryEditIntelligentMode() { ShowDiv('EntryEditIMPopX'); }
 function ShowEditProcess() { ShowDiv('ProcessEditPopX'); }
 function ShowEdit() { ShowDiv('RoleEditPopX'); }
+function ShowUserEdit() { ShowDiv('UserEditPopX'); }
+function ShowResetPwd() { ShowDiv('ResetPwdPopX'); }
 function ShowReport() { ShowDiv('ReportPopX'); }
 function ShowBatchReport() { ShowDiv('BatchReportPopX'); }
 function ShowWOBatchReport() { ShowDiv('WOBatchReportPopX'); }
@@ -132,6 +136,15 @@ function setBtnAddNewEvent() {
         ShowDiv($(this).attr('data-pop'));
         return false;
     });
+}
+
+// mws_Formula toolbar: press EmptyBtn with hideValue = <name> (its handler resets
+// that dialog's fields), then show the dialog.
+function EmptyAndShow(name, divId) {
+    aswEl('hideValue').val(name);
+    aswClick('EmptyBtn');
+    ShowDiv(divId);
+    return false;
 }
 
 /* ---------- rights and machine options ---------- */
