@@ -17,12 +17,15 @@ namespace AutoScaleWeb.m.WebPage
         {
             try
             {
+                if (!IsPostBack)
+                {
                 this.ViewState["FormulaGUID"] = Session["FormulaGUID"].ToString();
                 txtFormulaCode.Text = Session["FormulaCode"].ToString();
                 Session.Remove("FormulaGUID");
 
                 BinddtFormulaGroup();
                 BindFormula();
+                }
             }
             catch (Exception ex)
             {

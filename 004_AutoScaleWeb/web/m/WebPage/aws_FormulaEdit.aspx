@@ -1,0 +1,33 @@
+<%@ Page Title="aws_FormulaEdit" Language="C#" MasterPageFile="~/m/WebPage/NormalSite.Master" AutoEventWireup="true" Inherits="AutoScaleWeb.m.WebPage.aws_FormulaEdit" %>
+<%@ Register Src="~/m/uc/wucMessageInfo.ascx" TagPrefix="uc" TagName="wucMessageInfo" %>
+
+<asp:Content ID="ContentHead" ContentPlaceHolderID="head" runat="server">
+</asp:Content>
+<asp:Content ID="ContentBody" ContentPlaceHolderID="cphPageBody" runat="server">
+    <div>
+        <asp:Label ID="lblHome" runat="server" Text="Home"></asp:Label> /
+        <asp:Label ID="lbFormulaManagemen" runat="server" Text="AWS formulas"></asp:Label> /
+        <asp:Label ID="lblEdit" runat="server" Text="Edit formula"></asp:Label>
+    </div>
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server">
+        <ContentTemplate>
+            <div>
+                <asp:Label ID="lbFormulaCode" runat="server" Text="Formula code"></asp:Label>
+                <asp:TextBox ID="txtFormulaCode" runat="server" ReadOnly="true"></asp:TextBox>
+            </div>
+            <div>
+                <asp:Label ID="lblFormulaName" runat="server" Text="Formula name"></asp:Label>
+                <asp:TextBox ID="txtFormulaName" runat="server"></asp:TextBox>
+            </div>
+            <div>
+                <asp:Label ID="lbFormulaGroup" runat="server" Text="Formula group"></asp:Label>
+                <asp:DropDownList ID="ddlFormulaGroup" runat="server"></asp:DropDownList>
+            </div>
+            <div>
+                <asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click" CausesValidation="false" />
+                <asp:Button ID="btnCancel" runat="server" Text="Back" OnClick="btnCancel_Click" CausesValidation="false" />
+            </div>
+        </ContentTemplate>
+    </asp:UpdatePanel>
+    <uc:wucMessageInfo ID="wucMessageInfo" runat="server" OnCancelCompleted="wucMessageInfo_CancelCompleted" />
+</asp:Content>
