@@ -429,7 +429,7 @@ namespace AutoScaleWeb.DAL.MWS
                     sbstr.AppendLine($" ,Speed1={fem.Speed1}");
                     sbstr.AppendLine($" ,DropDiff={fem.DropDiff}");
                     sbstr.AppendLine($" ,Tolerance={fem.Tolerance}");
-                    sbstr.AppendLine($" ,Inch={fem.Inch}");
+                    if (fem.Inch != null) sbstr.AppendLine($" ,Inch={fem.Inch}");
                     sbstr.AppendLine($" ,WeighingSequenceNo='{SqlStr(fem.WeighingSequenceNo)}'");
                     sbstr.AppendLine($" ,UpdateTime=getdate() WHERE id={fem.id}");
                     arr.Add(sbstr.ToString());

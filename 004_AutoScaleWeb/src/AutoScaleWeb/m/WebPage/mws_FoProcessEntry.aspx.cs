@@ -477,6 +477,7 @@ namespace AutoScaleWeb.m.WebPage
                                 string.Format("ShowMessageInfo();ExpandTitleBySaveBtn('{0}','');", ((LinkButton)sender).ClientID), true);
                             return;
                         }
+                        break;
                     }
                 }
 
