@@ -20,6 +20,8 @@ namespace AutoScaleWeb.ucControls
             }
             set
             {
+                //the markup sets ID before the control tree is built (Mono): that is the control's own ID
+                if (this.hidID == null) { base.ID = value; return; }
                 this.hidID.Value = value;
             }
         }

@@ -1,0 +1,83 @@
+<%@ Page Title="AWS work orders" Language="C#" MasterPageFile="~/m/WebPage/NormalSite.Master" AutoEventWireup="true" Inherits="AutoScaleWeb.m.WebPage.aws_WorkOrder" %>
+<%@ Register Src="~/m/uc/wucWorkOrderFilter.ascx" TagPrefix="uc" TagName="wucWorkOrderFilter" %>
+<%@ Register Src="~/m/uc/wucWorkOrderModBatch.ascx" TagPrefix="uc" TagName="wucWorkOrderModBatch" %>
+<%@ Register Src="~/m/uc/wucWorkOrderParams.ascx" TagPrefix="uc" TagName="wucWorkOrderParams" %>
+<%@ Register Src="~/m/uc/wucDeleteConfirm.ascx" TagPrefix="uc" TagName="wucDeleteConfirm" %>
+<%@ Register Src="~/m/uc/wucMessageInfo.ascx" TagPrefix="uc" TagName="wucMessageInfo" %>
+
+<asp:Content ID="ContentHead" ContentPlaceHolderID="head" runat="server">
+</asp:Content>
+<asp:Content ID="ContentBody" ContentPlaceHolderID="cphPageBody" runat="server">
+    <div>
+        <asp:Label ID="lblHome" runat="server" Text="Home"></asp:Label>
+        &gt;
+        <asp:Label ID="lblWorkOrderManagement" runat="server" Text="Work orders"></asp:Label>
+    </div>
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server">
+        <ContentTemplate>
+            <div>
+                <button id="btnAddNew" runat="server" type="button" onserverclick="btnAddNew_ServerClick">
+                    <asp:Label ID="lblAddNew" runat="server" Text="Add"></asp:Label></button>
+                <button id="btnSort" runat="server" type="button" onserverclick="btnSort_ServerClick">
+                    <asp:Label ID="lblSort" runat="server" Text="Order queue"></asp:Label></button>
+                <a href="#" onclick="ShowDivAfterResponse('divFilter','divMask');return false;">
+                    <asp:Label ID="lblFilter" runat="server" Text="Filter"></asp:Label></a>
+            </div>
+            <%-- one card an order; its buttons carry the order number (CommandArgument) --%>
+            <asp:Repeater ID="RptWorkOrder" runat="server">
+                <ItemTemplate>
+                    <div class="item collapsed" data-state='<%# Eval("OrderState") %>'>
+                        <div class="item-title">
+                            <%# Eval("WorkOrderNo") %>
+                            <%# Eval("ProductNo") %>
+                        </div>
+                        <div class="item-body">
+                            <asp:HiddenField ID="hfWorkOrderID" runat="server" Value='<%# Eval("id") %>' />
+                            <div>
+                                <asp:Label ID="lblFormDate" runat="server" Text="Order date"></asp:Label>
+                                <%# Eval("FormDate") %>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblTargetBatchNum" runat="server" Text="Target batches"></asp:Label>
+                                <asp:Label ID="lblTargetBatch" runat="server" Text='<%# Eval("TargetBatchNum") %>'></asp:Label>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblFinishBatchNum" runat="server" Text="Finished batches"></asp:Label>
+                                <%# Eval("FinishBatchNum") %>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblOrderWeight" runat="server" Text="OrderWeight(g)"></asp:Label>
+                                <%# Eval("OrderWeight") %>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblFinishWeight" runat="server" Text="FinishWeight(g)"></asp:Label>
+                                <%# Eval("FinishWeight") %>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblStartTime" runat="server" Text="Start"></asp:Label>
+                                <%# Eval("StartTime") %>
+                            </div>
+                            <div>
+                                <asp:Label ID="lblOrderState" runat="server" Text="State"></asp:Label>
+                                <%# Eval("OrderState") %>
+                            </div>
+                            <div>
+                                <asp:Button ID="btnModify" runat="server" Text="Batches" CommandArgument='<%# Eval("WorkOrderNo") %>' OnClick="btnModify_Click" CausesValidation="false" />
+                                <asp:Button ID="btnViewParams" runat="server" Text="Parameters" CommandArgument='<%# Eval("WorkOrderNo") %>' OnClick="btnViewParams_Click" CausesValidation="false" />
+                                <asp:Button ID="btnlWoEnd" runat="server" Text="End" CommandArgument='<%# Eval("WorkOrderNo") %>' OnClick="btnlWoEnd_Click" CausesValidation="false" />
+                                <asp:Button ID="btnDelete" runat="server" Text="Delete" CssClass="delete-link" CommandArgument='<%# Eval("WorkOrderNo") %>' OnClick="btnDelete_Click" CausesValidation="false" />
+                            </div>
+                        </div>
+                    </div>
+                </ItemTemplate>
+            </asp:Repeater>
+            <%-- ends the order kept by btnlWoEnd without asking again --%>
+            <asp:LinkButton ID="lbtnWoEnd" runat="server" CssClass="hidden" OnClick="lbtnWoEnd_Click" CausesValidation="false"></asp:LinkButton>
+        </ContentTemplate>
+    </asp:UpdatePanel>
+    <uc:wucWorkOrderFilter ID="wucWorkOrderFilter" runat="server" OnQuery="wucWorkOrderFilter_Query" />
+    <uc:wucWorkOrderModBatch ID="wucWorkOrderModBatch" runat="server" OnBatchModificationSave="wucWorkOrderModBatch_BatchModificationSave" />
+    <uc:wucWorkOrderParams ID="wucWorkOrderParams" runat="server" OnRptBindCompleted="wucWorkOrderParams_RptBindCompleted" />
+    <uc:wucDeleteConfirm ID="wucDeleteConfirm" runat="server" OnOKCompleted="wucDeleteConfirm_OKCompleted" OnCancelCompleted="wucDeleteConfirm_CancelCompleted" />
+    <uc:wucMessageInfo ID="wucMessageInfo" runat="server" OnCancelCompleted="wucMessageInfo_CancelCompleted" />
+</asp:Content>
