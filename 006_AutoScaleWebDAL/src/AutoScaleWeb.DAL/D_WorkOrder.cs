@@ -354,7 +354,7 @@ namespace AutoScaleWeb.DAL.MWS
                 {
                     strSql.Append("insert into t_MFG_WorkOrder(BU_Code,FormDate,ProductNo,FormulaGUID,OrderBatchNum,OrderWeight,MachineID,TargetBatchNum,WOGUID,LineID) VALUES(");
                     strSql.AppendFormat("'{0}','{1}','{2}','{3}',{4},{5},'{6}',{7},'{8}','{9}')",
-                        SqlEscape(wom.BU_Code + wom.MachineID.Value),
+                        SqlEscape(wom.BU_Code),
                         Convert.ToDateTime(wom.FormDate2).ToString(Mtd.DBDateTimeFormat),
                         SqlEscape(wom.ProductNo),
                         SqlEscape(wom.FormulaGUID),

@@ -36,7 +36,7 @@ namespace AutoScaleWeb.ucControls
         public string ID
         {
             get { return hidID.Value; }
-            set { hidID.Value = value; }
+            set { if (hidID == null) base.ID = value; else hidID.Value = value; } // Mono sets the markup ID before the children exist
         }
         public string ID2
         {
