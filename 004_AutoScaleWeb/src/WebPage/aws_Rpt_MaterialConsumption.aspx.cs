@@ -111,7 +111,7 @@ namespace AutoScaleWeb.WebPage
                     colUnit = "(kg)";
                     foreach (DataRow dr in dt.Rows)
                     {
-                        dr["WeighingValue"] = decimal.Parse(dr["WeighingValue"].ToString()) / 1000;
+                        dr["ConsumptionWeight"] = decimal.Parse(dr["ConsumptionWeight"].ToString()) / 1000;
                     }
                 }
 

@@ -250,7 +250,7 @@ namespace AutoScaleWeb.DAL.AWS
                     select new { a, w }
                     into list
                     where list.w.Field<string>("LanguageCode").Trim() ==
-                         System.Web.HttpContext.Current.Session["MachineID"].ToString().Trim()
+                         System.Web.HttpContext.Current.Session["language"].ToString().Trim()
                     orderby list.a.a.Field<string>("AlarmTime") descending
                     select
                         new

@@ -325,7 +325,7 @@ namespace AutoScaleWeb.DAL.AWS
                              orderby a.Field<string>("AlarmTime") descending
                              select new { AlarmGroup = g.Field<string>("LanguageText") == null ? a.Field<string>("AlarmGroup") : g.Field<string>("LanguageText"), AlarmTime = a.Field<string>("AlarmTime"), AlarmCode = a.Field<string>("AlarmCode"), AlarmMsg = w.Field<string>("LanguageText") == null ? a.Field<string>("AlarmMsg") : w.Field<string>("LanguageText"), Notes = a.Field<string>("Notes") }).ToList();
                 DataTable dtRetval = dtBatchAlarm.Clone();
-                query.ForEach(q => dtRetval.Rows.Add(q.AlarmTime, q.AlarmCode, q.AlarmMsg, q.AlarmGroup,  q.Notes));
+                query.ForEach(q => dtRetval.Rows.Add(q.AlarmTime, q.AlarmCode, q.AlarmMsg, q.AlarmGroup, null, q.Notes));
                 return dtRetval;
             }
             catch

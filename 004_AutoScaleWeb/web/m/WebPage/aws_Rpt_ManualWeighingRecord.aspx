@@ -1,0 +1,54 @@
+<%@ Page Title="Manual weighing records" Language="C#" MasterPageFile="~/m/WebPage/NormalSite.Master" AutoEventWireup="true" Inherits="AutoScaleWeb.m.WebPage.aws_Rpt_ManualWeighingRecord" %>
+
+<asp:Content ID="ContentHead" ContentPlaceHolderID="head" runat="server">
+</asp:Content>
+<asp:Content ID="ContentBody" ContentPlaceHolderID="cphPageBody" runat="server">
+    <div>
+        <asp:Label ID="lblHome" runat="server" Text="Reports"></asp:Label> &gt;
+        <asp:Label ID="lblManualWeighing" runat="server" Text="Manual weighing records"></asp:Label>
+    </div>
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server">
+        <ContentTemplate>
+            <div class="item filter">
+                <div class="item-title">
+                    <asp:Label ID="lblFilter" runat="server" Text="Filter"></asp:Label>
+                </div>
+                <div class="item-body">
+                    <div>
+                        <asp:Label ID="lblWeighTime" runat="server" Text="WeighTime"></asp:Label>
+                        <asp:DropDownList ID="ddlDateRange" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlDateRange_SelectedIndexChanged"></asp:DropDownList>
+                        <asp:TextBox ID="txtWeighTimeFrom" runat="server" CssClass="txt-readonly"></asp:TextBox>
+                        <asp:TextBox ID="txtWeighTimeTo" runat="server" CssClass="txt-readonly"></asp:TextBox>
+                    </div>
+                    <div>
+                        <asp:Button ID="btnQuery" runat="server" Text="Query" OnClick="btnQuery_Click" />
+                    </div>
+                </div>
+            </div>
+            <div>
+                <asp:Label ID="lbRecord" runat="server"></asp:Label>
+                <asp:Label ID="lblRecord" runat="server" Text="records"></asp:Label>
+            </div>
+            <asp:Repeater ID="RptManualWeighing" runat="server">
+                <ItemTemplate>
+                    <div class="item">
+                        <div class="item-title">
+                            <asp:Label ID="lblMaterialNo" runat="server" Text="MaterialNo"></asp:Label>
+                            <%# Eval("MaterialNo") %>
+                        </div>
+                        <div class="item-body">
+                            <asp:Repeater ID="RptManualWeighing2" runat="server" DataSource='<%# Eval("ManualWeighing") %>' OnItemDataBound="RptManualWeighing2_ItemDataBound">
+                                <ItemTemplate>
+                                    <div>
+                                        <asp:Label ID="lbWeighingValue" runat="server" Text="WeighingValue(g)"></asp:Label> <%# Eval("WeighingValue") %>
+                                        <asp:Label ID="lbWeighTime" runat="server" Text="WeighTime"></asp:Label> <%# Eval("WeighTime", "{0:yyyy-MM-dd HH:mm:ss}") %>
+                                    </div>
+                                </ItemTemplate>
+                            </asp:Repeater>
+                        </div>
+                    </div>
+                </ItemTemplate>
+            </asp:Repeater>
+        </ContentTemplate>
+    </asp:UpdatePanel>
+</asp:Content>
