@@ -1110,7 +1110,7 @@ namespace AutoScaleWeb.ucControls
 
                 chartCurveGraph_CursorPositionChanging(iXValues);
 
-                string savePath = Mtd.filePath + "BatchCurve\\";
+                string savePath = Mtd.filePath + "BatchCurve" + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(savePath))
                 {
                     Directory.CreateDirectory(savePath);

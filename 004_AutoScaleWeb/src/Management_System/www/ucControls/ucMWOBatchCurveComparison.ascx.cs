@@ -707,7 +707,7 @@ namespace AutoScaleWeb.ucControls
                 int position = Convert.ToInt32(this.ViewState["CurrentCursorX"].ToString());
                 chartCurveGraph_CursorPositionChanging(position);
 
-                string path = Mtd.filePath + "BatchCurveGraph\\";
+                string path = Mtd.filePath + "BatchCurveGraph" + Path.DirectorySeparatorChar;
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
