@@ -149,7 +149,8 @@ INSERT INTO t_SYS_Menu_Web (id, FatherID, MenuCode, MenuText, MenuURL, SortCode,
 (43, 4,  'M043', N'User roles',      '/WebPage/UserRoles.aspx?ID=43',      '4010', NULL, 1, 0, 'ALL', '', 1),
 (41, 4,  'M041', N'Role management', '/WebPage/RoleManagement.aspx?ID=41', '4020', NULL, 1, 0, 'ALL', '', 1),
 (42, 4,  'M042', N'Role rights',     '/WebPage/Roles.aspx?ID=42',          '4030', NULL, 1, 0, 'ALL', '', 1),
-(40, 4,  'M040', N'Change password', '/WebPage/PwdModify.aspx?ID=40',      '4040', NULL, 1, 0, 'ALL', '', 1)
+(40, 4,  'M040', N'Change password', '/WebPage/PwdModify.aspx?ID=40',      '4040', NULL, 1, 0, 'ALL', '', 1),
+(44, 4,  'M044', N'User management', '/WebPage/UserManagement.aspx?ID=44', '4005', NULL, 1, 0, 'ALL', '', 1)
 GO
 
 -- mobile menu: FatherID 1 = functions (rpt1), FatherID 2 = reports (rpt2)
@@ -190,7 +191,8 @@ INSERT INTO t_SYS_MenuAuth_Web (MenuID, AuthNO) VALUES
 (24, 'A'), (24, 'E'), (24, 'D'),
 (43, 'A'), (43, 'E'), (43, 'D'),
 (41, 'A'), (41, 'E'), (41, 'D'),
-(42, 'E')
+(42, 'E'),
+(44, 'A'), (44, 'E'), (44, 'D')
 GO
 
 -- role ADMIN: every menu (ToolbarAuth NULL) and every toolbar right
@@ -201,14 +203,15 @@ INSERT INTO t_SYS_RoleMenuMap_Web (RoleCode, MenuID, ToolbarAuth) VALUES
 ('ADMIN', 16, NULL), ('ADMIN', 17, NULL), ('ADMIN', 18, NULL), ('ADMIN', 19, NULL), ('ADMIN', 20, NULL),
 ('ADMIN', 21, NULL), ('ADMIN', 23, NULL), ('ADMIN', 24, NULL), ('ADMIN', 25, NULL), ('ADMIN', 27, NULL),
 ('ADMIN', 28, NULL), ('ADMIN', 29, NULL), ('ADMIN', 30, NULL), ('ADMIN', 31, NULL), ('ADMIN', 32, NULL),
-('ADMIN', 40, NULL), ('ADMIN', 41, NULL), ('ADMIN', 42, NULL), ('ADMIN', 43, NULL),
+('ADMIN', 40, NULL), ('ADMIN', 41, NULL), ('ADMIN', 42, NULL), ('ADMIN', 43, NULL), ('ADMIN', 44, NULL),
 ('ADMIN', 11, 'A'), ('ADMIN', 11, 'E'), ('ADMIN', 11, 'D'), ('ADMIN', 11, 'C'), ('ADMIN', 11, 'V'),
 ('ADMIN', 23, 'A'), ('ADMIN', 23, 'E'), ('ADMIN', 23, 'D'), ('ADMIN', 23, 'C'), ('ADMIN', 23, 'V'),
 ('ADMIN', 12, 'A'), ('ADMIN', 12, 'E'), ('ADMIN', 12, 'D'),
 ('ADMIN', 24, 'A'), ('ADMIN', 24, 'E'), ('ADMIN', 24, 'D'),
 ('ADMIN', 43, 'A'), ('ADMIN', 43, 'E'), ('ADMIN', 43, 'D'),
 ('ADMIN', 41, 'A'), ('ADMIN', 41, 'E'), ('ADMIN', 41, 'D'),
-('ADMIN', 42, 'E')
+('ADMIN', 42, 'E'),
+('ADMIN', 44, 'A'), ('ADMIN', 44, 'E'), ('ADMIN', 44, 'D')
 GO
 
 -- two machines of business unit 1, both at 127.0.0.1

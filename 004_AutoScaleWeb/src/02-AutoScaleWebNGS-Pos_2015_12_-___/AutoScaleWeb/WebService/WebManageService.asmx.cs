@@ -16,7 +16,7 @@ using AutoScaleWeb.BLL.MWS;
 namespace AutoScaleWeb.WebService
 {
     [WebService(Namespace = "http://tempuri.org/")]
-    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+    [WebServiceBinding(ConformsTo = WsiProfiles.None)]
     [System.ComponentModel.ToolboxItem(false)]
     public class WebManageService : System.Web.Services.WebService
     {
@@ -1278,7 +1278,7 @@ namespace AutoScaleWeb.WebService
         /// </summary>
         /// <param name="Corp"></param>
         /// <param name="MachineID"></param>
-        [WebMethod(Description = "获取配方信息(验证配方审核字段)")]
+        [WebMethod(Description = "获取配方信息(验证配方审核字段)", MessageName = "mwsGetFormula2ByMachine")]
         public string mwsGetFormula2(string Corp, int MachineID)
         {
             try

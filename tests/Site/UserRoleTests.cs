@@ -1,0 +1,386 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace AutoScaleWeb.Tests.Site
+{
+    /// <summary>
+    /// Users, roles, rights and password: the pages UserManagement, RoleManagement, UserRoles, Roles and
+    /// PwdModify driven as a browser does, and the web service over HTTP. Ids start with "UR".
+    /// </summary>
+    [Collection("Site")]
+    public class UserRoleTests
+    {
+        private const string Web = "AutoScaleWeb";
+        private readonly SiteFixture site;
+
+        public UserRoleTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        #region helpers
+
+        private static string Md5(string text)
+        {
+            using (var md5 = MD5.Create())
+            {
+                var sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.ASCII.GetBytes(text))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+
+        private void User(string id, string password = "pw1", string role = null)
+        {
+            site.Execute(Web, "DELETE FROM t_SYS_UserRoleMap_Web WHERE UserID='" + id + "'");
+            site.Execute(Web, "DELETE FROM t_SYS_Users WHERE UserID='" + id + "'");
+            site.Execute(Web, "INSERT INTO t_SYS_Users (UserID, UserName, EncryptionKey, Barcode, DeptCode, IsValid, CreateTime)"
+                + " VALUES ('" + id + "', N'Name " + id + "', '" + Md5(password) + "', 'BC" + id + "', 'D1', 1, GETDATE())");
+            if (role != null) site.Execute(Web, "INSERT INTO t_SYS_UserRoleMap_Web (UserID, RoleCode) VALUES ('" + id + "', '" + role + "')");
+        }
+
+        private void Role(string roleNo)
+        {
+            site.Execute(Web, "DELETE FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='" + roleNo + "'");
+            site.Execute(Web, "DELETE FROM t_SYS_RoleList WHERE RoleNo='" + roleNo + "'");
+            site.Execute(Web, "INSERT INTO t_SYS_RoleList (RoleNo, RoleName, Notes, CreateTime) VALUES ('" + roleNo + "', N'Name " + roleNo + "', N'', GETDATE())");
+        }
+
+        private object Scalar(string sql)
+        {
+            return site.Scalar(Web, sql);
+        }
+
+        /// <summary>Clicks the row of a grid whose first cell is the given text (its __doPostBack(grid, 'Select$n')).</summary>
+        private static void SelectRow(Browser browser, string grid, string firstCell)
+        {
+            string q = "(?:'|&#39;|&#039;)";
+            foreach (Match m in Regex.Matches(browser.Html, "<tr[^>]*__doPostBack\\(" + q + "([^'&]*" + grid + ")" + q + "," + q + "(Select\\$\\d+)" + q + "\\)[^>]*>\\s*<td[^>]*>([^<]*)</td>"))
+            {
+                if (m.Groups[3].Value.Trim() == firstCell)
+                {
+                    browser.Post(null, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
+                    return;
+                }
+            }
+            throw new Exception("No row " + firstCell + " in " + grid + " on " + browser.Url + "\n" + browser.Html);
+        }
+
+        private static void Press(Browser browser, string id, Dictionary<string, string> fields = null)
+        {
+            browser.Post(fields, browser.Name(id));
+        }
+
+        private static Browser OpenUserManagement(SiteFixture site, string search)
+        {
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/UserManagement.aspx?ID=44");
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtUserID"), search } }, eventTarget: browser.Name("lbtnUserID"));
+            SelectRow(browser, "gvUserManage", search);
+            return browser;
+        }
+
+        private string Soap(string method, string args)
+        {
+            string body = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + "<" + method + " xmlns=\"http://tempuri.org/\">" + args + "</" + method + "></soap:Body></soap:Envelope>";
+            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "/WebService/WebManageService.asmx");
+            request.Method = "POST";
+            request.ContentType = "text/xml; charset=utf-8";
+            request.Headers["SOAPAction"] = "\"http://tempuri.org/" + method + "\"";
+            request.Timeout = 180000;
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            using (Stream s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
+            HttpWebResponse response;
+            try { response = (HttpWebResponse)request.GetResponse(); }
+            catch (WebException ex) when (ex.Response != null) { response = (HttpWebResponse)ex.Response; }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                string text = reader.ReadToEnd();
+                Assert.True(response.StatusCode == HttpStatusCode.OK, method + ": " + text);
+                return WebUtility.HtmlDecode(Regex.Match(text, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
+            }
+        }
+
+        #endregion
+
+        #region UserManagement
+
+        [Fact]
+        public void UserManagementListsAllUsersAndSearchesById()
+        {
+            User("URLIST1");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/UserManagement.aspx?ID=44");
+            Assert.Contains(">admin</td>", browser.Html);
+            Assert.Contains(">URLIST1</td>", browser.Html);
+
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtUserID"), "URLIST" } }, eventTarget: browser.Name("lbtnUserID"));
+            Assert.Contains(">URLIST1</td>", browser.Html);
+            Assert.DoesNotContain(">admin</td>", browser.Html);
+        }
+
+        [Fact]
+        public void AddUserStoresItWithItsMd5PasswordAndTheUserLogsIn()
+        {
+            site.Execute(Web, "DELETE FROM t_SYS_Users WHERE UserID='URADD1'");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/UserManagement.aspx?ID=44");
+            Press(browser, "ucUserManagementAdd_btnSave", new Dictionary<string, string> {
+                { browser.Name("ucUserManagementAdd_txtUserID"), "URADD1" }, { browser.Name("ucUserManagementAdd_txtUsername"), "Added user" },
+                { browser.Name("ucUserManagementAdd_txtpwd"), "secret1" }, { browser.Name("ucUserManagementAdd_txtDeptcode"), "D7" } });
+
+            Assert.Contains(">URADD1</td>", browser.Html);
+            Assert.Equal(Md5("secret1"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URADD1'"));
+            Assert.Equal("D7", Scalar("SELECT DeptCode FROM t_SYS_Users WHERE UserID='URADD1'"));
+            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "URADD1", "secret1").Url);
+        }
+
+        [Fact]
+        public void AddUserIsRefusedWhenTheIdExistsOrAFieldIsEmpty()
+        {
+            User("URDUP1");
+            site.Execute(Web, "DELETE FROM t_SYS_Users WHERE UserID='URNEW1'");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/UserManagement.aspx?ID=44");
+            var fields = new Dictionary<string, string> {
+                { browser.Name("ucUserManagementAdd_txtUserID"), "URDUP1" }, { browser.Name("ucUserManagementAdd_txtUsername"), "Other" },
+                { browser.Name("ucUserManagementAdd_txtpwd"), "x1" }, { browser.Name("ucUserManagementAdd_txtDeptcode"), "D9" } };
+            Press(browser, "ucUserManagementAdd_btnSave", fields);
+            Assert.Contains("already exists", browser.Text("lblMessage"));
+            Assert.Equal("Name URDUP1", Scalar("SELECT UserName FROM t_SYS_Users WHERE UserID='URDUP1'"));
+
+            fields[browser.Name("ucUserManagementAdd_txtUserID")] = "URNEW1";
+            fields[browser.Name("ucUserManagementAdd_txtpwd")] = "";
+            Press(browser, "ucUserManagementAdd_btnSave", fields);
+            Assert.Contains("cannot be empty", browser.Text("lblMessage"));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_Users WHERE UserID='URNEW1'")));
+        }
+
+        [Fact]
+        public void EditUserChangesNameDepartmentAndPassword()
+        {
+            User("UREDIT1");
+            Browser browser = OpenUserManagement(site, "UREDIT1");
+            Assert.Contains("value=\"Name UREDIT1\"", browser.Html);
+            Press(browser, "ucUserEdit_btnSave", new Dictionary<string, string> {
+                { browser.Name("ucUserEdit_txtUsername"), "Edited" }, { browser.Name("ucUserEdit_txtDeptcode"), "D3" },
+                { browser.Name("ucUserEdit_txtpwd"), "newpw2" } });
+
+            Assert.Equal("Edited", Scalar("SELECT UserName FROM t_SYS_Users WHERE UserID='UREDIT1'"));
+            Assert.Equal("D3", Scalar("SELECT DeptCode FROM t_SYS_Users WHERE UserID='UREDIT1'"));
+            Assert.Equal("BCUREDIT1", Scalar("SELECT Barcode FROM t_SYS_Users WHERE UserID='UREDIT1'"));
+            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "UREDIT1", "newpw2").Url);
+        }
+
+        [Fact]
+        public void ResetPasswordSetsTheSelectedUsersPasswordTo1234()
+        {
+            User("URRESET1", "before1");
+            Browser browser = OpenUserManagement(site, "URRESET1");
+            Press(browser, "btnResetPwd");
+            Press(browser, "ucResetPwd_btnOK");
+
+            Assert.Equal(Md5("1234"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URRESET1'"));
+            Assert.Equal(Md5("123456"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='admin'"));
+        }
+
+        [Fact]
+        public void DeleteUserRemovesItAndItsRoleLinks()
+        {
+            User("URDEL1", role: "ADMIN");
+            Browser browser = OpenUserManagement(site, "URDEL1");
+            Press(browser, "btnDelete");
+            Assert.Contains("URDEL1", browser.Text("lblDelConfirmMsg"));
+            Press(browser, "ucDeleteConfirm_btnOK");
+
+            Assert.DoesNotContain(">URDEL1</td>", browser.Html);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_Users WHERE UserID='URDEL1'")));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URDEL1'")));
+        }
+
+        #endregion
+
+        #region RoleManagement
+
+        [Fact]
+        public void RoleManagementListsSearchesAndAddsRolesAndRefusesADuplicate()
+        {
+            Role("URLISTR");
+            site.Execute(Web, "DELETE FROM t_SYS_RoleList WHERE RoleNo='URADDR'");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/RoleManagement.aspx?ID=41");
+            Assert.Contains(">ADMIN</td>", browser.Html);
+            Assert.Contains(">URLISTR</td>", browser.Html);
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtRolesNo"), "URLIST" } }, eventTarget: browser.Name("lbtnRolesNO"));
+            Assert.Contains(">URLISTR</td>", browser.Html);
+            Assert.DoesNotContain(">ADMIN</td>", browser.Html);
+
+            var fields = new Dictionary<string, string> {
+                { browser.Name("UcRoleAdd_txtRoleNo"), "URADDR" }, { browser.Name("UcRoleAdd_txtRolename"), "Tester" }, { browser.Name("UcRoleAdd_txtNotes"), "first" } };
+            Press(browser, "UcRoleAdd_btnSave", fields);
+            Assert.Contains(">URADDR</td>", browser.Html);
+            Assert.Equal("Tester", Scalar("SELECT RoleName FROM t_SYS_RoleList WHERE RoleNo='URADDR'"));
+
+            fields[browser.Name("UcRoleAdd_txtRolename")] = "Second";
+            Press(browser, "UcRoleAdd_btnSave", fields);
+            Assert.Contains("already exists", browser.Text("lblMessage"));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleList WHERE RoleNo='URADDR'")));
+        }
+
+        [Fact]
+        public void EditRoleChangesNameAndNotes()
+        {
+            Role("UREDITR");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/RoleManagement.aspx?ID=41");
+            SelectRow(browser, "gvRoleManage", "UREDITR");
+            Press(browser, "btnEdit");
+            Press(browser, "ucRoleEdit_btnSave", new Dictionary<string, string> {
+                { browser.Name("ucRoleEdit_txtRolename"), "Renamed" }, { browser.Name("ucRoleEdit_txtNotes"), "new notes" } });
+
+            Assert.Equal("Renamed", Scalar("SELECT RoleName FROM t_SYS_RoleList WHERE RoleNo='UREDITR'"));
+            Assert.Equal("new notes", Scalar("SELECT Notes FROM t_SYS_RoleList WHERE RoleNo='UREDITR'"));
+        }
+
+        [Fact]
+        public void DeleteRoleWarnsWhileUsersHoldItAndRemovesItsUserLinks()
+        {
+            Role("URDELR");
+            User("URDELRU", role: "URDELR");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/RoleManagement.aspx?ID=41");
+            SelectRow(browser, "gvRoleManage", "URDELR");
+            Press(browser, "btnDelete");
+            Assert.Contains("assigned to users", browser.Text("lblDelConfirmMsg"));
+            Press(browser, "ucDeleteConfirm_btnOK");
+
+            Assert.DoesNotContain(">URDELR</td>", browser.Html);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleList WHERE RoleNo='URDELR'")));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE RoleCode='URDELR'")));
+        }
+
+        #endregion
+
+        #region UserRoles, Roles, PwdModify
+
+        [Fact]
+        public void UserRolesGivesAUserARoleAndTakesItAway()
+        {
+            Role("URGIVE");
+            User("URGIVEU");
+            Browser browser = StartTests.LogIn(site);
+            browser.Get("/WebPage/UserRoles.aspx?ID=43");
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtUserID"), "URGIVEU" } }, eventTarget: browser.Name("lbtnUserID"));
+            SelectRow(browser, "gvUserManage", "URGIVEU");
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtRolessNo"), "URGIVE" } }, eventTarget: browser.Name("lbtnRoles"));
+            SelectRow(browser, "ucUserRoleAdd\\$gvRoleManage", "URGIVE");
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URGIVEU' AND RoleCode='URGIVE'")));
+
+            browser.Post(null, eventTarget: browser.Name("lbtnUserID"));
+            SelectRow(browser, "gvUserManage", "URGIVEU");
+            SelectRow(browser, "cphPageBody\\$gvRoleManage", "URGIVE");
+            Press(browser, "btnDelete");
+            Press(browser, "ucDeleteConfirm_btnOK");
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URGIVEU'")));
+        }
+
+        [Fact]
+        public void ChangeOwnPasswordThenTheUserLogsInWithTheNewOne()
+        {
+            User("URPWD1", "oldpw1");
+            Browser browser = StartTests.LogIn(site, "URPWD1", "oldpw1");
+            browser.Get("/WebPage/PwdModify.aspx?ID=40");
+            Press(browser, "btnPwdModify", new Dictionary<string, string> {
+                { browser.Name("txtPwdOld"), "oldpw1" }, { browser.Name("txtPwd1"), "newpw1" }, { browser.Name("txtPwd2"), "newpw1" } });
+
+            Assert.EndsWith("/login.aspx", browser.Url.ToLower());
+            Assert.Equal(Md5("newpw1"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URPWD1'"));
+            Assert.EndsWith("/Login.aspx", StartTests.LogIn(site, "URPWD1", "oldpw1").Url);
+            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "URPWD1", "newpw1").Url);
+        }
+
+        [Fact]
+        public void ChangePasswordIsRefusedForAWrongOldPasswordOrADifferentRepeat()
+        {
+            User("URPWD2", "oldpw2");
+            Browser browser = StartTests.LogIn(site, "URPWD2", "oldpw2");
+            browser.Get("/WebPage/PwdModify.aspx?ID=40");
+            Assert.Contains("value=\"URPWD2\"", browser.Html);
+            Press(browser, "btnPwdModify", new Dictionary<string, string> {
+                { browser.Name("txtPwdOld"), "wrong" }, { browser.Name("txtPwd1"), "n2" }, { browser.Name("txtPwd2"), "n2" } });
+            Assert.Contains("old password is incorrect", browser.Text("lblMessage"));
+
+            Press(browser, "btnPwdModify", new Dictionary<string, string> {
+                { browser.Name("txtPwdOld"), "oldpw2" }, { browser.Name("txtPwd1"), "n2" }, { browser.Name("txtPwd2"), "n3" } });
+            Assert.Contains("do not match", browser.Text("lblMessage"));
+            Assert.Equal(Md5("oldpw2"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URPWD2'"));
+        }
+
+        [Fact]
+        public void RoleMenusAndToolbarRightsDecideTheMenuAndButtonsTheUserSees()
+        {
+            Role("URRIGHT");
+            User("URRIGHTU", "pw9", "URRIGHT");
+            Browser user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            Assert.DoesNotContain("UserManagement.aspx", user.Html);
+
+            Browser admin = StartTests.LogIn(site);
+            admin.Get("/WebPage/Roles.aspx?ID=42");
+            admin.Post(new Dictionary<string, string> { { admin.Name("ddlRoles"), "URRIGHT" } }, eventTarget: admin.Name("ddlRoles"));
+            Tick(admin, "treeT", "User management", true);
+            Tick(admin, "treeT", "System", true);
+            Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='URRIGHT' AND ToolbarAuth IS NULL")));
+            Match node = Regex.Match(admin.Html, "__doPostBack\\(&#39;([^&]*\\$treeT)&#39;,&#39;([^&]*)&#39;\\)\">User management</a>");
+            admin.Post(null, eventTarget: node.Groups[1].Value, eventArgument: node.Groups[2].Value);
+            Tick(admin, "treeTAuth", "Add", true);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='URRIGHT' AND MenuID=44 AND ToolbarAuth='A'")));
+
+            user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            Assert.Contains("/WebPage/UserManagement.aspx?ID=44", user.Html);
+            user.Get("/WebPage/UserManagement.aspx?ID=44");
+            Assert.Contains("var AuthNOs = [\"A\"];", user.Html);
+
+            Tick(admin, "treeTAuth", "Add", false);
+            user.Get("/WebPage/UserManagement.aspx?ID=44");
+            Assert.Contains("var AuthNOs = [];", user.Html);
+            Tick(admin, "treeT", "User management", false);
+            user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            Assert.DoesNotContain("UserManagement.aspx", user.Html);
+        }
+
+        /// <summary>Ticks or unticks the check box of a tree node (by its text) and posts back, as setTreeNodeNewEvent does.</summary>
+        private static void Tick(Browser browser, string tree, string text, bool check)
+        {
+            Match m = Regex.Match(browser.Html, "<input name=\"([^\"]*_" + tree + "_cs_[0-9_]+)\" type=\"checkbox\"( checked=\"checked\")? /><a[^>]*>" + Regex.Escape(text) + "</a>");
+            Assert.True(m.Success, "No node " + text + " in " + tree + "\n" + browser.Html);
+            Assert.NotEqual(check, m.Groups[2].Success);
+            browser.Post(new Dictionary<string, string> { { m.Groups[1].Value, check ? "on" : null } }, eventTarget: m.Groups[1].Value);
+        }
+
+        #endregion
+
+        [Fact]
+        public void WebServiceAnswersSoapCallsForUsersRolesAndMachines()
+        {
+            Role("URSOAP");
+            User("URSOAPU", role: "URSOAP");
+            Assert.Contains("URSOAPU", Soap("sysGetUser", "<UserID>URSOAP</UserID><isDefault>false</isDefault>"));
+            Assert.Contains(Md5("pw1"), Soap("sysGetUserInfo", "<UserID>URSOAPU</UserID>"));
+            Assert.Contains("URSOAP", Soap("sysGetRolesByUser", "<UserID>URSOAPU</UserID>"));
+            Assert.Contains("Name URSOAP", Soap("sysGetUserRole", ""));
+            string machines = Soap("sysGetMachineInfo", "<Corp>1</Corp>");
+            Assert.Contains("AWS01", machines);
+            Assert.Contains("MWS01", machines);
+            string wsdl = new Browser(site.BaseUrl).Get("/WebService/WebManageService.asmx?wsdl");
+            Assert.Contains("mwsGetFormula2ByMachine", wsdl);
+        }
+    }
+}
