@@ -9,9 +9,10 @@ cp 004_AutoScaleWeb/web/node_modules/jquery/dist/jquery.min.js 004_AutoScaleWeb/
 dotnet build AutoScaleWeb.sln -nologo -v q -clp:ErrorsOnly
 [ "${1:-}" = "--no-test" ] && exit 0
 dotnet build tests/AutoScaleWeb.Tests.csproj -nologo -v q -clp:ErrorsOnly
-runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
+# the runner sits beside the tests and runs them in its own domain (-noappdomain: Mono can hang unloading one)
+cp -n "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.* tests/bin/
 set +e
-mono "$runner" tests/bin/AutoScaleWeb.Tests.dll -parallel none "$@" | tee /tmp/autoscaleweb-tests.log
+mono tests/bin/xunit.console.exe tests/bin/AutoScaleWeb.Tests.dll -parallel none -noappdomain "$@" | tee /tmp/autoscaleweb-tests.log
 rc=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E 'Total: [0-9]+' /tmp/autoscaleweb-tests.log | tail -1)

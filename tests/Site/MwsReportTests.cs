@@ -193,6 +193,8 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal("/20", b.Text("lblTotal"));
             b.Post(null, b.Name("btnAdd"));
             Assert.Equal("10", Value(b, "txtCurrentCursorX"));
+            b.Post(null, b.Name("btnExport"));
+            Assert.Contains(wo, b.Text("chartCurveGraph"));
 
             b.Get("/WebPage/mws_Rpt_WOBatchCurveComparison.aspx?WorkOrderNo1=" + wo + "&Batch1=1&FCode1=F1&FName1=N1&WorkOrderNo2="
                 + wo + "&Batch2=2&FCode2=F1&FName2=N1&CurveType=Pressure&CurveTypeText=Pressure");

@@ -21,7 +21,7 @@ namespace AutoScaleWeb.Tests.Site
         public int SqlPort { get; private set; }
         public string WebRoot { get; private set; }
         private readonly string work;
-        private Process sql, device, fastcgi, nginx;
+        private Process sql, device, display, fastcgi, nginx;
 
         public SiteFixture()
         {
@@ -49,8 +49,12 @@ namespace AutoScaleWeb.Tests.Site
             File.WriteAllText(Path.Combine(WebRoot, "web.config"), config);
 
             int fcgiPort = FreePort(), webPort = FreePort();
+            // the curve pages' export opens a Windows Forms save dialog on the server: it gets a virtual display
+            int screen = 100 + fcgiPort % 800;
+            display = Start("Xvfb", ":" + screen + " -nolisten tcp", work, "xvfb.log");
             var fcgiInfo = Info("fastcgi-mono-server4", string.Format("/applications=/:\"{0}\" /socket=tcp:127.0.0.1:{1}", WebRoot, fcgiPort), WebRoot);
             fcgiInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            fcgiInfo.EnvironmentVariables["DISPLAY"] = ":" + screen;
             fastcgi = Start(fcgiInfo, "fastcgi.log");
             string nginxConf = File.ReadAllText(Path.Combine(Root, "host/nginx.conf"))
                 .Replace("@RUN@", work).Replace("@PORT@", webPort.ToString()).Replace("@FCGI@", fcgiPort.ToString());
@@ -87,7 +91,7 @@ namespace AutoScaleWeb.Tests.Site
 
         public void Dispose()
         {
-            foreach (var p in new[] { nginx, fastcgi, device, sql })
+            foreach (var p in new[] { nginx, fastcgi, display, device, sql })
             {
                 try { if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(5000); } } catch { }
             }
@@ -187,7 +191,7 @@ namespace AutoScaleWeb.Tests.Site
 
         private static string FindRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(typeof(SiteFixture).Assembly.Location);
             while (dir != null && !File.Exists(Path.Combine(dir, "AutoScaleWeb.sln"))) dir = Path.GetDirectoryName(dir);
             return dir;
         }
