@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace AutoScaleWeb.Tests.Site
@@ -38,6 +41,71 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("AWS01", browser.Html);
             Assert.Contains("MWS01", browser.Html);
             Assert.Contains("AW-START-1", browser.Html);
+        }
+
+        [Fact]
+        public void ChoosingTheMwsMachineListsItsWorkOrdersAndMenu()
+        {
+            site.Execute("AMMWS", "INSERT INTO t_MFG_WorkOrder (WorkOrderNo, BU_Code, FormDate, ProductNo, MachineID, TargetBatchNum, OrderState, SortID)"
+                + " VALUES ('MW-START-1', '1', CONVERT(varchar(10), GETDATE(), 120), 'P-START', 2, 5, 2, -1000)");
+            Browser browser = LogIn(site);
+
+            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "MWS01" } }, eventTarget: browser.Name("ddlMachine"));
+
+            Assert.Contains("MW-START-1", browser.Html);
+            Assert.DoesNotContain("AW-START-1", browser.Html);
+            Assert.Contains("mws_WorkOrder.aspx", browser.Html);
+            Assert.DoesNotContain("aws_WorkOrder.aspx", browser.Html);
+        }
+
+        [Fact]
+        public void LogoutOnDesktopAndMobileEndsTheSession()
+        {
+            Browser browser = LogIn(site);
+            browser.Post(null, eventTarget: browser.Name("btnLoginOut"));
+            Assert.EndsWith("login.aspx", browser.Url.ToLower());
+            browser.Get("/WebPage/index.aspx");
+            Assert.Contains("txtPwd", browser.Html);
+
+            browser = LogIn(site);
+            browser.Get("/m/WebPage/Index.aspx");
+            browser.Post(null, eventTarget: browser.Name("btnLoginOut"));
+            browser.Get("/m/WebPage/Index.aspx");
+            Assert.EndsWith("login.aspx", browser.Url.ToLower());
+        }
+
+        /// <summary>Every page with markup opens for a logged-in user on its kind of machine, without an error page.</summary>
+        [Fact]
+        public void EveryPageOpensForALoggedInUser()
+        {
+            Browser browser = LogIn(site);
+            string web = Path.Combine(site.Root, "004_AutoScaleWeb/web");
+            var pages = Directory.GetFiles(web, "*.aspx", SearchOption.AllDirectories)
+                .Select(f => f.Substring(web.Length).Replace('\\', '/'))
+                .Where(p => !p.Contains("node_modules")).OrderBy(p => p.Contains("mws_")).ToList();
+            Assert.True(pages.Count > 60);
+            string machine = "";
+            var failed = new List<string>();
+            foreach (string page in pages)
+            {
+                string wanted = page.Contains("mws_") ? "MWS01" : "AWS01";
+                if (machine != wanted)
+                {
+                    browser.Get("/WebPage/index.aspx");
+                    browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), wanted } }, eventTarget: browser.Name("ddlMachine"));
+                    machine = wanted;
+                }
+                try
+                {
+                    browser.Get(page);
+                    if (browser.Html.Contains("Server Error in")) failed.Add(page);
+                }
+                catch (Exception ex)
+                {
+                    failed.Add(page + ": " + ex.Message.Split('\n')[0]);
+                }
+            }
+            Assert.Empty(failed);
         }
 
         [Fact]
