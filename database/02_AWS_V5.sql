@@ -308,37 +308,8 @@ GO
 CREATE PROCEDURE p_ICreateWorkOrderNo
     @WOGUID varchar(32)
 AS
--- integrated-mode twin of p_CreateWorkOrderNo
-DECLARE @id int
-DECLARE @FormulaGUID varchar(32)
-DECLARE @FormulaCode varchar(50)
-DECLARE @Corp varchar(30)
-DECLARE @MachineID int
-DECLARE @Prefix varchar(20)
-DECLARE @Seq int
-DECLARE @SortID int
-DECLARE @WorkOrderNo varchar(50)
-SELECT @id = id, @FormulaGUID = FormulaGUID, @Corp = BU_Code, @MachineID = MachineID FROM AWS_V5.dbo.t_MFG_WorkOrder WHERE WOGUID = @WOGUID
-SELECT @FormulaCode = FormulaCode FROM AWS_V5.dbo.t_MFG_Formula WHERE [GUID] = @FormulaGUID
-SET @Prefix = 'AW' + REPLACE(CONVERT(varchar(10), GETDATE(), 120), '-', '')
-SELECT @Seq = ISNULL(MAX(CAST(RIGHT(WorkOrderNo, 4) AS int)), 0) + 1 FROM AWS_V5.dbo.t_MFG_WorkOrder WHERE WorkOrderNo LIKE @Prefix + '%'
-SET @WorkOrderNo = @Prefix + RIGHT('000' + CAST(@Seq AS varchar(10)), 4)
-SELECT @SortID = ISNULL(MAX(SortID), 0) + 1 FROM AWS_V5.dbo.t_MFG_WorkOrder
-UPDATE AWS_V5.dbo.t_MFG_WorkOrder
-   SET WorkOrderNo = @WorkOrderNo,
-       SortID = @SortID,
-       OrderState = ISNULL(OrderState, 1),
-       FinishBatchNum = ISNULL(FinishBatchNum, 0),
-       FormDate = DATEADD(DAY, 0, DATEDIFF(DAY, 0, ISNULL(FormDate, GETDATE()))),
-       UpdateTime = GETDATE()
- WHERE id = @id
-INSERT INTO AWS_V5.dbo.t_MFG_WorkOrderFormula (WorkOrderNo, ChannelNo, MaterialNo, MaterialWeight, Speed2, Speed3, Inching, DropDiff, Tolerance, Corp, MachineID)
-SELECT @WorkOrderNo, b.BucketNo, e.MaterialNo, e.MaterialWeight, p.Speed2, p.Speed3, p.Inching, p.DropDiff, p.Tolerance, @Corp, @MachineID
-  FROM AWS_V5.dbo.t_MFG_FormulaEntry e
-  LEFT JOIN (SELECT PartNo, MIN(BucketNo) BucketNo FROM AWS_V5.dbo.t_BAS_Buckets GROUP BY PartNo) b ON b.PartNo = e.MaterialNo
-  LEFT JOIN (SELECT MaterialNo, MAX(Speed2) Speed2, MAX(Speed3) Speed3, MAX(Inching) Inching, MAX(DropDiff) DropDiff, MAX(Tolerance) Tolerance
-               FROM AWS_V5.dbo.t_MFG_FormulaParameter WHERE FormulaCode = @FormulaCode GROUP BY MaterialNo) p ON p.MaterialNo = e.MaterialNo
- WHERE e.MFormulaGUID = @FormulaGUID AND e.ValidFlag = 1
+-- integrated-mode twin of p_CreateWorkOrderNo: the work-order tables are the same, so it does the same work
+EXEC AWS_V5.dbo.p_CreateWorkOrderNo @WOGUID
 GO
 
 -- master data

@@ -424,38 +424,8 @@ GO
 CREATE PROCEDURE p_ICreateWorkOrderNo
     @WOGUID varchar(32)
 AS
--- integrated-mode twin of p_CreateWorkOrderNo
-DECLARE @id int
-DECLARE @FormulaGUID varchar(32)
-DECLARE @Prefix varchar(20)
-DECLARE @Seq int
-DECLARE @SortID int
-DECLARE @WorkOrderNo varchar(50)
-SELECT @id = id, @FormulaGUID = FormulaGUID FROM AMMWS.dbo.t_MFG_WorkOrder WHERE WOGUID = @WOGUID
-SET @Prefix = 'MW' + REPLACE(CONVERT(varchar(10), GETDATE(), 120), '-', '')
-SELECT @Seq = ISNULL(MAX(CAST(RIGHT(WorkOrderNo, 4) AS int)), 0) + 1 FROM AMMWS.dbo.t_MFG_WorkOrder WHERE WorkOrderNo LIKE @Prefix + '%'
-SET @WorkOrderNo = @Prefix + RIGHT('000' + CAST(@Seq AS varchar(10)), 4)
-SELECT @SortID = ISNULL(MAX(SortID), 0) + 1 FROM AMMWS.dbo.t_MFG_WorkOrder
-UPDATE AMMWS.dbo.t_MFG_WorkOrder
-   SET WorkOrderNo = @WorkOrderNo,
-       SortID = @SortID,
-       OrderState = ISNULL(OrderState, 1),
-       FinishBatchNum = ISNULL(FinishBatchNum, 0),
-       FormDate = DATEADD(DAY, 0, DATEDIFF(DAY, 0, ISNULL(FormDate, GETDATE()))),
-       UpdateTime = GETDATE()
- WHERE id = @id
-INSERT INTO AMMWS.dbo.t_MFG_WorkOrderFormula (WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight, Speed1, Speed2, DropDiff, Tolerance, Inch, WeighingSequenceNo)
-SELECT @WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight, Speed1, Speed2, DropDiff, Tolerance, Inch, WeighingSequenceNo
-  FROM AMMWS.dbo.t_MFG_FormulaEntry
- WHERE MFormulaGUID = @FormulaGUID AND ValidFlag = 1
-INSERT INTO AMMWS.dbo.t_MFG_WorkOrderProcess (WorkOrderNo, SN, StepNo, ConfigCode, ActionID, MixingTime, MixingTemp, RotateSpeed, Pressure, PlatformID, ClosingConditionID, TurningTimes, RisingTime, FallingTime)
-SELECT @WorkOrderNo, SN, StepNo, ConfigCode, ActionID, MixingTime, MixingTemp, RotateSpeed, Pressure, PlatformID, ClosingConditionID, TurningTimes, RisingTime, FallingTime
-  FROM AMMWS.dbo.t_MFG_FormulaProcess
- WHERE MFormulaGUID = @FormulaGUID
-INSERT INTO AMMWS.dbo.t_MFG_WorkOrderBlowdownRouting (WorkOrderNo, StepNo, ScaleNo, Interval)
-SELECT @WorkOrderNo, StepNo, ScaleNo, Interval
-  FROM AMMWS.dbo.t_MFG_FormulaBlowdownRouting
- WHERE MFormulaGUID = @FormulaGUID
+-- integrated-mode twin of p_CreateWorkOrderNo: the work-order tables are the same, so it does the same work
+EXEC AMMWS.dbo.p_CreateWorkOrderNo @WOGUID
 GO
 
 -- master data
