@@ -4,14 +4,10 @@ using System.Configuration;
 using System.Configuration.Internal;
 using System.Data;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using AutoScaleWeb.Common;
@@ -180,35 +176,17 @@ namespace AutoScaleWeb.Tests
     public class DatabaseFixture : IDisposable
     {
         private const string Key = "DECRYPT_KEY_PLACEHOLDER";
-        private readonly string data = Path.Combine(Path.GetTempPath(), "autoscaleweb-dbtests-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-        private readonly Process sql;
-        private readonly int port;
+        private readonly SqlStandIn sql = new SqlStandIn(Path.Combine(Path.GetTempPath(), "autoscaleweb-dbtests-" + Guid.NewGuid().ToString("N").Substring(0, 8)));
 
         public DatabaseFixture()
         {
-            string root = Path.GetDirectoryName(typeof(DatabaseFixture).Assembly.Location);
-            while (!File.Exists(Path.Combine(root, "AutoScaleWeb.sln"))) root = Path.GetDirectoryName(root);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            sql = Process.Start(new ProcessStartInfo("dotnet", string.Format("\"{0}\" --port {1} --data \"{2}\" --scripts \"{3}\"",
-                Path.Combine(root, "stubs/SqlServer/bin/Debug/SqlServer.dll"), port, data, Path.Combine(root, "database")))
-                { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            sql.BeginOutputReadLine(); sql.BeginErrorReadLine();   // its log is read, not kept, so that it never waits on a full pipe
-            for (DateTime until = DateTime.Now.AddSeconds(120); ; Thread.Sleep(300))
-            {
-                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); break; } }
-                catch { if (DateTime.Now > until || sql.HasExited) throw new Exception("The SQL stand-in did not start on port " + port); }
-            }
-
             // the first HttpRequest gives ConfigurationManager System.Web's configuration, which fails outside a web host, and
             // xunit runs with -noappdomain (no .config of the tests): the settings of web.config that DB reads are set here
             new HttpRequest("", "http://127.0.0.1/", "");
             var settings = new Settings();
             settings.AppSettings["connstring"] = Mtd.Encrypt(Key, "Data Source={0};Initial Catalog=AutoScaleWeb;User ID=sa;Password=AutoScale1");
-            settings.AppSettings["pcconnstring"] = Mtd.Encrypt(Key, "Data Source={0}," + port + ";Initial Catalog={1};User ID=sa;Password=AutoScale1");
-            settings.AppSettings["DBIP"] = "127.0.0.1," + port;
+            settings.AppSettings["pcconnstring"] = Mtd.Encrypt(Key, "Data Source={0}," + sql.Port + ";Initial Catalog={1};User ID=sa;Password=AutoScale1");
+            settings.AppSettings["DBIP"] = "127.0.0.1," + sql.Port;
             typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, settings);
         }
 
@@ -226,14 +204,14 @@ namespace AutoScaleWeb.Tests
         /// <summary>Runs T-SQL on a catalog, as the machines do when they write records.</summary>
         public void Execute(string catalog, string text)
         {
-            using (var conn = Open(catalog)) new SqlCommand(text, conn).ExecuteNonQuery();
+            sql.Execute(catalog, text);
         }
 
         /// <summary>The rows of a query as "a/b,c/d" (NULL as empty, numbers without trailing zeros).</summary>
         public string Text(string catalog, string query)
         {
             var table = new DataTable();
-            using (var conn = Open(catalog)) new SqlDataAdapter(query, conn).Fill(table);
+            using (var conn = sql.Open(catalog)) new SqlDataAdapter(query, conn).Fill(table);
             return Text(table);
         }
 
@@ -249,17 +227,10 @@ namespace AutoScaleWeb.Tests
             return v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(v, CultureInfo.InvariantCulture);
         }
 
-        private SqlConnection Open(string catalog)
-        {
-            var conn = new SqlConnection("Data Source=127.0.0.1," + port + ";Initial Catalog=" + catalog + ";User ID=sa;Password=AutoScale1");
-            conn.Open();
-            return conn;
-        }
 
         public void Dispose()
         {
-            try { if (!sql.HasExited) { sql.Kill(); sql.WaitForExit(5000); } } catch { }
-            try { Directory.Delete(data, true); } catch { }
+            sql.Dispose();
         }
     }
 }

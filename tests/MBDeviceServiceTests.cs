@@ -114,7 +114,7 @@ namespace AutoScaleWeb.Tests
             modbus.ReadSeriesDataComplete += (sender, values) => delivered = true;
 
             Assert.Empty(new MBCommon().GetSeriesPointValue(exceptionReply, CommandCode.ReadHoldingRegisters, "D00000", 1));
-            modbus.ReadSeriesData("127.0.0.1", FreePort(), "1", CommandCode.ReadCoils, "M0001", 8);
+            modbus.ReadSeriesData("127.0.0.1", SqlStandIn.FreePort(), "1", CommandCode.ReadCoils, "M0001", 8);
 
             string errors = LogText("Readme\\ModbusProtocolError\\").Substring(mark);
             Assert.False(delivered);
@@ -149,15 +149,6 @@ namespace AutoScaleWeb.Tests
             return condition();
         }
 
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>
         /// stubs/ModbusDevice started on a free port; Lines holds what it printed.
         /// </summary>
@@ -165,13 +156,11 @@ namespace AutoScaleWeb.Tests
         {
             private readonly Process process;
             private readonly List<string> lines = new List<string>();
-            public readonly int Port = FreePort();
+            public readonly int Port = SqlStandIn.FreePort();
 
             public Device(params string[] sets)
             {
-                string root = AppDomain.CurrentDomain.BaseDirectory;
-                while (root != null && !Directory.Exists(Path.Combine(root, "stubs", "ModbusDevice"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-                string exe = Path.Combine(root ?? ".", "stubs", "ModbusDevice", "bin", "ModbusDevice.exe");
+                string exe = Path.Combine(SqlStandIn.Root, "stubs", "ModbusDevice", "bin", "ModbusDevice.exe");
                 Assert.True(File.Exists(exe), exe + " is missing: dotnet build stubs/ModbusDevice/ModbusDevice.csproj");
 
                 process = new Process

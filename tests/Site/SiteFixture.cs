@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using AutoScaleWeb.Common;
-using System.Data.SqlClient;
 
 namespace AutoScaleWeb.Tests.Site
 {
@@ -16,28 +15,23 @@ namespace AutoScaleWeb.Tests.Site
     /// </summary>
     public class SiteFixture : IDisposable
     {
-        public string Root { get; private set; }
+        public string Root { get { return SqlStandIn.Root; } }
         public string BaseUrl { get; private set; }
-        public int SqlPort { get; private set; }
+        public int SqlPort { get { return sql.Port; } }
         public string WebRoot { get; private set; }
         private readonly string work;
-        private Process sql, device, display, fastcgi, nginx;
+        private readonly SqlStandIn sql;
+        private Process device, display, fastcgi, nginx;
 
         public SiteFixture()
         {
-            Root = FindRoot();
             work = Path.Combine(Path.GetTempPath(), "autoscaleweb-tests-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            Directory.CreateDirectory(Path.Combine(work, "sql"));
             Directory.CreateDirectory(Path.Combine(work, "tmp"));
+            sql = new SqlStandIn(Path.Combine(work, "sql"));
 
-            SqlPort = FreePort();
-            sql = Start("dotnet", string.Format("\"{0}\" --port {1} --data \"{2}\" --scripts \"{3}\"",
-                Path.Combine(Root, "stubs/SqlServer/bin/Debug/SqlServer.dll"), SqlPort, Path.Combine(work, "sql"), Path.Combine(Root, "database")), Root, "sqlserver.log");
-            WaitForPort(SqlPort, 120);
-
-            int devicePort = FreePort();
+            int devicePort = SqlStandIn.FreePort();
             device = Start("mono", string.Format("\"{0}\" --port {1}", Path.Combine(Root, "stubs/ModbusDevice/bin/ModbusDevice.exe"), devicePort), Root, "device.log");
-            WaitForPort(devicePort, 60);
+            SqlStandIn.WaitForPort(devicePort, 60);
 
             WebRoot = Path.Combine(work, "web");
             CopyWebRoot(Path.Combine(Root, "004_AutoScaleWeb/web"), WebRoot);
@@ -48,7 +42,7 @@ namespace AutoScaleWeb.Tests.Site
             config = ReplaceSetting(config, "MachinePort", devicePort.ToString());
             File.WriteAllText(Path.Combine(WebRoot, "web.config"), config);
 
-            int fcgiPort = FreePort(), webPort = FreePort();
+            int fcgiPort = SqlStandIn.FreePort(), webPort = SqlStandIn.FreePort();
             // the curve pages' export opens a Windows Forms save dialog on the server: it gets a virtual display
             int screen = 100 + fcgiPort % 800;
             display = Start("Xvfb", ":" + screen + " -nolisten tcp", work, "xvfb.log");
@@ -61,40 +55,33 @@ namespace AutoScaleWeb.Tests.Site
             File.WriteAllText(Path.Combine(work, "nginx.conf"), nginxConf);
             nginx = Start("nginx", string.Format("-c \"{0}\" -p \"{1}\"", Path.Combine(work, "nginx.conf"), work), work, "nginx.log");
             BaseUrl = "http://127.0.0.1:" + webPort;
-            WaitForPort(webPort, 30);
+            SqlStandIn.WaitForPort(webPort, 30);
             WaitForSite(240);
         }
 
         /// <summary>Runs T-SQL on a catalog of the stand-in, as the machines do when they write records.</summary>
-        public int Execute(string catalog, string sql)
+        public int Execute(string catalog, string text)
         {
-            using (var conn = new SqlConnection(ConnectionString(catalog)))
-            {
-                conn.Open();
-                return new SqlCommand(sql, conn).ExecuteNonQuery();
-            }
+            return sql.Execute(catalog, text);
         }
 
-        public object Scalar(string catalog, string sql)
+        public object Scalar(string catalog, string text)
         {
-            using (var conn = new SqlConnection(ConnectionString(catalog)))
-            {
-                conn.Open();
-                return new SqlCommand(sql, conn).ExecuteScalar();
-            }
+            return sql.Scalar(catalog, text);
         }
 
         public string ConnectionString(string catalog)
         {
-            return string.Format("Data Source=127.0.0.1,{0};Initial Catalog={1};User ID=sa;Password=AutoScale1", SqlPort, catalog);
+            return sql.ConnectionString(catalog);
         }
 
         public void Dispose()
         {
-            foreach (var p in new[] { nginx, fastcgi, display, device, sql })
+            foreach (var p in new[] { nginx, fastcgi, display, device })
             {
                 try { if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(5000); } } catch { }
             }
+            sql.Dispose();
             try { Directory.Delete(work, true); } catch { }
         }
 
@@ -147,26 +134,6 @@ namespace AutoScaleWeb.Tests.Site
             try { return File.ReadAllText(Path.Combine(work, name)); } catch { return ""; }
         }
 
-        private static void WaitForPort(int port, int seconds)
-        {
-            DateTime until = DateTime.Now.AddSeconds(seconds);
-            while (DateTime.Now < until)
-            {
-                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return; } }
-                catch { Thread.Sleep(300); }
-            }
-            throw new Exception("Nothing answers on port " + port);
-        }
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         private ProcessStartInfo Info(string file, string args, string dir)
         {
             return new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -187,13 +154,6 @@ namespace AutoScaleWeb.Tests.Site
             p.BeginOutputReadLine();
             p.BeginErrorReadLine();
             return p;
-        }
-
-        private static string FindRoot()
-        {
-            string dir = Path.GetDirectoryName(typeof(SiteFixture).Assembly.Location);
-            while (dir != null && !File.Exists(Path.Combine(dir, "AutoScaleWeb.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
         }
     }
 }
