@@ -149,7 +149,7 @@ CREATE TABLE t_MFG_WeighingRecord (
     MaterialNo    varchar(50)   NULL,
     WeighingValue decimal(18,4) NULL,
     WeighTime     datetime      NULL DEFAULT GETDATE(),
-    IsError       bit           NULL DEFAULT 0,
+    IsError       int           NULL DEFAULT 0,
     IsValid       bit           NOT NULL DEFAULT 1,
     Corp          varchar(20)   NULL,
     MachineID     int           NULL

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using OpenQA.Selenium;
 using Xunit;
 
 namespace AutoScaleWeb.Tests.Site
@@ -245,6 +246,36 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal(0.25m, Number("SELECT MaterialWeight FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "' AND MaterialNo = 'SA'"));
             Assert.Equal(0.05m, Number("SELECT Speed2 FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-EADD' AND MaterialNo = 'SA'"));
             Assert.Equal(0.255m, Number("SELECT MaterialTotalWeight FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
+        }
+
+        /// <summary>The page selects the formula row again after each post back (gvRowSelect), so its entries stay listed.</summary>
+        [Fact]
+        public void DesktopListsTheEntriesAfterAnEntryIsAddedAndKeepsManualScaleButtonsHidden()
+        {
+            Formula("AF-JS", "G01", "ZNO:0.005");
+            site.Execute("AutoScaleWeb", "UPDATE t_BAS_EquipsConfig_Web SET IsOnLineManualScale = 0 WHERE EquipID = 1");
+            try
+            {
+                using (var chrome = new Chrome(site))
+                {
+                    chrome.Click(chrome.Driver.FindElement(By.CssSelector("[id$='ddlMachine'] option[value='AWS01']")));
+                    chrome.Go("/WebPage/aws_Formula.aspx?ID=11");
+                    chrome.El("txtFormulaCode").SendKeys("AF-JS");
+                    chrome.Click(chrome.El("lbtnFormulaCode"));
+                    Assert.Equal("ZNO-Zinc oxide", chrome.Cell("gvFormulaEntry", 0, 0));
+
+                    chrome.Click(chrome.Driver.FindElement(By.CssSelector("[data-pop='EntryAddPopX']")));
+                    chrome.Click(chrome.Driver.FindElement(By.CssSelector("[id$='ucAwsFormulaEntryAdd_ddlMaterialNo'] option[value='CZ']")));
+                    chrome.El("ucAwsFormulaEntryAdd_txtWeight").SendKeys("250");
+                    chrome.Click(chrome.El("ucAwsFormulaEntryAdd_Button1"));
+                    Assert.Equal("CZ-Accelerator CZ", chrome.Cell("gvFormulaEntry", 1, 0));
+                    Assert.False(chrome.Driver.FindElement(By.CssSelector(".manual-scale")).Displayed);
+                }
+            }
+            finally
+            {
+                site.Execute("AutoScaleWeb", "UPDATE t_BAS_EquipsConfig_Web SET IsOnLineManualScale = 1 WHERE EquipID = 1");
+            }
         }
 
         [Fact]

@@ -130,6 +130,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains(">note AR-WB-1<", browser.Html);
             Assert.Contains(">AR-WB-1-M1<", browser.Html);              // trace barcode
             Assert.Contains(">203.4<", browser.Html);                   // weighing record of batch 1
+            Assert.True(browser.Checked("chkMeasuringError_0"));
             Assert.Contains(">Zinc oxide<", browser.Html);
 
             browser.Post(null, P + "btnPrintWorkOrder");
@@ -168,6 +169,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("ZNO", browser.Html);
             browser.Post(null, P + "RptWorkOrderParams$ctl00$btnWeighing");
             Assert.Contains("203.4", browser.Html);
+            Assert.True(browser.Checked("cbError_0"));
             browser.Post(null, P + "RptWorkOrderParams$ctl00$btnAlarm");
             Assert.Contains("Weight out of tolerance", browser.Html);
             browser.Post(null, P + "RptWorkOrderParams$ctl00$btnBatch");

@@ -92,6 +92,14 @@ namespace AutoScaleWeb.Tests.Site
             return m.Success ? HttpUtility.HtmlDecode(Regex.Replace(m.Groups[3].Value, "<[^>]*>", "")).Trim() : null;
         }
 
+        /// <summary>Whether the check box whose id ends with the given control id is ticked.</summary>
+        public bool Checked(string id)
+        {
+            Match m = Regex.Match(Html, "<input[^>]*id=\"([^\"]*_)?" + Regex.Escape(id) + "\"[^>]*>", RegexOptions.IgnoreCase);
+            if (!m.Success) throw new Exception("No control " + id + " on " + Url);
+            return Regex.IsMatch(m.Value, "\\schecked", RegexOptions.IgnoreCase);
+        }
+
         private string Value(string name)
         {
             Match m = Regex.Match(Html, "<input[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>", RegexOptions.IgnoreCase);

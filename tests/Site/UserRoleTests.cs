@@ -5,6 +5,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using OpenQA.Selenium;
 using Xunit;
 
 namespace AutoScaleWeb.Tests.Site
@@ -354,6 +355,26 @@ namespace AutoScaleWeb.Tests.Site
             Tick(admin, "treeT", "User management", false);
             user = StartTests.LogIn(site, "URRIGHTU", "pw9");
             Assert.DoesNotContain("UserManagement.aspx", user.Html);
+        }
+
+        [Fact]
+        public void AButtonTheRoleWithholdsStaysHiddenAfterAPostBack()
+        {
+            Role("URJS");
+            foreach (string menu in new[] { "4, NULL", "44, NULL", "44, 'A'" })
+                site.Execute(Web, "INSERT INTO t_SYS_RoleMenuMap_Web (RoleCode, MenuID, ToolbarAuth) VALUES ('URJS', " + menu + ")");
+            User("URJSU", "pw8", "URJS");
+            using (var chrome = new Chrome(site, "URJSU", "pw8"))
+            {
+                chrome.Go("/WebPage/UserManagement.aspx?ID=44");
+                chrome.El("txtUserID").SendKeys("URJSU");
+                chrome.Click(chrome.El("lbtnUserID"));
+                Assert.Equal("URJSU", chrome.Cell("gvUserManage", 0, 0));
+                chrome.Click(chrome.El("gvUserManage").FindElement(By.XPath("./tbody/tr[td]")));
+
+                Assert.True(chrome.Driver.FindElement(By.CssSelector("[data-pop='UserAddPopX']")).Displayed);
+                Assert.False(chrome.El("btnDelete").Displayed);
+            }
         }
 
         /// <summary>Ticks or unticks the check box of a tree node (by its text) and posts back, as setTreeNodeNewEvent does.</summary>

@@ -149,16 +149,16 @@ function EmptyAndShow(name, divId) {
 
 /* ---------- rights and machine options ---------- */
 
-// Hide the toolbar buttons whose right (data-auth) the user lacks.
+// Hide the toolbar buttons whose right (data-auth) the user lacks. The rule stands in the
+// page's head, so it also hides them when a partial post back renders them again.
 function ShowAuth() {
     if (!Array.isArray(window.AuthNOs)) { return; }
-    $('[data-auth]').each(function () {
-        if (window.AuthNOs.indexOf($(this).attr('data-auth')) < 0) { $(this).hide(); }
-    });
+    var held = $.map(window.AuthNOs, function (a) { return ':not([data-auth="' + a + '"])'; }).join('');
+    $('<style>[data-auth]' + held + '{display:none}</style>').appendTo('head');
 }
 
-// The machine is not an online manual scale: hide the manual-scale buttons.
-function IsOnLineManualScale() { $('.manual-scale').hide(); }
+// The machine is not an online manual scale: hide the manual-scale buttons (a rule, as ShowAuth).
+function IsOnLineManualScale() { $('<style>.manual-scale{display:none}</style>').appendTo('head'); }
 
 /* ---------- grids ---------- */
 
@@ -168,14 +168,27 @@ function rowSelect(row) {
 
 function rowMouseDown(evt, row) { rowSelect(row); }
 
-// Select data row number <index> of the grid whose client id is <gridId>.
+// Select data row number <index> of the grid whose client id is <gridId> as a click on it
+// does (its onclick posts Select$n), so the page loads what that row shows. While another
+// partial post back runs, the click waits for its end.
 function gvRowSelect(gridId, index) {
+    var prm = Sys.WebForms.PageRequestManager.getInstance();
+    if (prm.get_isInAsyncPostBack()) {
+        prm.add_endRequest(function later() {
+            prm.remove_endRequest(later);
+            gvRowSelect(gridId, index);
+        });
+        return;
+    }
     var grid = aswEl(gridId);
     var table = grid.is('table') ? grid : grid.find('table').first();
     var rows = table.children('tbody').children('tr').filter(function () {
         return $(this).children('td').length > 0 && !$(this).hasClass('pager');
     });
-    if (index >= 0 && index < rows.length) { rowSelect(rows[index]); }
+    if (index >= 0 && index < rows.length) {
+        rowSelect(rows[index]);
+        rows[index].click();
+    }
 }
 
 // Keep the scroll position of a scrolling block across post backs.

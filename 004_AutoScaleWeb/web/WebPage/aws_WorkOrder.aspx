@@ -14,7 +14,7 @@
     <asp:ScriptManager ID="ScriptManager1" runat="server">
     </asp:ScriptManager>
     <%-- the user's toolbar rights of this menu (?ID=), read by ShowAuth() --%>
-    <script type="text/javascript"><%= AuthNOs == null ? "" : "var AuthNOs = ['" + string.Join("','", AuthNOs) + "'];" %></script>
+    <script type="text/javascript">var AuthNOs = <%= Newtonsoft.Json.JsonConvert.SerializeObject(AuthNOs ?? new string[0]) %>;</script>
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
         <ContentTemplate>
             <%-- helpers: lnkSearch_S re-reads the list, EmptyBtn clears the dialog named by hideValue, btnMessage shows the message (ShowMessageBtn) --%>

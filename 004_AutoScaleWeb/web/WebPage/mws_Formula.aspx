@@ -13,7 +13,7 @@
 <%@ Register Src="~/ucControls/ucMwsFormulaProcessEdit.ascx" TagPrefix="uc" TagName="ucMwsFormulaProcessEdit" %>
 
 <asp:Content ID="ContentHead" ContentPlaceHolderID="cphPageHead" runat="server">
-    <script type="text/javascript">var AuthNOs = <%= Newtonsoft.Json.JsonConvert.SerializeObject(AuthNOs) %>;</script>
+    <script type="text/javascript">var AuthNOs = <%= Newtonsoft.Json.JsonConvert.SerializeObject(AuthNOs ?? new string[0]) %>;</script>
 </asp:Content>
 <asp:Content ID="ContentBody" ContentPlaceHolderID="cphPageBody" runat="server">
     <%-- the grids post Select$n from their rows (GetPostBackClientHyperlink registers no event validation) --%>

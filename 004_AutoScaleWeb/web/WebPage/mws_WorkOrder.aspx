@@ -15,7 +15,7 @@
     <asp:ScriptManager ID="ScriptManager1" runat="server">
     </asp:ScriptManager>
     <%-- the user's toolbar rights of this menu (?ID=), read by ShowAuth() --%>
-    <script type="text/javascript"><%= AuthNOs == null ? "" : "var AuthNOs = ['" + string.Join("','", AuthNOs) + "'];" %></script>
+    <script type="text/javascript">var AuthNOs = <%= Newtonsoft.Json.JsonConvert.SerializeObject(AuthNOs ?? new string[0]) %>;</script>
     <asp:UpdatePanel ID="UpdatePanelWork" runat="server">
         <ContentTemplate>
             <%-- EmptyBtn: clears the add dialog, or (hideValue = WorkOrderModBatch) resets the batch dialog --%>

@@ -61,7 +61,7 @@
                                                 <tr>
                                                     <th><asp:Label ID="lbSettingValue" runat="server" Text="SettingValue"></asp:Label></th>
                                                     <th><asp:Label ID="lbTolerance" runat="server" Text="Tolerance"></asp:Label></th>
-                                                    <th><asp:Label ID="lbWeighingValue" runat="server" Text="RecheckingValue"></asp:Label></th>
+                                                    <th><asp:Label ID="lbWeighingValue" runat="server" Text="WeighingValue"></asp:Label></th>
                                                 </tr>
                                                 <asp:Repeater ID="RptWeighingRecheck3" runat="server" DataSource='<%# Eval("WeighingStep") %>'>
                                                     <ItemTemplate>
