@@ -180,6 +180,13 @@ namespace AutoScaleWeb.Tests.Site
             NoError(browser);
             Assert.EndsWith("aws_Rpt_WorkOrderBatch.aspx", browser.Url);
             Assert.Contains("AR-WM-5", browser.Html);
+
+            browser = Mobile("aws_Rpt_WorkOrderBatch.aspx");     // a new session whose search fills no page
+            Search(browser, "btnQuery", "2021-03-10", "txtWorkOrderNo", "AR-WM-2");
+            browser.Get("/m/WebPage/aws_Rpt_WorkOrderParams.aspx?wo=AR-WM-2");
+            browser.Post(null, eventTarget: browser.Name("lbBack"));
+            NoError(browser);
+            Assert.Equal("1", browser.Text("lbRecord"));
         }
 
         [Fact]

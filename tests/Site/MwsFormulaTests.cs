@@ -408,6 +408,19 @@ namespace AutoScaleWeb.Tests.Site
         }
 
         [Fact]
+        public void MobileSavingAnEntrySetsTheTotalWeightToTheSumOfTheEntries()
+        {
+            string guid = NewFormula("MF-M-TOT");
+            NewEntry(guid, "N330", 1, 1, 5);
+            NewEntry(guid, "N660", 1, 2, 5);
+            Browser b = MobileFormula("MF-M-TOT", "btnEntry", "/m/WebPage/mws_FormulaEntry.aspx");
+            var fields = b.Fields();
+            fields[ItemField(b, "txtWeight")] = "8";
+            b.Post(fields, ItemButton(b, "btnSave"));
+            Assert.Equal("13", Scalar("SELECT CAST(CAST(MaterialTotalWeight AS float) AS varchar) FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
+        }
+
+        [Fact]
         public void MobileAddsEditsMovesAndDeletesProcessSteps()
         {
             string guid = NewFormula("MF-M-PRC");

@@ -139,6 +139,11 @@ namespace AutoScaleWeb.Tests.Site
             int before = ExportedImages();
             b.Post(null, b.Name("btnExport"));
             Assert.True(ExportedImages() > before);
+
+            b.Post(new Dictionary<string, string> { { b.Name("ddlBatch"), "2" } }, eventTarget: b.Name("ddlBatch"));
+            b.Post(null, b.Name("btnBatchCurve"));
+            Assert.Contains("Batch:2", b.Text("chartCurveGraph"));
+            Assert.Contains("Pressure:28", b.Text("chartCurveGraph"));   // batch 2's first point
         }
 
         [Fact]

@@ -252,9 +252,10 @@ namespace AutoScaleWeb.Tests.Site
         }
 
         [Fact]
-        public void DeleteRoleWarnsWhileUsersHoldItAndRemovesItsUserLinks()
+        public void DeleteRoleWarnsWhileUsersHoldItAndRemovesItsUserLinksAndMenuRights()
         {
             Role("URDELR");
+            site.Execute(Web, "INSERT INTO t_SYS_RoleMenuMap_Web (RoleCode, MenuID, ToolbarAuth) VALUES ('URDELR', 44, 'A')");
             User("URDELRU", role: "URDELR");
             Browser browser = StartTests.LogIn(site);
             browser.Get("/WebPage/RoleManagement.aspx?ID=41");
@@ -266,6 +267,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.DoesNotContain(">URDELR</td>", browser.Html);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleList WHERE RoleNo='URDELR'")));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE RoleCode='URDELR'")));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='URDELR'")));
         }
 
         #endregion

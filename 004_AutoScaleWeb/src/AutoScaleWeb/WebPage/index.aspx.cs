@@ -44,9 +44,9 @@ namespace AutoScaleWeb.WebPage
                         return;
                     }
                     #endregion
+                    SetGVHeaderText();
                     BindWorkOrder();
                 }
-                SetGVHeaderText();
             }
             catch (Exception ex)
             {

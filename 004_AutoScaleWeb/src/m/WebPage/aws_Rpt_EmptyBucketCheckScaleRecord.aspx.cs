@@ -116,7 +116,7 @@ namespace AutoScaleWeb.m.WebPage
                     int scaleNo = int.Parse(dr["ScaleNo"].ToString());
                     if (endTime != datestr)
                     {
-                        emptyAlarm = new AlarmListModel(datestr, dr["Tolerance"].ToString(), new List<AlarmScaleNoModel>());
+                        emptyAlarm = new AlarmListModel(dr["Tolerance"].ToString(), datestr, new List<AlarmScaleNoModel>());
                         rptSource.Add(emptyAlarm);
 
                         emptyAlarmScale = new AlarmScaleNoModel(scaleNo, new List<AlarmModel>());

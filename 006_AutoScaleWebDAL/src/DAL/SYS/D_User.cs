@@ -507,6 +507,9 @@ namespace AutoScaleWeb.DAL.SYS
                 sb.AppendFormat("delete from t_SYS_UserRoleMap_Web where RoleCode='{0}'", SqlText(RoleNo));
                 arl.Add(sb.ToString());
                 sb.Clear();
+                sb.AppendFormat("delete from t_SYS_RoleMenuMap_Web where RoleCode='{0}'", SqlText(RoleNo));
+                arl.Add(sb.ToString());
+                sb.Clear();
                 sb.AppendFormat("delete from t_SYS_RoleList  where RoleNo='{0}'", SqlText(RoleNo));
                 arl.Add(sb.ToString());
                 sb.Clear();

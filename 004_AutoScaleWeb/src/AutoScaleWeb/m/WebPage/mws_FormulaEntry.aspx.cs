@@ -71,6 +71,7 @@ namespace AutoScaleWeb.m.WebPage
                 Mtd mc = new Mtd();
                 FormulaModel FormulaM = new FormulaModel();
                 FormulaEntryModel FormulaEntryM = new FormulaEntryModel();
+                decimal MaterialTotalWeight = 0;
 
                 ViewState["sender"] = ((Button)sender).ClientID;
                 foreach (RepeaterItem item in RptFormulaEntry.Items)
@@ -130,6 +131,7 @@ namespace AutoScaleWeb.m.WebPage
                         return;
                     }
                     
+                    MaterialTotalWeight += Convert.ToDecimal(((TextBox)item.FindControl("txtWeight")).Text);
                     string id = ((Button)sender).CommandArgument;
                     if (((Button)item.FindControl("btnSave")).CommandArgument == id)
                     {
@@ -150,7 +152,7 @@ namespace AutoScaleWeb.m.WebPage
                 FormulaEntryMlist.Add(FormulaEntryM);
 
                 FormulaM.GUID = ViewState["FormulaGUID"] != null ? ViewState["FormulaGUID"].ToString() : "";
-                FormulaM.MaterialTotalWeight = FormulaEntryM.MaterialWeight;
+                FormulaM.MaterialTotalWeight = MaterialTotalWeight;
                 webManageService.mwsSaveFormulaEntry(JsonConvert.SerializeObject(FormulaEntryMlist), JsonConvert.SerializeObject(FormulaM));
 
                 wucMessageInfo.lblMessageInfo = SysMsg.A0054; //保存成功！

@@ -164,7 +164,10 @@ namespace AutoScaleWeb.m.WebPage
                     dtFrom = Convert.ToDateTime(Session["datetFrom"].ToString());
                     dtTo = Convert.ToDateTime(Session["dateTo"].ToString());
                     formulaCode = Session["FormulaCode"].ToString();
-                    recordNum = (int)Session["RowNum"];
+                    if (Session["RowNum"] != null)
+                    {
+                        recordNum = (int)Session["RowNum"];
+                    }
 
                     txtWorkOrderNo.Text = workOrderNo;
                     txtFormulaCode.Text = formulaCode;

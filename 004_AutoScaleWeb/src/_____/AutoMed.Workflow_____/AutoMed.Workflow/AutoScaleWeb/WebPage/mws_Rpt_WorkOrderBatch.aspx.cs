@@ -523,6 +523,7 @@ namespace AutoScaleWeb.WebPage
             try
             {
                 BindWOInfo();
+                BindBatchs();
             }
             catch (Exception ex)
             {
