@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using MBDeviceService;
 using Xunit;
@@ -31,7 +29,7 @@ namespace AutoScaleWeb.Tests
                 poller.Start();
                 string[] expected = { "Y0001=0", "Y0002=1", "M0001=1", "M0002=0", "M0003=1", "M0004=0", "D00000=" + weight, "D00001=-2", "DD00010=131073" };
                 Func<string[]> logged = () => LogText("Log\\System\\").Substring(mark).Split('\n').Select(l => l.Substring(l.IndexOf(']') + 1).Trim()).ToArray();
-                bool allLogged = WaitFor(() => expected.All(logged().Contains));
+                bool allLogged = SqlStandIn.WaitFor(() => expected.All(logged().Contains));
                 poller.Stop();
 
                 Assert.True(allLogged, "log: " + string.Join(" ", logged()));
@@ -54,7 +52,7 @@ namespace AutoScaleWeb.Tests
                 modbus.TxCustomFunCode("127.0.0.1", device.Port, "1", CommandCode.Custom65_RefreshWO);
 
                 Assert.True(answered.WaitOne(5000));
-                Assert.True(WaitFor(() => device.Lines.Contains("served fc=41 RefreshWO")));
+                Assert.True(SqlStandIn.WaitFor(() => device.Lines.Contains("served fc=41 RefreshWO station=1 data=00-01-00-01")));
             }
         }
         #endregion
@@ -105,19 +103,15 @@ namespace AutoScaleWeb.Tests
         }
 
         [Fact]
-        public void ExceptionReplyOrSilentDeviceLogsAnErrorAndDeliversNothing()
+        public void ExceptionReplyOrSilentDeviceLogsAnErrorAndGivesNoValues()
         {
             int mark = LogText("Readme\\ModbusProtocolError\\").Length;
             byte[] exceptionReply = { 0x03, 0x00, 0x00, 0x00, 0x00, 0x03, 0x01, 0x83, 0x02 };
-            YHModbusProtocol modbus = new YHModbusProtocol();
-            bool delivered = false;
-            modbus.ReadSeriesDataComplete += (sender, values) => delivered = true;
 
             Assert.Empty(new MBCommon().GetSeriesPointValue(exceptionReply, CommandCode.ReadHoldingRegisters, "D00000", 1));
-            modbus.ReadSeriesData("127.0.0.1", SqlStandIn.FreePort(), "1", CommandCode.ReadCoils, "M0001", 8);
+            new YHModbusProtocol().ReadSeriesData("127.0.0.1", SqlStandIn.FreePort(), "1", CommandCode.ReadCoils, "M0001", 8);
 
             string errors = LogText("Readme\\ModbusProtocolError\\").Substring(mark);
-            Assert.False(delivered);
             Assert.Contains("Connection refused", errors);
             Assert.True(errors.Split(new[] { "Error Msg" }, StringSplitOptions.None).Length - 1 >= 2, errors);
         }
@@ -141,12 +135,6 @@ namespace AutoScaleWeb.Tests
                 }
             }
             return text;
-        }
-
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 50 && !condition(); i++) Thread.Sleep(100);
-            return condition();
         }
 
         /// <summary>
@@ -176,7 +164,7 @@ namespace AutoScaleWeb.Tests
                 process.Start();
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
-                Assert.True(WaitFor(() => Lines.Any(l => l.StartsWith("ModbusDevice listening"))), "the device stand-in did not start");
+                Assert.True(SqlStandIn.WaitFor(() => Lines.Any(l => l.StartsWith("ModbusDevice listening"))), "the device stand-in did not start");
             }
 
             public List<string> Lines

@@ -71,13 +71,20 @@ namespace AutoScaleWeb.Tests
 
         public static void WaitForPort(int port, int seconds)
         {
+            if (!WaitFor(() => { try { using (var c = new TcpClient()) c.Connect("127.0.0.1", port); return true; } catch { return false; } }, seconds))
+                throw new Exception("Nothing answers on port " + port);
+        }
+
+        /// <summary>Asks a condition every 100 ms until it holds or the seconds have passed; whether it held.</summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 5)
+        {
             DateTime until = DateTime.Now.AddSeconds(seconds);
-            while (DateTime.Now < until)
+            while (!condition())
             {
-                try { using (var c = new TcpClient()) { c.Connect("127.0.0.1", port); return; } }
-                catch { Thread.Sleep(300); }
+                if (DateTime.Now > until) return false;
+                Thread.Sleep(100);
             }
-            throw new Exception("Nothing answers on port " + port);
+            return true;
         }
 
         private static string FindRoot()

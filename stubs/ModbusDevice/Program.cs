@@ -1,8 +1,8 @@
 // ModbusDevice: a stand-in for the Fatek PLC of the weighing machines, speaking Modbus TCP on 127.0.0.1.
-// It holds coils and registers in memory, set from the command line (--set M0001=1 --set D00000=1234) or
-// from a small file (--file points.txt, one NAME=VALUE a line, # comments), answers function codes
-// 01 (read coils), 03 (read holding registers) and 0x41 (RefreshWO, echoed back) the way YHModbusProtocol
-// sends and reads them, and prints one line per request it served.
+// It holds coils and registers in memory, set from the command line (--set M0001=1 --set D00000=1234),
+// answers function codes 01 (read coils), 03 (read holding registers) and 0x41 (RefreshWO, echoed back,
+// its station and data printed) the way YHModbusProtocol sends and reads them, and prints one line per
+// request it served.
 // Run: mono stubs/ModbusDevice/bin/ModbusDevice.exe --port 502 --set M0001=1 --set D00000=1234
 using System;
 using System.Collections.Generic;
@@ -29,12 +29,6 @@ namespace ModbusDevice
                     {
                         case "--port": port = int.Parse(args[++i]); break;
                         case "--set": Set(args[++i]); break;
-                        case "--file":
-                            foreach (string line in File.ReadAllLines(args[++i]))
-                            {
-                                if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#")) Set(line.Trim());
-                            }
-                            break;
                         default: throw new ArgumentException("unknown argument " + args[i]);
                     }
                 }
@@ -42,7 +36,7 @@ namespace ModbusDevice
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
-                Console.Error.WriteLine("usage: ModbusDevice.exe [--port 502] [--set Y0001=1|X0001=0|M0001=1|D00000=1234]... [--file points.txt]");
+                Console.Error.WriteLine("usage: ModbusDevice.exe [--port 502] [--set Y0001=1|X0001=0|M0001=1|D00000=1234]...");
                 return 2;
             }
 
@@ -90,7 +84,7 @@ namespace ModbusDevice
                     {
                         byte[] pdu = new byte[((header[4] << 8) | header[5]) - 1];
                         if (!ReadFull(stream, pdu)) break;
-                        byte[] answer = Answer(pdu);
+                        byte[] answer = Answer(header[6], pdu);
                         byte[] reply = new byte[7 + answer.Length];
                         Array.Copy(header, reply, 4);
                         reply[4] = (byte)((answer.Length + 1) >> 8);
@@ -107,7 +101,7 @@ namespace ModbusDevice
             }
         }
 
-        private static byte[] Answer(byte[] pdu)
+        private static byte[] Answer(byte station, byte[] pdu)
         {
             int fc = pdu[0];
             int addr = pdu.Length >= 5 ? (pdu[1] << 8) | pdu[2] : 0;
@@ -142,7 +136,7 @@ namespace ModbusDevice
                         Console.WriteLine("served fc=03 addr={0} qty={1}", addr, qty);
                         return answer;
                     case 0x41:
-                        Console.WriteLine("served fc=41 RefreshWO");
+                        Console.WriteLine("served fc=41 RefreshWO station={0} data={1}", station, BitConverter.ToString(pdu, 1));
                         return pdu;
                     default:
                         Console.WriteLine("refused fc={0:X2}", fc);

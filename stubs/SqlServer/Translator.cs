@@ -78,7 +78,6 @@ public partial class Session
     public string CatalogOf(string cat)
     {
         var real = Server.CatalogName(cat);
-        if (real == null && cat.Equals("OBVOVEX", StringComparison.OrdinalIgnoreCase)) real = Server.CatalogName("AMMWS");
         if (real == null) throw new SqlError($"Database '{cat}' does not exist. Make sure that the name is entered correctly.", 911);
         EnsureAttached();
         return real;

@@ -51,13 +51,9 @@ namespace AutoScaleWeb.Tests.Site
             return Convert.ToDecimal(Value(sql));
         }
 
-        /// <summary>Logs in, chooses the AWS machine on the index page and opens the desktop formula page.</summary>
         private Browser OpenDesktop()
         {
-            Browser browser = StartTests.LogIn(site);
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "AWS01" } }, eventTarget: browser.Name("ddlMachine"));
-            browser.Get("/WebPage/aws_Formula.aspx?ID=11");
-            return browser;
+            return site.Open("AWS01", "/WebPage/aws_Formula.aspx?ID=11");
         }
 
         /// <summary>Filters the list down to one formula code and clicks its row, as the row's onclick does.</summary>
@@ -65,31 +61,13 @@ namespace AutoScaleWeb.Tests.Site
         {
             Browser browser = OpenDesktop();
             browser.Post(new Dictionary<string, string> { { P + "txtFormulaCode", code } }, eventTarget: P + "lbtnFormulaCode");
-            browser.Post(null, eventTarget: P + "gvFormula", eventArgument: "Select$0");
+            browser.SelectRow("gvFormula", 0);
             return browser;
         }
 
-        private static void SelectEntry(Browser browser, int row)
-        {
-            browser.Post(null, eventTarget: P + "gvFormulaEntry", eventArgument: "Select$" + row);
-        }
-
-        /// <summary>The pages show a caught exception as an alert: Com_Alert (desktop) or Com_PoPAlert_s (mobile).</summary>
-        private static void NoError(Browser browser)
-        {
-            Assert.DoesNotContain("Com_Alert(", browser.Html);
-            Assert.DoesNotContain("Com_PoPAlert_s(", browser.Html);
-        }
-
-        /// <summary>Logs in on the mobile login page, chooses the AWS machine and opens the mobile formula list.</summary>
         private Browser OpenMobile()
         {
-            var browser = new Browser(site.BaseUrl);
-            browser.Get("/m/Login.aspx");
-            browser.Post(new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPwd", "123456" } }, "btnLogin");
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "AWS01" } }, eventTarget: browser.Name("ddlMachine"));
-            browser.Get("/m/WebPage/aws_Formula.aspx");
-            return browser;
+            return site.Open("AWS01", "/m/WebPage/aws_Formula.aspx", mobile: true);
         }
 
         #endregion
@@ -104,7 +82,7 @@ namespace AutoScaleWeb.Tests.Site
             Browser browser = OpenDesktop();
 
             browser.Post(new Dictionary<string, string> { { P + "ddlFromulaGroup", "G02" }, { P + "txtFormulaCode", "AF-L" } }, eventTarget: P + "ddlFromulaGroup");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("<th scope=\"col\">Formula code</th>", browser.Html);
             Assert.Contains(">AF-L2<", browser.Html);
             Assert.DoesNotContain(">AF-L1<", browser.Html);
@@ -122,7 +100,7 @@ namespace AutoScaleWeb.Tests.Site
                 { P + "ucAwsFormulaAdd$ddlFormulaGroup", "G01" }, { P + "ucAwsFormulaAdd$txtFormulaCode", "AF-ADD" }, { P + "ucAwsFormulaAdd$txtFormulaName", "Blend new" } },
                 P + "ucAwsFormulaAdd$btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("Save succeeded.", browser.Text("ucMessageInfo_lblMessage"));
             Assert.Equal("Blend new|G01|1", Value("SELECT FormulaName + '|' + FormulaGroupNo + '|' + CAST(MachineCode AS varchar(10)) FROM t_MFG_Formula WHERE FormulaCode = 'AF-ADD'"));
         }
@@ -152,7 +130,7 @@ namespace AutoScaleWeb.Tests.Site
                 { P + "ucAwsFormulaCopy$ddlFormulaGroup", "G02" }, { P + "ucAwsFormulaCopy$txtFormulaCode", "AF-CP2" }, { P + "ucAwsFormulaCopy$txtFormulaName", "Blend copy" } },
                 P + "ucAwsFormulaCopy$Button1");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Blend copy|G02", Value("SELECT FormulaName + '|' + FormulaGroupNo FROM t_MFG_Formula WHERE FormulaCode = 'AF-CP2'"));
             Assert.Equal(0.007m, Number("SELECT MaterialTotalWeight FROM t_MFG_Formula WHERE FormulaCode = 'AF-CP2'"));
             Assert.Equal(2, Number("SELECT COUNT(*) FROM t_MFG_FormulaEntry e, t_MFG_Formula f WHERE e.MFormulaGUID = f.[GUID] AND f.FormulaCode = 'AF-CP2'"));
@@ -167,7 +145,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("Blend AF-REN", browser.Html);
             browser.Post(new Dictionary<string, string> { { P + "ucAwsFormulaEdit$ddlFormulaGroup", "G02" }, { P + "ucAwsFormulaEdit$txtFormulaName", "Blend renamed" } },
                 P + "ucAwsFormulaEdit$btnSave");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Blend renamed|G02", Value("SELECT FormulaName + '|' + FormulaGroupNo FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
         }
 
@@ -181,7 +159,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal(1, Number("SELECT COUNT(*) FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
 
             browser.Post(null, P + "ucDeleteConfirm$btnOK");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
             Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "'"));
             Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-DEL'"));
@@ -203,7 +181,7 @@ namespace AutoScaleWeb.Tests.Site
                 browser = OpenDesktop("AF-USED");
                 browser.Post(null, eventTarget: P + "LbtnDelete");
                 browser.Post(null, P + "ucDeleteConfirm$btnOK");
-                NoError(browser);
+                browser.NoError();
                 Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
                 Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_WorkOrder WHERE WorkOrderNo = 'AF-WO-1'"));
             }
@@ -223,12 +201,10 @@ namespace AutoScaleWeb.Tests.Site
         {
             Formula("AF-SHOW", "G01", "ZNO:0.005", "S:0.0025");
             Browser browser = OpenDesktop("AF-SHOW");
-            NoError(browser);
-            string entries = browser.Text("gvFormulaEntry");
-            Assert.Contains("ZNO-Zinc oxide", entries);
-            Assert.Contains("CH-01", entries);
-            Assert.Contains("S-Sulfur", entries);
-            Assert.Contains("2.5", entries);
+            browser.NoError();
+            // material, bucket, weight in g
+            Assert.Contains("<td>ZNO-Zinc oxide</td><td>CH-01</td><td>5</td>", browser.Html);
+            Assert.Contains("<td>S-Sulfur</td><td>CH-03</td><td>2.5</td>", browser.Html);
         }
 
         [Fact]
@@ -242,7 +218,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("<option selected=\"selected\" value=\"SA\">", browser.Html);
 
             browser.Post(new Dictionary<string, string> { { P + "ucAwsFormulaEntryAdd$txtWeight", "250" } }, P + "ucAwsFormulaEntryAdd$Button1");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal(0.25m, Number("SELECT MaterialWeight FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "' AND MaterialNo = 'SA'"));
             Assert.Equal(0.05m, Number("SELECT Speed2 FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-EADD' AND MaterialNo = 'SA'"));
             Assert.Equal(0.255m, Number("SELECT MaterialTotalWeight FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
@@ -299,7 +275,7 @@ namespace AutoScaleWeb.Tests.Site
             browser.Post(new Dictionary<string, string> { { P + "ucAwsFormulaEntryAddManual$ddlMaterial", "TMTD" }, { P + "ucAwsFormulaEntryAddManual$txtWt", "30" } },
                 P + "ucAwsFormulaEntryAddManual$btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal(0.03m, Number("SELECT MaterialWeight FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "' AND MaterialNo = 'TMTD'"));
             Assert.Equal("0|0.001", Value("SELECT CAST(CAST(Speed2 AS int) AS varchar(10)) + '|' + CAST(CAST(Tolerance AS decimal(18,3)) AS varchar(10)) FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-MAN' AND MaterialNo = 'TMTD'"));
         }
@@ -309,14 +285,14 @@ namespace AutoScaleWeb.Tests.Site
         {
             string guid = Formula("AF-EEDIT", "G01", "ZNO:0.005", "S:0.002");
             Browser browser = OpenDesktop("AF-EEDIT");
-            SelectEntry(browser, 0);
+            browser.SelectRow("gvFormulaEntry", 0);
             browser.Post(null, eventTarget: P + "btnEntryEdit");
             browser.Post(new Dictionary<string, string> {
                 { P + "ucAwsFormulaEntryEdit$txtWeight", "8" }, { P + "ucAwsFormulaEntryEdit$txtSpeed2", "40" }, { P + "ucAwsFormulaEntryEdit$txtSpeed3", "9" },
                 { P + "ucAwsFormulaEntryEdit$txtInch", "3" }, { P + "ucAwsFormulaEntryEdit$txtFall", "1" }, { P + "ucAwsFormulaEntryEdit$txtTolerance", "4" } },
                 P + "ucAwsFormulaEntryEdit$btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal(0.008m, Number("SELECT MaterialWeight FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "' AND MaterialNo = 'ZNO'"));
             Assert.Equal("0.040|0.009|0.003|0.001|0.004", Params("AF-EEDIT", "ZNO"));
             Assert.Equal(0.010m, Number("SELECT MaterialTotalWeight FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
@@ -327,15 +303,16 @@ namespace AutoScaleWeb.Tests.Site
         {
             Formula("AF-CL", "G01", "ZNO:0.005");
             Browser browser = OpenDesktop("AF-CL");
-            SelectEntry(browser, 0);
+            browser.SelectRow("gvFormulaEntry", 0);
             var fields = new Dictionary<string, string> {
                 { P + "ucAwsFormulaEntryEdit$txtWeight", "5" }, { P + "ucAwsFormulaEntryEdit$txtSpeed2", "20" }, { P + "ucAwsFormulaEntryEdit$txtSpeed3", "30" },
                 { P + "ucAwsFormulaEntryEdit$txtInch", "40" }, { P + "ucAwsFormulaEntryEdit$txtFall", "50" }, { P + "ucAwsFormulaEntryEdit$txtTolerance", "2" } };
             browser.Post(fields, P + "ucAwsFormulaEntryEdit$btnSave");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("0.020|0.020|0.020|0.020|0.002", Params("AF-CL", "ZNO"));
 
-            SelectEntry(browser, 0);
+            browser.SelectRow("gvFormula", 0);   // as gvRowSelect does after the save
+            browser.SelectRow("gvFormulaEntry", 0);
             fields[P + "ucAwsFormulaEntryEdit$txtSpeed2"] = "fast";
             browser.Post(fields, P + "ucAwsFormulaEntryEdit$btnSave");
             Assert.False(string.IsNullOrEmpty(browser.Text("ucMessageInfo_lblMessage")));
@@ -354,12 +331,12 @@ namespace AutoScaleWeb.Tests.Site
         {
             string guid = Formula("AF-EDEL", "G01", "ZNO:0.005", "S:0.002");
             Browser browser = OpenDesktop("AF-EDEL");
-            SelectEntry(browser, 1);
+            browser.SelectRow("gvFormulaEntry", 1);
             browser.Post(null, eventTarget: P + "LbtnDeleteEntry");
             Assert.Contains("S-Sulfur", browser.Text("ucDeleteConfirm_lblDelConfirmMsg"));
             browser.Post(null, P + "ucDeleteConfirm$btnOK");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("ZNO", Value("SELECT MaterialNo FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "'"));
             Assert.Equal(0, Number("SELECT COUNT(*) FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-EDEL' AND MaterialNo = 'S'"));
             Assert.Equal(0.005m, Number("SELECT MaterialTotalWeight FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
@@ -386,7 +363,7 @@ namespace AutoScaleWeb.Tests.Site
             browser.Post(null, CardButton(browser, code + " ", button));
             Assert.Contains("window.location.href='" + page + "'", browser.Html);
             browser.Get("/m/WebPage/" + page);
-            NoError(browser);
+            browser.NoError();
             return browser;
         }
 
@@ -415,7 +392,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.EndsWith("/m/WebPage/aws_FormulaAddNew.aspx", browser.Url);
             browser.Post(new Dictionary<string, string> { { P + "ddlFormulaGroup", "G02" }, { P + "txtFormulaCode", "AF-MADD" }, { P + "txtFormulaName", "Blend mobile" } }, P + "btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Save succeeded.", browser.Text("wucMessageInfo_lblMessage"));
             Assert.Equal("Blend mobile|G02", Value("SELECT FormulaName + '|' + FormulaGroupNo FROM t_MFG_Formula WHERE FormulaCode = 'AF-MADD'"));
         }
@@ -428,7 +405,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("value=\"Blend AF-MCP1\"", browser.Html);
             browser.Post(new Dictionary<string, string> { { P + "ddlFormulaGroup", "G02" }, { P + "txtFormulaCode0", "AF-MCP2" }, { P + "txtFormulaName0", "Blend mobile copy" } }, P + "btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Save succeeded.", browser.Text("wucMessageInfo_lblMessage"));
             Assert.Equal("Blend mobile copy|G02|0.005", Value("SELECT FormulaName + '|' + FormulaGroupNo + '|' + CAST(CAST(MaterialTotalWeight AS decimal(18,3)) AS varchar(20)) FROM t_MFG_Formula WHERE FormulaCode = 'AF-MCP2'"));
             Assert.Equal(1, Number("SELECT COUNT(*) FROM t_MFG_FormulaParameter WHERE FormulaCode = 'AF-MCP2'"));
@@ -442,7 +419,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("value=\"Blend AF-MREN\"", browser.Html);
             browser.Post(new Dictionary<string, string> { { P + "ddlFormulaGroup", "G02" }, { P + "txtFormulaName", "Blend mobile renamed" } }, P + "btnSave");
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Save succeeded.", browser.Text("wucMessageInfo_lblMessage"));
             Assert.Equal("Blend mobile renamed|G02", Value("SELECT FormulaName + '|' + FormulaGroupNo FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
         }
@@ -480,7 +457,7 @@ namespace AutoScaleWeb.Tests.Site
                 { CardButton(browser, "ZNO", "txtInching"), "40" }, { CardButton(browser, "ZNO", "txtDropDiff"), "50" }, { CardButton(browser, "ZNO", "txtTolerance"), "4" } };
             browser.Post(fields, CardButton(browser, "ZNO", "btnSave"));
 
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Save succeeded.", browser.Text("wucMessageInfo_lblMessage"));
             Assert.Equal(0.008m, Number("SELECT MaterialWeight FROM t_MFG_FormulaEntry WHERE MFormulaGUID = '" + guid + "' AND MaterialNo = 'ZNO'"));
             Assert.Equal("0.020|0.020|0.020|0.020|0.004", Params("AF-MEE", "ZNO"));
@@ -497,7 +474,7 @@ namespace AutoScaleWeb.Tests.Site
             browser.Post(new Dictionary<string, string> { { P + "ddlTank", "CH-03" } }, eventTarget: P + "ddlTank");
             Assert.Contains("<option selected=\"selected\" value=\"S\">", browser.Html);
             browser.Post(new Dictionary<string, string> { { P + "txtWt", "120" } }, P + "btnSave");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("Save succeeded.", browser.Text("wucMessageInfo_lblMessage"));
 
             browser.Post(null, P + "btnBack");

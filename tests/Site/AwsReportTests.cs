@@ -43,24 +43,11 @@ namespace AutoScaleWeb.Tests.Site
                 "INSERT INTO t_SYS_AlarmLog (AlarmTime, AlarmCode, AlarmMsg, AlarmGroup, Notes, WorkOrderNo, Batch) VALUES ('" + day + " 08:21', 'E01', 'W2101', '2', 'note " + wo + "', '" + wo + "', 1)");
         }
 
-        /// <summary>Logs in on the desktop, chooses the AWS machine and opens a page.</summary>
-        private Browser Desktop(string page)
+        /// <summary>Logs in on the desktop or the mobile pages, chooses the AWS machine and opens a page.</summary>
+        private Browser Open(string page, bool mobile = false)
         {
-            Browser browser = StartTests.LogIn(site);
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "AWS01" } }, eventTarget: browser.Name("ddlMachine"));
-            browser.Get("/WebPage/" + page);
-            NoError(browser);
-            return browser;
-        }
-
-        private Browser Mobile(string page)
-        {
-            var browser = new Browser(site.BaseUrl);
-            browser.Get("/m/Login.aspx");
-            browser.Post(new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPwd", "123456" } }, "btnLogin");
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "AWS01" } }, eventTarget: browser.Name("ddlMachine"));
-            browser.Get("/m/WebPage/" + page);
-            NoError(browser);
+            Browser browser = site.Open("AWS01", (mobile ? "/m/WebPage/" : "/WebPage/") + page, mobile);
+            browser.NoError();
             return browser;
         }
 
@@ -70,14 +57,7 @@ namespace AutoScaleWeb.Tests.Site
             var form = new Dictionary<string, string> { { P + "txtWeighTimeFrom", day + " 00:00" }, { P + "txtWeighTimeTo", day + " 23:59" } };
             for (int i = 0; i < fields.Length; i += 2) form[P + fields[i]] = fields[i + 1];
             browser.Post(form, P + button);
-            NoError(browser);
-        }
-
-        private static void NoError(Browser browser)
-        {
-            Assert.DoesNotContain("Com_Alert(", browser.Html);
-            Assert.DoesNotContain("Com_PoPAlert_s(", browser.Html);
-            Assert.DoesNotContain("rv-error", browser.Html);
+            browser.NoError();
         }
 
         #endregion
@@ -87,7 +67,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             Order("AR-WR-1", "2021-03-01");
             Order("AR-WR-2", "2021-03-01");
-            Browser browser = Desktop("aws_Rpt_WeighingRecord.aspx?ID=13");
+            Browser browser = Open("aws_Rpt_WeighingRecord.aspx?ID=13");
 
             Search(browser, "btnSearch_S", "2021-03-01", "txtWorkOrderNo", "AR-WR", "txtFormulaCode", "F-AR-WR-1");
             Assert.Contains(">AR-WR-1<", browser.Html);
@@ -100,15 +80,15 @@ namespace AutoScaleWeb.Tests.Site
         public void BarcodeTraceBackFindsTheBatchAndItsMaterialsOnDesktopAndMobile()
         {
             Order("AR-BC-1", "2021-03-09");
-            Browser browser = Desktop("aws_Rpt_WeighingBarcode.aspx?ID=21");
+            Browser browser = Open("aws_Rpt_WeighingBarcode.aspx?ID=21");
             browser.Post(new Dictionary<string, string> { { P + "txtBarcode", "AR-BC-1-B1" } }, P + "btnSearch_S");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains(">F-AR-BC-1<", browser.Html);
             Assert.Contains(">AR-BC-1-M1<", browser.Html);
 
-            browser = Mobile("aws_Rpt_BarcodeTraceBack.aspx");
+            browser = Open("aws_Rpt_BarcodeTraceBack.aspx", true);
             browser.Post(new Dictionary<string, string> { { P + "txtBarcode", "AR-BC-1-B1" } }, P + "btnSearch");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("AR-BC-1", browser.Text("lblWorkOrderNo"));
             Assert.Equal("250", browser.Text("lblBatchWeight").Split('.')[0]);
             Assert.Contains("AR-BC-1-M1", browser.Html);
@@ -118,12 +98,12 @@ namespace AutoScaleWeb.Tests.Site
         public void DesktopBatchReportListsOrdersShowsABatchAndPrintsOrderAndBatchReports()
         {
             Order("AR-WB-1", "2021-03-02");
-            Browser browser = Desktop("aws_Rpt_WorkOrderBatch.aspx?ID=14");
+            Browser browser = Open("aws_Rpt_WorkOrderBatch.aspx?ID=14");
             Search(browser, "btnSearch_S", "2021-03-02", "txtWorkOrderNo", "AR-WB-1");
             Assert.Contains(">AR-WB-1<", browser.Html);
 
-            browser.Post(null, eventTarget: P + "gvWorkOrder", eventArgument: "Select$0");
-            NoError(browser);
+            browser.SelectRow("gvWorkOrder", 0);
+            browser.NoError();
             Assert.Equal("op-ar", browser.Fields()[P + "txtBatchOp1"]);
             Assert.Equal("AR-WB-1-B1", browser.Fields()[P + "txtBarcode"]);
             Assert.Contains("Weight out of tolerance", browser.Html);   // the batch's alarm, translated
@@ -134,18 +114,18 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains(">Zinc oxide<", browser.Html);
 
             browser.Post(null, P + "btnPrintWorkOrder");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("WorkOrderNo: AR-WB-1", browser.Html);
             Assert.Contains(">AR-WB-1-B2<", browser.Html);
             browser.Post(null, P + "btnPrintBatch");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("Operator: op-ar", browser.Html);
             Assert.Contains(">AR-WB-1-M1<", browser.Html);
 
             foreach (string page in new[] { "aws_Rpt_WorkOrderReport.aspx", "aws_Rpt_WorkOrderReportIntelligentMode.aspx", "aws_Rpt_WorkOrderBatchReport.aspx" })
             {
                 browser.Get("/WebPage/" + page + "?WorkOrderNo=AR-WB-1&Batch=1");
-                NoError(browser);
+                browser.NoError();
                 Assert.Contains("FormulaCode: F-AR-WB-1", browser.Html);
                 Assert.Contains(">ZNO<", browser.Html);
             }
@@ -155,15 +135,15 @@ namespace AutoScaleWeb.Tests.Site
         public void MobileBatchReportReadsMoreAndDrillsDownIntoABatch()
         {
             for (int i = 1; i <= 6; i++) Order("AR-WM-" + i, "2021-03-10");
-            Browser browser = Mobile("aws_Rpt_WorkOrderBatch.aspx");
+            Browser browser = Open("aws_Rpt_WorkOrderBatch.aspx", true);
             Search(browser, "btnQuery", "2021-03-10", "txtWorkOrderNo", "AR-WM-");
             Assert.Equal("5", browser.Text("lbRecord"));
             browser.Post(null, eventTarget: browser.Name("lbReadMore"));
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("6", browser.Text("lbRecord"));
 
             browser.Get("/m/WebPage/aws_Rpt_WorkOrderParams.aspx?wo=AR-WM-1");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("AR-WM-1-B2", browser.Html);
             browser.Post(null, P + "RptWorkOrderParams$ctl00$btnFormula");
             Assert.Contains("ZNO", browser.Html);
@@ -174,18 +154,18 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains("Weight out of tolerance", browser.Html);
             browser.Post(null, P + "RptWorkOrderParams$ctl00$btnBatch");
             Assert.Contains("AR-WM-1-M1", browser.Html);
-            NoError(browser);
+            browser.NoError();
 
             browser.Post(null, eventTarget: browser.Name("lbBack"));
-            NoError(browser);
+            browser.NoError();
             Assert.EndsWith("aws_Rpt_WorkOrderBatch.aspx", browser.Url);
             Assert.Contains("AR-WM-5", browser.Html);
 
-            browser = Mobile("aws_Rpt_WorkOrderBatch.aspx");     // a new session whose search fills no page
+            browser = Open("aws_Rpt_WorkOrderBatch.aspx", true);     // a new session whose search fills no page
             Search(browser, "btnQuery", "2021-03-10", "txtWorkOrderNo", "AR-WM-2");
             browser.Get("/m/WebPage/aws_Rpt_WorkOrderParams.aspx?wo=AR-WM-2");
             browser.Post(null, eventTarget: browser.Name("lbBack"));
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("1", browser.Text("lbRecord"));
         }
 
@@ -194,14 +174,14 @@ namespace AutoScaleWeb.Tests.Site
         {
             Sql("INSERT INTO t_SYS_AlarmLog (AlarmTime, AlarmCode, AlarmMsg, AlarmGroup, Notes) VALUES ('2021-03-03 10:00', 'E02', 'W2102', '2', 'AR-EL-weighing')",
                 "INSERT INTO t_SYS_AlarmLog (AlarmTime, AlarmCode, AlarmMsg, AlarmGroup, Notes) VALUES ('2021-03-03 11:00', 'E06', 'W2106', '4', 'AR-EL-comm')");
-            Browser browser = Desktop("aws_Rpt_ErrorLog.aspx?ID=16");
+            Browser browser = Open("aws_Rpt_ErrorLog.aspx?ID=16");
             Search(browser, "btnSearch_S", "2021-03-03", "ddlErrorGroup", "2");
             Assert.Contains(">AR-EL-weighing<", browser.Html);
             Assert.Contains(">Scale not stable<", browser.Html);
             Assert.Contains(">Weighing<", browser.Html);
             Assert.DoesNotContain("AR-EL-comm", browser.Html);
 
-            browser = Mobile("aws_Rpt_ErrorLog.aspx");
+            browser = Open("aws_Rpt_ErrorLog.aspx", true);
             Search(browser, "btnQuery", "2021-03-03", "ddlErrorGroup", "");
             Assert.Equal("2", browser.Text("lbRecord"));
             Assert.Contains("Communication lost", browser.Html);
@@ -213,18 +193,18 @@ namespace AutoScaleWeb.Tests.Site
         {
             Sql("INSERT INTO t_MFG_WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, WeighingValue, WeighTime) VALUES ('AR-MC-1', 1, 'CH-02', 'SA', 0.1, '2021-03-04 10:00')",
                 "INSERT INTO t_MFG_WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, WeighingValue, WeighTime) VALUES ('AR-MC-1', 2, 'CH-02', 'SA', 0.2, '2021-03-04 11:00')");
-            Browser browser = Desktop("aws_Rpt_MaterialConsumption.aspx?ID=15");
+            Browser browser = Open("aws_Rpt_MaterialConsumption.aspx?ID=15");
             var day = new Dictionary<string, string> { { P + "txtWeighTimeFrom", "2021-03-04" }, { P + "txtWeighTimeTo", "2021-03-04" }, { P + "txtMaterialNo", "SA" }, { P + "ddlType", browser.Fields()[P + "ddlType"] } };
             browser.Post(day, P + "btnSearch_S");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains(">2021-3-4<", browser.Html);
             Assert.Contains(">SA-Stearic acid<", browser.Html);
             Assert.Matches(">300(\\.0+)?<", browser.Html);
             Assert.Contains("colUnit: (g)", browser.Html);
 
-            browser = Mobile("aws_Rpt_MaterialConsumption.aspx");
+            browser = Open("aws_Rpt_MaterialConsumption.aspx", true);
             browser.Post(new Dictionary<string, string> { { P + "txtWeighTimeFrom", "2021-03-04" }, { P + "txtWeighTimeTo", "2021-03-04" }, { P + "txtMaterialNo", "SA" } }, P + "btnQuery");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("2021-3-4", browser.Html);
             Assert.Contains("SA-Stearic acid", browser.Html);
         }
@@ -233,12 +213,12 @@ namespace AutoScaleWeb.Tests.Site
         public void ManualWeighingRecordsOnDesktopAndMobile()
         {
             Sql("INSERT INTO t_MFG_WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, WeighingValue, WeighTime) VALUES ('ManualWeighed', 0, '', 'AR-MW-MAT', 0.0456, '2021-03-05 10:00')");
-            Browser browser = Desktop("aws_Rpt_ManualWeighingRecord.aspx?ID=17");
+            Browser browser = Open("aws_Rpt_ManualWeighingRecord.aspx?ID=17");
             Search(browser, "btnSearch_S", "2021-03-05");
             Assert.Contains(">AR-MW-MAT<", browser.Html);
             Assert.Matches(">45\\.6", browser.Html);
 
-            browser = Mobile("aws_Rpt_ManualWeighingRecord.aspx");
+            browser = Open("aws_Rpt_ManualWeighingRecord.aspx", true);
             Search(browser, "btnQuery", "2021-03-05");
             Assert.Contains("AR-MW-MAT", browser.Html);
             Assert.Contains("2021-03-05 10:00:00", browser.Html);
@@ -248,12 +228,12 @@ namespace AutoScaleWeb.Tests.Site
         public void BucketStockAdjustmentsOnDesktopAndMobile()
         {
             Sql("INSERT INTO t_BAS_BucketStockAdjustment (MaterialNo, BucketNo, Qty, AdjustFlag, AdjustTime, AreaNo, Corp, MachineID) VALUES ('AR-BA-MAT', 'CH-01', 0.5, -1, '2021-03-06 10:00', 1, '1', 1)");
-            Browser browser = Desktop("aws_Rpt_BucketStockAdjust.aspx?ID=19");
+            Browser browser = Open("aws_Rpt_BucketStockAdjust.aspx?ID=19");
             Search(browser, "btnSearch_S", "2021-03-06");
             Assert.Contains(">AR-BA-MAT<", browser.Html);
             Assert.Matches(">-500(\\.0+)?<", browser.Html);
 
-            browser = Mobile("aws_Rpt_BucketStockAdjust.aspx");
+            browser = Open("aws_Rpt_BucketStockAdjust.aspx", true);
             Search(browser, "btnQuery", "2021-03-06");
             Assert.Equal("1", browser.Text("lbRecord"));
             Assert.Contains("AR-BA-MAT", browser.Html);
@@ -266,16 +246,16 @@ namespace AutoScaleWeb.Tests.Site
             for (int i = 1; i <= 6; i++)
                 Sql("INSERT INTO t_BAS_BucketStock (Barcode, MaterialNo, BucketNo, Qty, CreateTime, Corp, MachineID) VALUES ('AR-SI-" + i + "', 'AR-SI-MAT', 'CH-01', 25, '2021-03-07 10:0" + i + "', '1', 1)");
             Sql("INSERT INTO t_BAS_MaterialBarcode (Barcode, MaterialNo, UnitBarcodeWeight, ExpirationDate) VALUES ('AR-SI-1', 'AR-SI-MAT', 20, '2021-09-30')");
-            Browser browser = Desktop("aws_Rpt_BucketStockInRecord.aspx?ID=18");
+            Browser browser = Open("aws_Rpt_BucketStockInRecord.aspx?ID=18");
             Search(browser, "btnSearch_S", "2021-03-07", "txtMaterialNo", "AR-SI-MAT");
             Assert.Contains(">AR-SI-6<", browser.Html);
             Assert.Contains(">2021/09/30<", browser.Html);
 
-            browser = Mobile("aws_Rpt_BucketStockInRecord.aspx");
+            browser = Open("aws_Rpt_BucketStockInRecord.aspx", true);
             Search(browser, "btnQuery", "2021-03-07", "txtMaterialNo", "AR-SI-MAT");
             Assert.Equal("5", browser.Text("lbRecord"));
             browser.Post(null, eventTarget: browser.Name("lbReadMore"));
-            NoError(browser);
+            browser.NoError();
             Assert.Equal("6", browser.Text("lbRecord"));
         }
 
@@ -284,12 +264,12 @@ namespace AutoScaleWeb.Tests.Site
         {
             Sql("INSERT INTO t_MFG_EmptyBucketCheckScale (ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime, Corp, MachineID) VALUES (7, 0.5, 10, 11, '2021-03-08 09:59', '2021-03-08 10:00', '1', 1)",
                 "INSERT INTO t_MFG_EmptyBucketCheckScale (ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime, Corp, MachineID) VALUES (8, 0.5, 10, 10.2, '2021-03-08 09:59', '2021-03-08 10:00', '1', 1)");
-            Browser browser = Desktop("aws_Rpt_EmptyBucketCheckScaleRecord.aspx?ID=20");
+            Browser browser = Open("aws_Rpt_EmptyBucketCheckScaleRecord.aspx?ID=20");
             Search(browser, "btnSearch_S", "2021-03-08");
             Assert.Matches("<tr><td>1</td><td>7</td>.*<td>Y</td></tr>", browser.Html);
             Assert.Matches("<tr><td>1</td><td>8</td>.*<td>N</td></tr>", browser.Html);
 
-            browser = Mobile("aws_Rpt_EmptyBucketCheckScaleRecord.aspx");
+            browser = Open("aws_Rpt_EmptyBucketCheckScaleRecord.aspx", true);
             Search(browser, "btnQuery", "2021-03-08");
             Assert.Equal("1", browser.Text("lbRecord"));
             Assert.Contains("10.2", browser.Html);
@@ -298,7 +278,7 @@ namespace AutoScaleWeb.Tests.Site
         [Fact]
         public void ASearchWithoutRowsShowsTheNoDataReport()
         {
-            Browser browser = Desktop("aws_Rpt_WeighingRecord.aspx?ID=13");
+            Browser browser = Open("aws_Rpt_WeighingRecord.aspx?ID=13");
             Search(browser, "btnSearch_S", "2021-02-01", "txtWorkOrderNo", "AR-NONE");
             Assert.Contains("No data", browser.Html);
             Assert.DoesNotContain("rv-table", browser.Html);
@@ -307,9 +287,9 @@ namespace AutoScaleWeb.Tests.Site
         [Fact]
         public void DateRangeAndShiftChoicesSetTheTimeWindow()
         {
-            Browser browser = Desktop("aws_Rpt_WeighingRecord.aspx?ID=13");
+            Browser browser = Open("aws_Rpt_WeighingRecord.aspx?ID=13");
             browser.Post(new Dictionary<string, string> { { P + "ddlDateRange", "7" } }, eventTarget: P + "ddlDateRange");
-            NoError(browser);
+            browser.NoError();
             string from = DateTime.Now.AddDays(-6).ToString("yyyy-MM-dd");
             Assert.Equal(from + " 00:00", browser.Fields()[P + "txtWeighTimeFrom"]);
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd") + " 23:59", browser.Fields()[P + "txtWeighTimeTo"]);
@@ -317,7 +297,7 @@ namespace AutoScaleWeb.Tests.Site
             // the night shift (20:00 to 08:00) counts from the first day of the range
             object night = site.Scalar("AWS_V5", "SELECT id FROM t_BAS_ShiftsEntry WHERE ShiftGuid = 'AWS-SHIFT-1' AND ShiftName = 'Night'");
             browser.Post(new Dictionary<string, string> { { P + "ddlShiftEntry", night.ToString() } }, eventTarget: P + "ddlShiftEntry");
-            NoError(browser);
+            browser.NoError();
             Assert.Equal(from + " 20:00", browser.Fields()[P + "txtWeighTimeFrom"]);
             Assert.Equal(DateTime.Now.AddDays(-5).ToString("yyyy-MM-dd") + " 08:00", browser.Fields()[P + "txtWeighTimeTo"]);
         }
@@ -331,7 +311,7 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AutoScaleWeb", "UPDATE t_BAS_Equips_Web SET MachineType = 0 WHERE EquipCode = 'AWS01'");
             try
             {
-                browser = Desktop("aws_Rpt_WeighingRecord.aspx?ID=13");
+                browser = Open("aws_Rpt_WeighingRecord.aspx?ID=13");
             }
             finally
             {
@@ -344,7 +324,7 @@ namespace AutoScaleWeb.Tests.Site
 
             browser.Get("/WebPage/aws_Rpt_MaterialConsumption.aspx?ID=15");
             browser.Post(new Dictionary<string, string> { { P + "txtWeighTimeFrom", "2021-03-11" }, { P + "txtWeighTimeTo", "2021-03-11" }, { P + "txtMaterialNo", "ZNO" } }, P + "btnSearch_S");
-            NoError(browser);
+            browser.NoError();
             Assert.Contains("colUnit: (kg)", browser.Html);
             Assert.Matches(">0\\.40340*<", browser.Html);
         }

@@ -24,10 +24,7 @@ namespace AutoScaleWeb.Tests.Site
         /// <summary>Logs in, chooses AWS01 on the index page and opens the desktop or mobile work-order page.</summary>
         private Browser Open(bool mobile = false, string page = "aws_WorkOrder.aspx")
         {
-            Browser browser = StartTests.LogIn(site);
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "AWS01" } }, eventTarget: browser.Name("ddlMachine"));
-            browser.Get((mobile ? "/m/WebPage/" : "/WebPage/") + page + (mobile ? "" : "?ID=12"));
-            return browser;
+            return site.Open("AWS01", (mobile ? "/m/WebPage/" : "/WebPage/") + page + (mobile ? "" : "?ID=12"), mobile);
         }
 
         /// <summary>A formula of AWS01 with entries; ZNO sits in a bucket (a micro material), WAX does not.</summary>
@@ -51,14 +48,6 @@ namespace AutoScaleWeb.Tests.Site
         private object Column(string no, string column)
         {
             return site.Scalar("AWS_V5", "SELECT " + column + " FROM t_MFG_WorkOrder WHERE WorkOrderNo = '" + no + "'");
-        }
-
-        /// <summary>Clicks the grid row holding the text (the row's onclick posts Select$n).</summary>
-        private static void SelectRow(Browser browser, string grid, string text)
-        {
-            Match m = Regex.Match(browser.Html, "__doPostBack\\((?:'|&#39;)([^'&]*" + grid + ")(?:'|&#39;),(?:'|&#39;)(Select\\$\\d+)(?:'|&#39;)\\)[^>]*>\\s*<td[^>]*>" + Regex.Escape(text) + "</td>");
-            Assert.True(m.Success, "no row " + text + " in " + grid);
-            browser.Post(null, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
         }
 
         /// <summary>The desktop page up to its dialogs (the queue dialog lists orders too).</summary>
@@ -105,7 +94,7 @@ namespace AutoScaleWeb.Tests.Site
             Browser browser = Open();
             browser.Post(new Dictionary<string, string> { { browser.Name("ddlFromulaGroup"), "G01" } }, eventTarget: browser.Name("ddlFromulaGroup"));
             browser.Post(new Dictionary<string, string> { { browser.Name("txtFormulaCode"), "AW-F-ADD" } }, eventTarget: browser.Name("lbtnFormulaCode"));
-            SelectRow(browser, "gvFormula", "AW-F-ADD");
+            browser.SelectRow("gvFormula", "AW-F-ADD");
             Assert.Contains("ZNO-Zinc oxide", browser.Html);
 
             browser.Post(new Dictionary<string, string> { { browser.Name("txtOrderDate"), DateTime.Now.ToString("yyyy-MM-dd") }, { browser.Name("txtBatch"), "4" } }, browser.Name("btnSave"));
@@ -124,7 +113,7 @@ namespace AutoScaleWeb.Tests.Site
             InsertFormula("AW-F-BAD", "ZNO");
             Browser browser = Open();
             browser.Post(new Dictionary<string, string> { { browser.Name("txtFormulaCode"), "AW-F-BAD" } }, eventTarget: browser.Name("lbtnFormulaCode"));
-            SelectRow(browser, "gvFormula", "AW-F-BAD");
+            browser.SelectRow("gvFormula", "AW-F-BAD");
             browser.Post(new Dictionary<string, string> { { browser.Name("txtBatch"), "-2" } }, browser.Name("btnSave"));
 
             Assert.Equal("The batch count must be a positive integer.", browser.Text("lblMessage"));
@@ -136,7 +125,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             InsertOrder("AW-B1", 1, 5);
             Browser browser = Open();
-            SelectRow(browser, "gvWorkOrder", "AW-B1");
+            browser.SelectRow("gvWorkOrder", "AW-B1");
             browser.Post(null, eventTarget: browser.Name("btnWOModBatch"));
             Assert.Contains("ShoWOEntry();", browser.Html);
 
@@ -153,15 +142,15 @@ namespace AutoScaleWeb.Tests.Site
             InsertOrder("AW-R4", 1, 9, 6);
             Browser browser = Open();
 
-            SelectRow(browser, "gvWorkOrder", "AW-R1");
+            browser.SelectRow("gvWorkOrder", "AW-R1");
             browser.Post(null, eventTarget: browser.Name("btnWOModBatch"));
             Assert.Equal("This work order has ended. Its batch count cannot be changed.", browser.Text("lblMessage"));
 
-            SelectRow(browser, "gvWorkOrder", "AW-R2");
+            browser.SelectRow("gvWorkOrder", "AW-R2");
             browser.Post(null, eventTarget: browser.Name("btnWOModBatch"));
             Assert.Equal("Only the last running work order can be changed.", browser.Text("lblMessage"));
 
-            SelectRow(browser, "gvWorkOrder", "AW-R4");
+            browser.SelectRow("gvWorkOrder", "AW-R4");
             browser.Post(null, eventTarget: browser.Name("btnWOModBatch"));
             browser.Post(new Dictionary<string, string> { { "ctl00$cphPageBody$ucAwsWorkOrderEdit$txtBatch", "5" } }, "ctl00$cphPageBody$ucAwsWorkOrderEdit$btnSave");
             Assert.Equal("The target batch count must not be less than the batches already produced.", browser.Text("lblMessage"));
@@ -174,7 +163,7 @@ namespace AutoScaleWeb.Tests.Site
             InsertOrder("AW-S1", 1, 5, sortId: 700001);
             InsertOrder("AW-S2", 1, 5, sortId: 700002);
             Browser browser = Open();
-            SelectRow(browser, "gvModSort", "AW-S2");
+            browser.SelectRow("gvModSort", "AW-S2");
             browser.Post(null, "ctl00$cphPageBody$ucAwsWorkOrderModSort$btnUp");
 
             Assert.Equal(700001, Convert.ToInt32(Column("AW-S2", "SortID")));
@@ -187,11 +176,11 @@ namespace AutoScaleWeb.Tests.Site
             InsertOrder("AW-D1", 1, 5);
             InsertOrder("AW-D2", 2, 5, 1);
             Browser browser = Open();
-            SelectRow(browser, "gvWorkOrder", "AW-D2");
+            browser.SelectRow("gvWorkOrder", "AW-D2");
             browser.Post(null, browser.Name("btnDelete"));
             Assert.Equal("This work order cannot be deleted.", browser.Text("lblMessage"));
 
-            SelectRow(browser, "gvWorkOrder", "AW-D1");
+            browser.SelectRow("gvWorkOrder", "AW-D1");
             browser.Post(null, browser.Name("btnDelete"));
             Assert.Equal("Delete AW-D1?", browser.Text("lblDelConfirmMsg"));
             browser.Post(null, "ctl00$cphPageBody$ucDeleteConfirm$btnOK");
@@ -206,11 +195,11 @@ namespace AutoScaleWeb.Tests.Site
             InsertOrder("AW-E1", 2, 5, 2);
             InsertOrder("AW-E2", 1, 5);
             Browser browser = Open();
-            SelectRow(browser, "gvWorkOrder", "AW-E2");
+            browser.SelectRow("gvWorkOrder", "AW-E2");
             browser.Post(null, browser.Name("btnWOEnd"));
             Assert.Equal("This work order cannot be ended.", browser.Text("lblMessage"));
 
-            SelectRow(browser, "gvWorkOrder", "AW-E1");
+            browser.SelectRow("gvWorkOrder", "AW-E1");
             browser.Post(null, browser.Name("btnWOEnd"));
             browser.Post(null, "ctl00$cphPageBody$ucWorkOrderEnd$btnOK");
 
@@ -225,7 +214,7 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AWS_V5", "INSERT INTO t_MFG_WorkOrderFormula (WorkOrderNo, ChannelNo, MaterialNo, MaterialWeight, Speed2, Speed3, Inching, DropDiff, Tolerance)"
                 + " VALUES ('AW-V1', 'CH-03', 'S', 0.25, 0.03, 0.008, 0.0005, 0.001, 0.003)");
             Browser browser = Open();
-            SelectRow(browser, "gvWorkOrder", "AW-V1");
+            browser.SelectRow("gvWorkOrder", "AW-V1");
             browser.Post(null, browser.Name("btnWOselect"));
 
             Assert.Contains("ShowDivGarameter();", browser.Html);

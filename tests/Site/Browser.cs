@@ -5,6 +5,7 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using Xunit;
 
 namespace AutoScaleWeb.Tests.Site
 {
@@ -92,6 +93,57 @@ namespace AutoScaleWeb.Tests.Site
             return m.Success ? HttpUtility.HtmlDecode(Regex.Replace(m.Groups[3].Value, "<[^>]*>", "")).Trim() : null;
         }
 
+        /// <summary>Chooses a machine in the index page's drop-down (desktop or mobile), which posts back.</summary>
+        public void ChooseMachine(string machine)
+        {
+            Post(new Dictionary<string, string> { { Name("ddlMachine"), machine } }, eventTarget: Name("ddlMachine"));
+        }
+
+        /// <summary>Clicks row <paramref name="row"/> of a grid (the end of its name) as the row's onclick does: __doPostBack(grid, 'Select$n').</summary>
+        public void SelectRow(string grid, int row, Dictionary<string, string> fields = null)
+        {
+            Match m = RowTarget(Html, grid);
+            if (!m.Success) throw new Exception("No rows in " + grid + " on " + Url);
+            Post(fields, eventTarget: m.Groups[1].Value, eventArgument: "Select$" + row);
+        }
+
+        /// <summary>Clicks the first row of a grid that shows the text in a cell.</summary>
+        public void SelectRow(string grid, string text)
+        {
+            foreach (string row in Html.Split(new[] { "<tr" }, StringSplitOptions.None))
+            {
+                Match m = RowTarget(row, grid);
+                if (m.Success && row.Contains(">" + text + "<"))
+                {
+                    Post(null, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
+                    return;
+                }
+            }
+            throw new Exception("No row " + text + " in " + grid + " on " + Url);
+        }
+
+        private static Match RowTarget(string html, string grid)
+        {
+            return Regex.Match(html, "__doPostBack\\((?:'|&#39;)([^'&]*" + Regex.Escape(grid) + ")(?:'|&#39;),(?:'|&#39;)(Select\\$\\d+)");
+        }
+
+        /// <summary>The page shows no caught exception: the pages alert it with Com_Alert (desktop) or Com_PoPAlert_s (mobile), the report viewer with rv-error.</summary>
+        public void NoError()
+        {
+            Assert.DoesNotContain("Com_Alert(", Html);
+            Assert.DoesNotContain("Com_PoPAlert_s(", Html);
+            Assert.DoesNotContain("rv-error", Html);
+        }
+
+        /// <summary>Calls a method of the web service with SOAP 1.1 and returns its result.</summary>
+        public string Soap(string method, string args)
+        {
+            string body = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + "<" + method + " xmlns=\"http://tempuri.org/\">" + args + "</" + method + "></soap:Body></soap:Envelope>";
+            Send(baseUrl + "/WebService/WebManageService.asmx", body, "text/xml; charset=utf-8", "\"http://tempuri.org/" + method + "\"");
+            return WebUtility.HtmlDecode(Regex.Match(Html, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
+        }
+
         /// <summary>Whether the check box whose id ends with the given control id is ticked.</summary>
         public bool Checked(string id)
         {
@@ -112,7 +164,7 @@ namespace AutoScaleWeb.Tests.Site
             return m.Success ? m.Groups[1].Value : null;
         }
 
-        private string Send(string url, string body)
+        private string Send(string url, string body, string contentType = "application/x-www-form-urlencoded", string soapAction = null)
         {
             for (int hop = 0; hop < 10; hop++)
             {
@@ -123,7 +175,8 @@ namespace AutoScaleWeb.Tests.Site
                 if (body != null)
                 {
                     request.Method = "POST";
-                    request.ContentType = "application/x-www-form-urlencoded";
+                    request.ContentType = contentType;
+                    if (soapAction != null) request.Headers["SOAPAction"] = soapAction;
                     byte[] bytes = Encoding.UTF8.GetBytes(body);
                     using (Stream s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
                 }

@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using OpenQA.Selenium;
 using OpenQA.Selenium.Chrome;
 
@@ -58,17 +56,15 @@ namespace AutoScaleWeb.Tests.Site
         /// <summary>Waits until the page is loaded and no partial post back has run for a second.</summary>
         public void Idle()
         {
-            var watch = Stopwatch.StartNew();
             DateTime quietSince = DateTime.Now;
-            while (watch.Elapsed < TimeSpan.FromSeconds(120))
+            if (!SqlStandIn.WaitFor(() =>
             {
                 object busy = ((IJavaScriptExecutor)Driver).ExecuteScript("return document.readyState != 'complete'"
                     + " || !!(window.Sys && Sys.WebForms && Sys.WebForms.PageRequestManager.getInstance().get_isInAsyncPostBack());");
                 if (true.Equals(busy)) quietSince = DateTime.Now;
-                else if (DateTime.Now - quietSince > TimeSpan.FromSeconds(1)) return;
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException("The page kept posting back: " + Driver.Url);
+                return DateTime.Now - quietSince > TimeSpan.FromSeconds(1);
+            }, 120))
+                throw new TimeoutException("The page kept posting back: " + Driver.Url);
         }
 
         public void Dispose()

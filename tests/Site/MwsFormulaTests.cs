@@ -59,7 +59,7 @@ namespace AutoScaleWeb.Tests.Site
             string guid = NewFormula("MF-CPY");
             NewEntry(guid, "N330", 1, 1, 5);
             Browser b = Desktop("MF-CPY");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             Assert.Equal("MF-CPY", b.Fields()[b.Name("ucMwsFormulaCopy_txtFormulaCode0")]);
 
             b.Post(new Dictionary<string, string> {
@@ -80,7 +80,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             string guid = NewFormula("MF-EDIT", "G01");
             Browser b = Desktop("MF-EDIT");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(new Dictionary<string, string> {
                 { b.Name("ucMwsFormulaEdit_ddlFormulaGroup"), "G02" },
                 { b.Name("ucMwsFormulaEdit_txtFormulaName"), "Renamed" } }, b.Name("ucMwsFormulaEdit_btnSave"));
@@ -97,12 +97,12 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
 
             Browser b = Desktop("MF-DEL-USED");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(null, eventTarget: b.Name("lbtnDelete"));
             Assert.Equal("This formula is in use and cannot be deleted.", b.Text("lblMessage"));
 
             b = Desktop("MF-DEL-FREE");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(null, eventTarget: b.Name("lbtnDelete"));
             Assert.Equal("Delete MF-DEL-FREE?", b.Text("lblDelConfirmMsg"));
             b.Post(null, b.Name("ucDeleteConfirm_btnOK"));
@@ -119,7 +119,7 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
             NewStep(guid, 10);
             Browser b = Desktop("MF-REV-OK");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
 
             b.Post(null, eventTarget: b.Name("lbtnVerify"));
             Assert.Equal("True", Scalar("SELECT ReviewState FROM t_MFG_Formula WHERE [GUID] = '" + guid + "'"));
@@ -134,7 +134,7 @@ namespace AutoScaleWeb.Tests.Site
             string open = NewFormula("MF-REV-OPEN");
             NewEntry(open, "N330", 1, 1, 5);
             Browser b = Desktop("MF-REV-OPEN");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(null, eventTarget: b.Name("lbtnVerify"));
             Assert.Equal("The last process step is not valid.", b.Text("lblMessage"));
 
@@ -143,7 +143,7 @@ namespace AutoScaleWeb.Tests.Site
             NewStep(liquid, 10);
             site.Execute("AMMWS", "UPDATE t_MFG_FormulaProcess SET ConfigCode = 'IN2', ActionID = 3 WHERE MFormulaGUID = '" + liquid + "' AND ConfigCode = 'IN1'");
             b = Desktop("MF-REV-IN2");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(null, eventTarget: b.Name("lbtnVerify"));
             Assert.Equal("Liquid feed (IN2) is set on a scale that is not a liquid scale.", b.Text("lblMessage"));
             Assert.Equal("0", Scalar("SELECT COUNT(*) FROM t_MFG_Formula WHERE [GUID] IN ('" + open + "', '" + liquid + "') AND ReviewState = 1"));
@@ -158,12 +158,12 @@ namespace AutoScaleWeb.Tests.Site
         {
             string guid = NewFormula("MF-ENT-ADD");
             Browser b = Desktop("MF-ENT-ADD");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             b.Post(null, b.Name("ucMwsFormulaEntryAdd_btnMaterialSelect"));
             Assert.Contains("Silica", b.Text("gvMaterial"));
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsPartsSearch_txtMaterialNo"), "N330" } }, eventTarget: b.Name("ucMwsPartsSearch_lbtnMaterialNo"));
             Assert.DoesNotContain("Silica", b.Text("gvMaterial"));
-            SelectRow(b, "gvMaterial", 0);
+            b.SelectRow("gvMaterial", 0);
             Assert.Equal("N330", b.Fields()[b.Name("ucMwsFormulaEntryAdd_txtMaterialNo")]);
 
             b.Post(new Dictionary<string, string> {
@@ -184,7 +184,7 @@ namespace AutoScaleWeb.Tests.Site
             string guid = NewFormula("MF-ENT-RULE");
             NewEntry(guid, "N330", 1, 1, 5);
             Browser b = Desktop("MF-ENT-RULE");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
 
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsFormulaEntryAdd_txtMaterialNo"), "N330" } }, eventTarget: b.Name("ucMwsFormulaEntryAdd_lbtnMaterialNo"));
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsFormulaEntryAdd_txtWt"), "3" }, { b.Name("ucMwsFormulaEntryAdd_ddlStepNo"), "1" } }, b.Name("ucMwsFormulaEntryAdd_Button1"));
@@ -206,12 +206,12 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "SIO2", 2, 1, 2);
             NewStep(guid, 10);
             Browser b = Desktop("MF-ENT-EDIT");
-            SelectRow(b, "gvFormula", 0);
+            b.SelectRow("gvFormula", 0);
             Assert.Contains("Carbon black N330", b.Text("gvFormulaEntry"));
             Assert.Contains("Silica", b.Text("gvFormulaEntry"));
             Assert.Contains("Discharge", b.Text("gvProcessEntry"));
 
-            SelectRow(b, "gvFormulaEntry", 0);
+            b.SelectRow("gvFormulaEntry", 0);
             b.Post(new Dictionary<string, string> {
                 { b.Name("ucMwsFormulaEntryEdit_txtWeight"), "6.5" }, { b.Name("ucMwsFormulaEntryEdit_txtSpeed1"), "4" },
                 { b.Name("ucMwsFormulaEntryEdit_txtDropDiff"), "0.3" }, { b.Name("ucMwsFormulaEntryEdit_txtTolerance"), "0.4" },
@@ -229,8 +229,8 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
             NewEntry(guid, "SIO2", 2, 2, 2);
             Browser b = Desktop("MF-ENT-DEL");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvFormulaEntry", 0);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvFormulaEntry", 0);
             b.Post(null, eventTarget: b.Name("lbtnDeleteEntry"));
             Assert.Equal("Delete N330?", b.Text("lblDelConfirmMsg"));
             b.Post(null, b.Name("ucDeleteConfirm_btnOK"));
@@ -252,8 +252,8 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
             NewStep(guid, 10);
             Browser b = Desktop("MF-PRC-ADD");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvProcessEntry", 0);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvProcessEntry", 0);
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsFormulaProcessAdd_ddlAction"), "4" } }, b.Name("ucMwsFormulaProcessAdd_btnSave"));
             Assert.Equal("Save succeeded.", b.Text("lblMessage"));
             Assert.Equal("2,4,10", Steps(guid));
@@ -266,8 +266,8 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
             NewStep(guid, 4);
             Browser b = Desktop("MF-PRC-EDIT");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvProcessEntry", 1);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvProcessEntry", 1);
             var fields = new Dictionary<string, string> {
                 { b.Name("ucMwsFormulaProcessEdit_ddlClosingCondition"), "15" }, { b.Name("ucMwsFormulaProcessEdit_txtMixingTime"), "45" },
                 { b.Name("ucMwsFormulaProcessEdit_txtMixingTemp"), "0" }, { b.Name("ucMwsFormulaProcessEdit_txtRotateSpeed"), "40" },
@@ -291,12 +291,12 @@ namespace AutoScaleWeb.Tests.Site
             NewStep(guid, 4);
             NewStep(guid, 10);
             Browser b = Desktop("MF-PRC-DEL");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvProcessEntry", 0);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvProcessEntry", 0);
             b.Post(null, eventTarget: b.Name("lbtnDeleteProcess"));
             Assert.Equal("Feed steps cannot be deleted.", b.Text("lblMessage"));
 
-            SelectRow(b, "gvProcessEntry", 1);
+            b.SelectRow("gvProcessEntry", 1);
             b.Post(null, eventTarget: b.Name("lbtnDeleteProcess"));
             b.Post(null, b.Name("ucDeleteConfirm_btnOK"));
             Assert.Equal("2,10", Steps(guid));
@@ -311,8 +311,8 @@ namespace AutoScaleWeb.Tests.Site
             NewStep(guid, 4);
             NewStep(guid, 10);
             Browser b = Desktop("MF-PRC-MOVE");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvProcessEntry", 2);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvProcessEntry", 2);
             b.Post(null, b.Name("btnUp"));
             Assert.Equal("2,10,4", Steps(guid));
             b.Post(null, b.Name("btnDown"));
@@ -325,8 +325,8 @@ namespace AutoScaleWeb.Tests.Site
             string guid = NewFormula("MF-PRC-FEED");
             NewEntry(guid, "N330", 1, 1, 5);
             Browser b = Desktop("MF-PRC-FEED");
-            SelectRow(b, "gvFormula", 0);
-            SelectRow(b, "gvProcessEntry", 0);
+            b.SelectRow("gvFormula", 0);
+            b.SelectRow("gvProcessEntry", 0);
             b.Post(null, b.Name("btnSwitchFeedType"));
             Assert.Equal("IN2|3", Scalar("SELECT ConfigCode + '|' + CAST(ActionID AS varchar) FROM t_MFG_FormulaProcess WHERE MFormulaGUID = '" + guid + "'"));
         }
@@ -463,22 +463,14 @@ namespace AutoScaleWeb.Tests.Site
         /// <summary>Logs in, chooses MWS01 on the index page and opens the formula page filtered by a code.</summary>
         private Browser Desktop(string filter)
         {
-            Browser b = StartTests.LogIn(site);
-            b.Post(new Dictionary<string, string> { { b.Name("ddlMachine"), "MWS01" } }, eventTarget: b.Name("ddlMachine"));
-            b.Get("/WebPage/mws_Formula.aspx?ID=23");
+            Browser b = site.Open("MWS01", "/WebPage/mws_Formula.aspx?ID=23");
             b.Post(new Dictionary<string, string> { { b.Name("txtFormulaCodes"), filter } }, eventTarget: b.Name("lbtnFormulaCode"));
             return b;
         }
 
-        /// <summary>Logs in on the mobile login page, chooses MWS01 and opens a page.</summary>
         private Browser Mobile(string path)
         {
-            var b = new Browser(site.BaseUrl);
-            b.Get("/m/Login.aspx");
-            b.Post(new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPwd", "123456" } }, "btnLogin");
-            b.Post(new Dictionary<string, string> { { b.Name("ddlMachine"), "MWS01" } }, eventTarget: b.Name("ddlMachine"));
-            b.Get(path);
-            return b;
+            return site.Open("MWS01", path, mobile: true);
         }
 
         /// <summary>The mobile list filtered by a code; a button of its card sends the browser (by script) to a page.</summary>
@@ -503,14 +495,6 @@ namespace AutoScaleWeb.Tests.Site
             MatchCollection m = Regex.Matches(b.Html, "name=\"([^\"]*\\$" + id + ")\"|__doPostBack\\((?:'|&#39;)([^'&]*\\$" + id + ")(?:'|&#39;)");
             Assert.True(m.Count > item, "no " + id + " in item " + item);
             return m[item].Groups[1].Success ? m[item].Groups[1].Value : m[item].Groups[2].Value;
-        }
-
-        /// <summary>A click on row <paramref name="index"/> of a grid: __doPostBack(grid, 'Select$index').</summary>
-        private static void SelectRow(Browser b, string grid, int index, Dictionary<string, string> fields = null)
-        {
-            Match m = Regex.Match(b.Html, "__doPostBack\\((?:'|&#39;)([^'&]*" + grid + ")(?:'|&#39;)");
-            Assert.True(m.Success, "no rows in " + grid);
-            b.Post(fields, eventTarget: m.Groups[1].Value, eventArgument: "Select$" + index);
         }
 
         private string Scalar(string sql)

@@ -47,8 +47,8 @@ namespace AutoScaleWeb.Tests.Site
 
             b.Get("/WebPage/mws_Rpt_WeighingRecheckRecord.aspx");
             b.Post(new Dictionary<string, string> { { b.Name("txtWorkOrderNo"), wo } }, b.Name("btnSearch_S"));
-            Assert.Contains("12.4", b.Html);
-            Assert.Contains("0.5", b.Html);   // tolerance of the order's formula line
+            // formula, order, batch, scale, step, setting, tolerance of the order's formula line, weighing, re-check
+            Assert.Contains("<td>MR-F-" + wo + "</td><td>" + wo + "</td><td>1</td><td>1</td><td>2</td><td>12</td><td>0.5</td><td>12.5</td><td>12.4</td>", b.Html);
         }
 
         [Fact]
@@ -57,9 +57,7 @@ namespace AutoScaleWeb.Tests.Site
             string wo = NewBatches();
             Browser b = Desktop("/WebPage/mws_Rpt_ErrorLog.aspx");
             b.Post(new Dictionary<string, string> { { b.Name("ddlErrorGroup"), "2" } }, b.Name("btnSearch_S"));
-            Assert.Contains("note " + wo, b.Html);
-            Assert.Contains("Weight out of tolerance", b.Html);
-            Assert.Contains("Weighing", b.Html);
+            Assert.Contains("<td>Weighing</td><td>W2101</td><td>Weight out of tolerance</td><td>note " + wo + "</td>", b.Html);
 
             b.Post(new Dictionary<string, string> { { b.Name("ddlErrorGroup"), "4" } }, b.Name("btnSearch_S"));
             Assert.DoesNotContain("note " + wo, b.Html);
@@ -99,7 +97,7 @@ namespace AutoScaleWeb.Tests.Site
             string wo = NewBatches();
             Browser b = Desktop("/WebPage/mws_Rpt_WorkOrderBatch.aspx");
             b.Post(new Dictionary<string, string> { { b.Name("txtWorkOrderNo"), wo } }, b.Name("btnSearch_S"));
-            SelectRow(b, "gvWorkOrder", 0);
+            b.SelectRow("gvWorkOrder", 0);
             Assert.Equal("44.50", Value(b, "txtBatchActualWeight"));
             Assert.Equal("60", Value(b, "txtBatchUseTime"));
             Assert.Contains("Natural rubber", b.Text("gvWeighingRecord"));
@@ -123,7 +121,7 @@ namespace AutoScaleWeb.Tests.Site
             string wo = NewBatches();
             Browser b = Desktop("/WebPage/mws_Rpt_WorkOrderBatch.aspx");
             b.Post(new Dictionary<string, string> { { b.Name("txtWorkOrderNo"), wo } }, b.Name("btnSearch_S"));
-            SelectRow(b, "gvWorkOrder", 0);
+            b.SelectRow("gvWorkOrder", 0);
             b.Post(null, b.Name("btnBatchCurve"));
             string chart = Pop(b, "CurveGraphPopX");
             foreach (string series in new[] { "Pressure", "Speed", "Temperature", "Power", "Current" }) Assert.Contains(series, chart);
@@ -153,7 +151,7 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AMMWS", "DELETE FROM t_MFG_ProcessDataCollection WHERE WorkOrderNo = '" + wo + "'");
             Browser b = Desktop("/WebPage/mws_Rpt_WorkOrderBatch.aspx");
             b.Post(new Dictionary<string, string> { { b.Name("txtWorkOrderNo"), wo } }, b.Name("btnSearch_S"));
-            SelectRow(b, "gvWorkOrder", 0);
+            b.SelectRow("gvWorkOrder", 0);
             b.Post(null, b.Name("btnBatchCurve"));
             Assert.DoesNotContain("ShowWOBatchCurveGraph", b.Html);
             Assert.False(string.IsNullOrEmpty(b.Text("lblMessage")));
@@ -168,7 +166,7 @@ namespace AutoScaleWeb.Tests.Site
             {
                 Browser b = Desktop("/WebPage/mws_Rpt_WorkOrderBatch.aspx");
                 b.Post(new Dictionary<string, string> { { b.Name("txtWorkOrderNo"), wo } }, b.Name("btnSearch_S"));
-                SelectRow(b, "gvWorkOrder", 0);
+                b.SelectRow("gvWorkOrder", 0);
                 b.Post(null, b.Name("btnCurve1Assignment"));
                 b.Post(null, b.Name("btnCurve2Assignment"));
                 b.Post(new Dictionary<string, string> { { b.Name("ddlCurveType"), "Temperature" } }, b.Name("btnQueryCurveComparison"));
@@ -313,32 +311,14 @@ namespace AutoScaleWeb.Tests.Site
             return wo;
         }
 
-        /// <summary>Logs in on the desktop, chooses MWS01 on the index page and opens a page.</summary>
         private Browser Desktop(string page)
         {
-            Browser b = StartTests.LogIn(site);
-            b.Post(new Dictionary<string, string> { { b.Name("ddlMachine"), "MWS01" } }, eventTarget: b.Name("ddlMachine"));
-            b.Get(page);
-            return b;
+            return site.Open("MWS01", page);
         }
 
-        /// <summary>Logs in on the mobile pages, chooses MWS01 and opens a page.</summary>
         private Browser Mobile(string page)
         {
-            var b = new Browser(site.BaseUrl);
-            b.Get("/m/Login.aspx");
-            b.Post(new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPwd", "123456" } }, "btnLogin");
-            b.Post(new Dictionary<string, string> { { b.Name("ddlMachine"), "MWS01" } }, eventTarget: b.Name("ddlMachine"));
-            b.Get(page);
-            return b;
-        }
-
-        /// <summary>A click on row <paramref name="index"/> of a grid: __doPostBack(grid, 'Select$index').</summary>
-        private static void SelectRow(Browser b, string grid, int index)
-        {
-            Match m = Regex.Match(b.Html, "__doPostBack\\((?:'|&#39;)([^'&]*" + grid + ")(?:'|&#39;)");
-            Assert.True(m.Success, "no rows in " + grid);
-            b.Post(null, eventTarget: m.Groups[1].Value, eventArgument: "Select$" + index);
+            return site.Open("MWS01", page, mobile: true);
         }
 
         /// <summary>JPEGs that the curve export wrote under Mtd.filePath ("Export/" in the web root).</summary>

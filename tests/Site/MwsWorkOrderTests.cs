@@ -23,18 +23,14 @@ namespace AutoScaleWeb.Tests.Site
         /// <summary>Logs in, chooses MWS01 on the index page and opens the desktop work-order page, listing the orders of one product.</summary>
         private Browser Desktop(string product = null)
         {
-            Browser b = StartTests.LogIn(site);
-            b.Post(new Dictionary<string, string> { { b.Name("ddlMachine"), "MWS01" } }, eventTarget: b.Name("ddlMachine"));
-            b.Get("/WebPage/mws_WorkOrder.aspx?ID=24");
+            Browser b = site.Open("MWS01", "/WebPage/mws_WorkOrder.aspx?ID=24");
             if (product != null) b.Post(new Dictionary<string, string> { { b.Name("txtProductNo"), product } }, b.Name("btnSearch_S"));
             return b;
         }
 
         private Browser Mobile(string page)
         {
-            Browser b = Desktop();
-            b.Get("/m/WebPage/" + page);
-            return b;
+            return site.Open("MWS01", "/m/WebPage/" + page, mobile: true);
         }
 
         /// <summary>A formula of the machine with its entries ("scale:step:material:weight"), two process steps and the blowdown routing.</summary>
@@ -72,21 +68,6 @@ namespace AutoScaleWeb.Tests.Site
         private object Field(string no, string column)
         {
             return site.Scalar("AMMWS", "SELECT " + column + " FROM t_MFG_WorkOrder WHERE WorkOrderNo = '" + no + "'");
-        }
-
-        /// <summary>A click on the row of <paramref name="grid"/> (end of its name) that shows <paramref name="text"/>: __doPostBack(grid, 'Select$n').</summary>
-        private static void SelectRow(Browser b, string grid, string text)
-        {
-            foreach (string row in b.Html.Split(new[] { "<tr" }, System.StringSplitOptions.None))
-            {
-                Match m = Regex.Match(row, "__doPostBack\\((?:'|&#39;)([^'&]*" + Regex.Escape(grid) + ")(?:'|&#39;),(?:'|&#39;)(Select\\$\\d+)");
-                if (m.Success && row.Contains(">" + text + "<"))
-                {
-                    b.Post(null, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
-                    return;
-                }
-            }
-            Assert.True(false, "no row " + text + " in " + grid + "\n" + b.Html);
         }
 
         /// <summary>Name of the first control <paramref name="id"/> after <paramref name="text"/> (a button or link of a mobile card).</summary>
@@ -134,7 +115,7 @@ namespace AutoScaleWeb.Tests.Site
 
             Browser b = Desktop();
             b.Post(new Dictionary<string, string> { { b.Name("txtFormulaCode"), "MW-F01" } }, eventTarget: b.Name("lbtnFormulaCode"));
-            SelectRow(b, "ucMwsWorkOrderAdd$gvFormula", "MW-F01");
+            b.SelectRow("ucMwsWorkOrderAdd$gvFormula", "MW-F01");
             Assert.Contains("N330", b.Html);
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsWorkOrderAdd_txtBatch"), "3" } }, b.Name("ucMwsWorkOrderAdd_btnSave"));
 
@@ -176,13 +157,13 @@ namespace AutoScaleWeb.Tests.Site
 
             Browser b = Desktop();
             b.Post(new Dictionary<string, string> { { b.Name("txtFormulaCode"), "MW-F03" } }, eventTarget: b.Name("lbtnFormulaCode"));
-            SelectRow(b, "ucMwsWorkOrderAdd$gvFormula", "MW-F03");
+            b.SelectRow("ucMwsWorkOrderAdd$gvFormula", "MW-F03");
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsWorkOrderAdd_txtBatch"), "3" } }, b.Name("ucMwsWorkOrderAdd_btnSave"));
             Assert.Equal("Some materials of the formula are not on the scale.", Message(b));
             Assert.Equal(0, System.Convert.ToInt32(site.Scalar("AMMWS", "SELECT COUNT(*) FROM t_MFG_WorkOrder WHERE FormulaGUID = '" + guid + "'")));
 
             b.Post(new Dictionary<string, string> { { b.Name("txtFormulaCode"), "MW-F04" } }, eventTarget: b.Name("lbtnFormulaCode"));
-            SelectRow(b, "ucMwsWorkOrderAdd$gvFormula", "MW-F04");
+            b.SelectRow("ucMwsWorkOrderAdd$gvFormula", "MW-F04");
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsWorkOrderAdd_txtBatch"), "0" } }, b.Name("ucMwsWorkOrderAdd_btnSave"));
             Assert.Equal("The batch count must be a positive integer.", Message(b));
             Assert.Equal(0, System.Convert.ToInt32(site.Scalar("AMMWS", "SELECT COUNT(*) FROM t_MFG_WorkOrder WHERE ProductNo = 'MW-F04'")));
@@ -194,7 +175,7 @@ namespace AutoScaleWeb.Tests.Site
             Order("MW-W11", "MW-PB1", 1);
 
             Browser b = Desktop("MW-PB1");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W11");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W11");
             b.Post(null, eventTarget: b.Name("btnWOModBatch"));
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsWorkOrderEdit_txtBatch"), "8" } }, b.Name("ucMwsWorkOrderEdit_btnSave"));
             Assert.Equal(8, System.Convert.ToInt32(Field("MW-W11", "TargetBatchNum")));
@@ -214,13 +195,13 @@ namespace AutoScaleWeb.Tests.Site
             Order("MW-W24", "MW-PB2", 1, 5);
 
             Browser b = Desktop("MW-PB2");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W21");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W21");
             b.Post(null, eventTarget: b.Name("btnWOModBatch"));
             Assert.Equal("This work order has ended. Its batch count cannot be changed.", Message(b));
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W22");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W22");
             b.Post(null, eventTarget: b.Name("btnWOModBatch"));
             Assert.Equal("Only the last running work order can be changed.", Message(b));
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W24");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W24");
             b.Post(null, eventTarget: b.Name("btnWOModBatch"));
             b.Post(new Dictionary<string, string> { { b.Name("ucMwsWorkOrderEdit_txtBatch"), "4" } }, b.Name("ucMwsWorkOrderEdit_btnSave"));
             Assert.Equal("The target batch count must not be less than the batches already produced.", Message(b));
@@ -234,7 +215,7 @@ namespace AutoScaleWeb.Tests.Site
             Order("MW-W32", "MW-PC1", 1, 0, 93322);
 
             Browser b = Desktop();
-            SelectRow(b, "ucMwsWorkOrderModSort$gvWorkOrder", "MW-W32");
+            b.SelectRow("ucMwsWorkOrderModSort$gvWorkOrder", "MW-W32");
             b.Post(null, b.Name("btnUp"));
             Assert.Equal(93321, System.Convert.ToInt32(Field("MW-W32", "SortID")));
             Assert.Equal(93322, System.Convert.ToInt32(Field("MW-W31", "SortID")));
@@ -254,10 +235,10 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AMMWS", "INSERT INTO t_MFG_WorkOrderFormula (WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight) VALUES ('MW-W41', 1, 1, 'N330', 5)");
 
             Browser b = Desktop("MW-PD1");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W43");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W43");
             b.Post(null, b.Name("btnDelete"));
             Assert.Equal("This work order cannot be deleted.", Message(b));
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W41");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W41");
             b.Post(null, b.Name("btnDelete"));
             b.Post(null, b.Name("ucDeleteConfirm_btnOK"));
             Assert.Equal(0, System.Convert.ToInt32(site.Scalar("AMMWS", "SELECT COUNT(*) FROM t_MFG_WorkOrder WHERE WorkOrderNo IN ('MW-W41')")));
@@ -278,10 +259,10 @@ namespace AutoScaleWeb.Tests.Site
             Order("MW-W53", "MW-PE1", 1);
 
             Browser b = Desktop("MW-PE1");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W53");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W53");
             b.Post(null, b.Name("btnWOEnd"));
             Assert.Equal("This work order cannot be ended.", Message(b));
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W51");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W51");
             b.Post(null, b.Name("btnWOEnd"));
             b.Post(null, b.Name("ucWorkOrderEnd_btnOK"));
             Assert.Equal(3, System.Convert.ToInt32(Field("MW-W51", "OrderState")));
@@ -300,7 +281,7 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AMMWS", "INSERT INTO t_MFG_WorkOrderFormula (WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight, WeighingSequenceNo) VALUES ('MW-W61', 1, 1, 'N660', 7.25, '1')");
 
             Browser b = Desktop("MW-PF1");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W61");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W61");
             b.Post(null, b.Name("btnWOselect"));
             Assert.Contains(">N660<", b.Html);
 
@@ -317,7 +298,7 @@ namespace AutoScaleWeb.Tests.Site
             site.Execute("AMMWS", "INSERT INTO t_MFG_WorkOrderProcess (WorkOrderNo, SN, StepNo, ConfigCode, ActionID, MixingTime, PlatformID, ClosingConditionID) VALUES ('MW-W71', 1, 0, 'MIX', 4, 33.5, 0, 14)");
 
             Browser b = Desktop("MW-PG1");
-            SelectRow(b, "cphPageBody$gvWorkOrder", "MW-W71");
+            b.SelectRow("cphPageBody$gvWorkOrder", "MW-W71");
             b.Post(null, b.Name("btnSearchProcess"));
             Assert.Contains("33.5", b.Html);
             Assert.Contains(">Mixing<", b.Html);

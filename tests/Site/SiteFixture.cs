@@ -1,9 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using AutoScaleWeb.Common;
 
 namespace AutoScaleWeb.Tests.Site
@@ -59,6 +57,24 @@ namespace AutoScaleWeb.Tests.Site
             WaitForSite(240);
         }
 
+        /// <summary>Logs in on the desktop login page, or the mobile one.</summary>
+        public Browser LogIn(string user = "admin", string password = "123456", bool mobile = false)
+        {
+            var browser = new Browser(BaseUrl);
+            browser.Get(mobile ? "/m/Login.aspx" : "/Login.aspx");
+            browser.Post(new Dictionary<string, string> { { "txtUserID", user }, { "txtPwd", password } }, "btnLogin");
+            return browser;
+        }
+
+        /// <summary>Logs in as admin (desktop or mobile), chooses a machine on the index page and opens a page.</summary>
+        public Browser Open(string machine, string page, bool mobile = false)
+        {
+            Browser browser = LogIn(mobile: mobile);
+            browser.ChooseMachine(machine);
+            browser.Get(page);
+            return browser;
+        }
+
         /// <summary>Runs T-SQL on a catalog of the stand-in, as the machines do when they write records.</summary>
         public int Execute(string catalog, string text)
         {
@@ -77,6 +93,8 @@ namespace AutoScaleWeb.Tests.Site
 
         public void Dispose()
         {
+            // nginx -s stop ends nginx's master and its worker; a kill would end only the master
+            try { Process.Start(Info("nginx", string.Format("-s stop -c \"{0}\" -p \"{1}\"", Path.Combine(work, "nginx.conf"), work), work)).WaitForExit(5000); nginx.WaitForExit(5000); } catch { }
             foreach (var p in new[] { nginx, fastcgi, display, device })
             {
                 try { if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(5000); } } catch { }
@@ -110,23 +128,9 @@ namespace AutoScaleWeb.Tests.Site
 
         private void WaitForSite(int seconds)
         {
-            DateTime until = DateTime.Now.AddSeconds(seconds);
             Exception last = null;
-            while (DateTime.Now < until)
-            {
-                try
-                {
-                    var request = (HttpWebRequest)WebRequest.Create(BaseUrl + "/Login.aspx");
-                    request.Timeout = 120000;
-                    using (var response = (HttpWebResponse)request.GetResponse())
-                    {
-                        if (response.StatusCode == HttpStatusCode.OK) return;
-                    }
-                }
-                catch (Exception ex) { last = ex; }
-                Thread.Sleep(1000);
-            }
-            throw new Exception("The site did not start: " + last + "\n" + Log("fastcgi.log"));
+            if (!SqlStandIn.WaitFor(() => { try { new Browser(BaseUrl).Get("/Login.aspx"); return true; } catch (Exception ex) { last = ex; return false; } }, seconds))
+                throw new Exception("The site did not start: " + last + "\n" + Log("fastcgi.log"));
         }
 
         public string Log(string name)

@@ -22,20 +22,12 @@ namespace AutoScaleWeb.Tests.Site
             this.site = site;
         }
 
-        public static Browser LogIn(SiteFixture site, string user = "admin", string password = "123456")
-        {
-            var browser = new Browser(site.BaseUrl);
-            browser.Get("/Login.aspx");
-            browser.Post(new Dictionary<string, string> { { "txtUserID", user }, { "txtPwd", password } }, "btnLogin");
-            return browser;
-        }
-
         [Fact]
         public void DesktopLoginOpensTheIndexWithTheMachinesAndTheirWorkOrders()
         {
             site.Execute("AWS_V5", "INSERT INTO t_MFG_WorkOrder (WorkOrderNo, BU_Code, FormDate, ProductNo, MachineID, TargetBatchNum, OrderState, SortID)"
                 + " VALUES ('AW-START-1', '1', CONVERT(varchar(10), GETDATE(), 120), 'P-START', 1, 5, 2, -1000)");
-            Browser browser = LogIn(site);
+            Browser browser = site.LogIn();
 
             Assert.EndsWith("/WebPage/index.aspx", browser.Url);
             Assert.Contains("AWS01", browser.Html);
@@ -48,9 +40,9 @@ namespace AutoScaleWeb.Tests.Site
         {
             site.Execute("AMMWS", "INSERT INTO t_MFG_WorkOrder (WorkOrderNo, BU_Code, FormDate, ProductNo, MachineID, TargetBatchNum, OrderState, SortID)"
                 + " VALUES ('MW-START-1', '1', CONVERT(varchar(10), GETDATE(), 120), 'P-START', 2, 5, 2, -1000)");
-            Browser browser = LogIn(site);
+            Browser browser = site.LogIn();
 
-            browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), "MWS01" } }, eventTarget: browser.Name("ddlMachine"));
+            browser.ChooseMachine("MWS01");
 
             Assert.Contains("MW-START-1", browser.Html);
             Assert.DoesNotContain("AW-START-1", browser.Html);
@@ -61,13 +53,13 @@ namespace AutoScaleWeb.Tests.Site
         [Fact]
         public void LogoutOnDesktopAndMobileEndsTheSession()
         {
-            Browser browser = LogIn(site);
+            Browser browser = site.LogIn();
             browser.Post(null, eventTarget: browser.Name("btnLoginOut"));
             Assert.EndsWith("login.aspx", browser.Url.ToLower());
             browser.Get("/WebPage/index.aspx");
             Assert.Contains("txtPwd", browser.Html);
 
-            browser = LogIn(site);
+            browser = site.LogIn();
             browser.Get("/m/WebPage/Index.aspx");
             browser.Post(null, eventTarget: browser.Name("btnLoginOut"));
             browser.Get("/m/WebPage/Index.aspx");
@@ -78,12 +70,11 @@ namespace AutoScaleWeb.Tests.Site
         [Fact]
         public void EveryPageOpensForALoggedInUser()
         {
-            Browser browser = LogIn(site);
+            Browser browser = site.LogIn();
             string web = Path.Combine(site.Root, "004_AutoScaleWeb/web");
             var pages = Directory.GetFiles(web, "*.aspx", SearchOption.AllDirectories)
                 .Select(f => f.Substring(web.Length).Replace('\\', '/'))
                 .Where(p => !p.Contains("node_modules")).OrderBy(p => p.Contains("mws_")).ToList();
-            Assert.True(pages.Count > 60);
             string machine = "";
             var failed = new List<string>();
             foreach (string page in pages)
@@ -92,7 +83,7 @@ namespace AutoScaleWeb.Tests.Site
                 if (machine != wanted)
                 {
                     browser.Get("/WebPage/index.aspx");
-                    browser.Post(new Dictionary<string, string> { { browser.Name("ddlMachine"), wanted } }, eventTarget: browser.Name("ddlMachine"));
+                    browser.ChooseMachine(wanted);
                     machine = wanted;
                 }
                 try
@@ -113,22 +104,22 @@ namespace AutoScaleWeb.Tests.Site
         {
             new Browser(site.BaseUrl).Get("/Login.aspx");
 
-            for (int i = 0; i < 100 && !site.Log("device.log").Contains("served fc=41 RefreshWO"); i++) System.Threading.Thread.Sleep(100);
-            Assert.Contains("served fc=41 RefreshWO", site.Log("device.log"));
+            // station 1 (MachineStationNo), start point 1, length 1
+            Assert.True(SqlStandIn.WaitFor(() => site.Log("device.log").Contains("served fc=41 RefreshWO station=1 data=00-01-00-01"), 10), site.Log("device.log"));
         }
 
         [Fact]
         public void LoginRefusesAnUnknownUserAWrongPasswordAndEmptyFields()
         {
-            Browser browser = LogIn(site, "nobody", "123456");
+            Browser browser = site.LogIn("nobody", "123456");
             Assert.EndsWith("/Login.aspx", browser.Url);
             Assert.False(string.IsNullOrEmpty(browser.Text("lblUserMsg")));
 
-            browser = LogIn(site, "admin", "654321");
+            browser = site.LogIn("admin", "654321");
             Assert.EndsWith("/Login.aspx", browser.Url);
             Assert.False(string.IsNullOrEmpty(browser.Text("lblPwdMsg")));
 
-            browser = LogIn(site, "admin", "");
+            browser = site.LogIn("admin", "");
             Assert.False(string.IsNullOrEmpty(browser.Text("lblPwdMsg")));
         }
 

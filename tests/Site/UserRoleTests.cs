@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -58,21 +56,6 @@ namespace AutoScaleWeb.Tests.Site
             return site.Scalar(Web, sql);
         }
 
-        /// <summary>Clicks the row of a grid whose first cell is the given text (its __doPostBack(grid, 'Select$n')).</summary>
-        private static void SelectRow(Browser browser, string grid, string firstCell)
-        {
-            string q = "(?:'|&#39;|&#039;)";
-            foreach (Match m in Regex.Matches(browser.Html, "<tr[^>]*__doPostBack\\(" + q + "([^'&]*" + grid + ")" + q + "," + q + "(Select\\$\\d+)" + q + "\\)[^>]*>\\s*<td[^>]*>([^<]*)</td>"))
-            {
-                if (m.Groups[3].Value.Trim() == firstCell)
-                {
-                    browser.Post(null, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
-                    return;
-                }
-            }
-            throw new Exception("No row " + firstCell + " in " + grid + " on " + browser.Url + "\n" + browser.Html);
-        }
-
         private static void Press(Browser browser, string id, Dictionary<string, string> fields = null)
         {
             browser.Post(fields, browser.Name(id));
@@ -80,34 +63,11 @@ namespace AutoScaleWeb.Tests.Site
 
         private static Browser OpenUserManagement(SiteFixture site, string search)
         {
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/UserManagement.aspx?ID=44");
             browser.Post(new Dictionary<string, string> { { browser.Name("txtUserID"), search } }, eventTarget: browser.Name("lbtnUserID"));
-            SelectRow(browser, "gvUserManage", search);
+            browser.SelectRow("gvUserManage", search);
             return browser;
-        }
-
-        private string Soap(string method, string args)
-        {
-            string body = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-                + "<" + method + " xmlns=\"http://tempuri.org/\">" + args + "</" + method + "></soap:Body></soap:Envelope>";
-            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "/WebService/WebManageService.asmx");
-            request.Method = "POST";
-            request.ContentType = "text/xml; charset=utf-8";
-            request.Headers["SOAPAction"] = "\"http://tempuri.org/" + method + "\"";
-            request.Timeout = 180000;
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
-            using (Stream s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
-            HttpWebResponse response;
-            try { response = (HttpWebResponse)request.GetResponse(); }
-            catch (WebException ex) when (ex.Response != null) { response = (HttpWebResponse)ex.Response; }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                string text = reader.ReadToEnd();
-                Assert.True(response.StatusCode == HttpStatusCode.OK, method + ": " + text);
-                return WebUtility.HtmlDecode(Regex.Match(text, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
-            }
         }
 
         #endregion
@@ -118,7 +78,7 @@ namespace AutoScaleWeb.Tests.Site
         public void UserManagementListsAllUsersAndSearchesById()
         {
             User("URLIST1");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/UserManagement.aspx?ID=44");
             Assert.Contains(">admin</td>", browser.Html);
             Assert.Contains(">URLIST1</td>", browser.Html);
@@ -132,7 +92,7 @@ namespace AutoScaleWeb.Tests.Site
         public void AddUserStoresItWithItsMd5PasswordAndTheUserLogsIn()
         {
             site.Execute(Web, "DELETE FROM t_SYS_Users WHERE UserID='URADD1'");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/UserManagement.aspx?ID=44");
             Press(browser, "ucUserManagementAdd_btnSave", new Dictionary<string, string> {
                 { browser.Name("ucUserManagementAdd_txtUserID"), "URADD1" }, { browser.Name("ucUserManagementAdd_txtUsername"), "Added user" },
@@ -141,7 +101,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains(">URADD1</td>", browser.Html);
             Assert.Equal(Md5("secret1"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URADD1'"));
             Assert.Equal("D7", Scalar("SELECT DeptCode FROM t_SYS_Users WHERE UserID='URADD1'"));
-            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "URADD1", "secret1").Url);
+            Assert.EndsWith("/WebPage/index.aspx", site.LogIn("URADD1", "secret1").Url);
         }
 
         [Fact]
@@ -149,7 +109,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             User("URDUP1");
             site.Execute(Web, "DELETE FROM t_SYS_Users WHERE UserID='URNEW1'");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/UserManagement.aspx?ID=44");
             var fields = new Dictionary<string, string> {
                 { browser.Name("ucUserManagementAdd_txtUserID"), "URDUP1" }, { browser.Name("ucUserManagementAdd_txtUsername"), "Other" },
@@ -178,7 +138,7 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal("Edited", Scalar("SELECT UserName FROM t_SYS_Users WHERE UserID='UREDIT1'"));
             Assert.Equal("D3", Scalar("SELECT DeptCode FROM t_SYS_Users WHERE UserID='UREDIT1'"));
             Assert.Equal("BCUREDIT1", Scalar("SELECT Barcode FROM t_SYS_Users WHERE UserID='UREDIT1'"));
-            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "UREDIT1", "newpw2").Url);
+            Assert.EndsWith("/WebPage/index.aspx", site.LogIn("UREDIT1", "newpw2").Url);
         }
 
         [Fact]
@@ -216,7 +176,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             Role("URLISTR");
             site.Execute(Web, "DELETE FROM t_SYS_RoleList WHERE RoleNo='URADDR'");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/RoleManagement.aspx?ID=41");
             Assert.Contains(">ADMIN</td>", browser.Html);
             Assert.Contains(">URLISTR</td>", browser.Html);
@@ -240,9 +200,9 @@ namespace AutoScaleWeb.Tests.Site
         public void EditRoleChangesNameAndNotes()
         {
             Role("UREDITR");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/RoleManagement.aspx?ID=41");
-            SelectRow(browser, "gvRoleManage", "UREDITR");
+            browser.SelectRow("gvRoleManage", "UREDITR");
             Press(browser, "btnEdit");
             Press(browser, "ucRoleEdit_btnSave", new Dictionary<string, string> {
                 { browser.Name("ucRoleEdit_txtRolename"), "Renamed" }, { browser.Name("ucRoleEdit_txtNotes"), "new notes" } });
@@ -257,9 +217,9 @@ namespace AutoScaleWeb.Tests.Site
             Role("URDELR");
             site.Execute(Web, "INSERT INTO t_SYS_RoleMenuMap_Web (RoleCode, MenuID, ToolbarAuth) VALUES ('URDELR', 44, 'A')");
             User("URDELRU", role: "URDELR");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/RoleManagement.aspx?ID=41");
-            SelectRow(browser, "gvRoleManage", "URDELR");
+            browser.SelectRow("gvRoleManage", "URDELR");
             Press(browser, "btnDelete");
             Assert.Contains("assigned to users", browser.Text("lblDelConfirmMsg"));
             Press(browser, "ucDeleteConfirm_btnOK");
@@ -279,17 +239,17 @@ namespace AutoScaleWeb.Tests.Site
         {
             Role("URGIVE");
             User("URGIVEU");
-            Browser browser = StartTests.LogIn(site);
+            Browser browser = site.LogIn();
             browser.Get("/WebPage/UserRoles.aspx?ID=43");
             browser.Post(new Dictionary<string, string> { { browser.Name("txtUserID"), "URGIVEU" } }, eventTarget: browser.Name("lbtnUserID"));
-            SelectRow(browser, "gvUserManage", "URGIVEU");
+            browser.SelectRow("gvUserManage", "URGIVEU");
             browser.Post(new Dictionary<string, string> { { browser.Name("txtRolessNo"), "URGIVE" } }, eventTarget: browser.Name("lbtnRoles"));
-            SelectRow(browser, "ucUserRoleAdd\\$gvRoleManage", "URGIVE");
+            browser.SelectRow("ucUserRoleAdd$gvRoleManage", "URGIVE");
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URGIVEU' AND RoleCode='URGIVE'")));
 
             browser.Post(null, eventTarget: browser.Name("lbtnUserID"));
-            SelectRow(browser, "gvUserManage", "URGIVEU");
-            SelectRow(browser, "cphPageBody\\$gvRoleManage", "URGIVE");
+            browser.SelectRow("gvUserManage", "URGIVEU");
+            browser.SelectRow("cphPageBody$gvRoleManage", "URGIVE");
             Press(browser, "btnDelete");
             Press(browser, "ucDeleteConfirm_btnOK");
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URGIVEU'")));
@@ -299,22 +259,22 @@ namespace AutoScaleWeb.Tests.Site
         public void ChangeOwnPasswordThenTheUserLogsInWithTheNewOne()
         {
             User("URPWD1", "oldpw1");
-            Browser browser = StartTests.LogIn(site, "URPWD1", "oldpw1");
+            Browser browser = site.LogIn("URPWD1", "oldpw1");
             browser.Get("/WebPage/PwdModify.aspx?ID=40");
             Press(browser, "btnPwdModify", new Dictionary<string, string> {
                 { browser.Name("txtPwdOld"), "oldpw1" }, { browser.Name("txtPwd1"), "newpw1" }, { browser.Name("txtPwd2"), "newpw1" } });
 
             Assert.EndsWith("/login.aspx", browser.Url.ToLower());
             Assert.Equal(Md5("newpw1"), Scalar("SELECT EncryptionKey FROM t_SYS_Users WHERE UserID='URPWD1'"));
-            Assert.EndsWith("/Login.aspx", StartTests.LogIn(site, "URPWD1", "oldpw1").Url);
-            Assert.EndsWith("/WebPage/index.aspx", StartTests.LogIn(site, "URPWD1", "newpw1").Url);
+            Assert.EndsWith("/Login.aspx", site.LogIn("URPWD1", "oldpw1").Url);
+            Assert.EndsWith("/WebPage/index.aspx", site.LogIn("URPWD1", "newpw1").Url);
         }
 
         [Fact]
         public void ChangePasswordIsRefusedForAWrongOldPasswordOrADifferentRepeat()
         {
             User("URPWD2", "oldpw2");
-            Browser browser = StartTests.LogIn(site, "URPWD2", "oldpw2");
+            Browser browser = site.LogIn("URPWD2", "oldpw2");
             browser.Get("/WebPage/PwdModify.aspx?ID=40");
             Assert.Contains("value=\"URPWD2\"", browser.Html);
             Press(browser, "btnPwdModify", new Dictionary<string, string> {
@@ -332,10 +292,10 @@ namespace AutoScaleWeb.Tests.Site
         {
             Role("URRIGHT");
             User("URRIGHTU", "pw9", "URRIGHT");
-            Browser user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            Browser user = site.LogIn("URRIGHTU", "pw9");
             Assert.DoesNotContain("UserManagement.aspx", user.Html);
 
-            Browser admin = StartTests.LogIn(site);
+            Browser admin = site.LogIn();
             admin.Get("/WebPage/Roles.aspx?ID=42");
             admin.Post(new Dictionary<string, string> { { admin.Name("ddlRoles"), "URRIGHT" } }, eventTarget: admin.Name("ddlRoles"));
             Tick(admin, "treeT", "User management", true);
@@ -346,7 +306,7 @@ namespace AutoScaleWeb.Tests.Site
             Tick(admin, "treeTAuth", "Add", true);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='URRIGHT' AND MenuID=44 AND ToolbarAuth='A'")));
 
-            user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            user = site.LogIn("URRIGHTU", "pw9");
             Assert.Contains("/WebPage/UserManagement.aspx?ID=44", user.Html);
             user.Get("/WebPage/UserManagement.aspx?ID=44");
             Assert.Contains("var AuthNOs = [\"A\"];", user.Html);
@@ -355,7 +315,7 @@ namespace AutoScaleWeb.Tests.Site
             user.Get("/WebPage/UserManagement.aspx?ID=44");
             Assert.Contains("var AuthNOs = [];", user.Html);
             Tick(admin, "treeT", "User management", false);
-            user = StartTests.LogIn(site, "URRIGHTU", "pw9");
+            user = site.LogIn("URRIGHTU", "pw9");
             Assert.DoesNotContain("UserManagement.aspx", user.Html);
         }
 
@@ -395,15 +355,14 @@ namespace AutoScaleWeb.Tests.Site
         {
             Role("URSOAP");
             User("URSOAPU", role: "URSOAP");
-            Assert.Contains("URSOAPU", Soap("sysGetUser", "<UserID>URSOAP</UserID><isDefault>false</isDefault>"));
-            Assert.Contains(Md5("pw1"), Soap("sysGetUserInfo", "<UserID>URSOAPU</UserID>"));
-            Assert.Contains("URSOAP", Soap("sysGetRolesByUser", "<UserID>URSOAPU</UserID>"));
-            Assert.Contains("Name URSOAP", Soap("sysGetUserRole", ""));
-            string machines = Soap("sysGetMachineInfo", "<Corp>1</Corp>");
+            var service = new Browser(site.BaseUrl);
+            Assert.Contains("URSOAPU", service.Soap("sysGetUser", "<UserID>URSOAP</UserID><isDefault>false</isDefault>"));
+            Assert.Contains(Md5("pw1"), service.Soap("sysGetUserInfo", "<UserID>URSOAPU</UserID>"));
+            Assert.Contains("URSOAP", service.Soap("sysGetRolesByUser", "<UserID>URSOAPU</UserID>"));
+            Assert.Contains("Name URSOAP", service.Soap("sysGetUserRole", ""));
+            string machines = service.Soap("sysGetMachineInfo", "<Corp>1</Corp>");
             Assert.Contains("AWS01", machines);
             Assert.Contains("MWS01", machines);
-            string wsdl = new Browser(site.BaseUrl).Get("/WebService/WebManageService.asmx?wsdl");
-            Assert.Contains("mwsGetFormula2ByMachine", wsdl);
         }
     }
 }

@@ -5,7 +5,7 @@ using AutoScaleWeb.DAL;
 namespace AutoScaleWeb.BLL
 {
     /// <summary>
-    /// Business logic: passes each call to D_MultiLanguage
+    /// 业务逻辑: 各方法转交D_MultiLanguage
     /// </summary>
     public class B_MultiLanguage
     {

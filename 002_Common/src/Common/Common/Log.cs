@@ -107,8 +107,17 @@ namespace Common
             /// WebService日志
             /// </summary>
             WebServiceLog = 90,
+            /// <summary>
+            /// 批次工单查询日志(D_Reports)
+            /// </summary>
             D_Reports_GetBatchWorkOrder = 100,
+            /// <summary>
+            /// 称量记录查询日志(D_Reports)
+            /// </summary>
             D_Reports_GetWeighingRecord = 110,
+            /// <summary>
+            /// 调试日志
+            /// </summary>
             DEBUG = 120
         }
         #endregion

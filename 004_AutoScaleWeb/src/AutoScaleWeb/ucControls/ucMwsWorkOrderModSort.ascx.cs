@@ -36,7 +36,8 @@ namespace AutoScaleWeb.ucControls
         public string ID
         {
             get { return hidID.Value; }
-            set { if (hidID == null) base.ID = value; else hidID.Value = value; } // Mono sets the markup ID before the children exist
+            //Mono在子控件建立前按标记设置ID: 那是控件自身的ID
+            set { if (hidID == null) { base.ID = value; return; } hidID.Value = value; }
         }
         public string ID2
         {

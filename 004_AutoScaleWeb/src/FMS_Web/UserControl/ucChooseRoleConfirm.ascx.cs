@@ -20,7 +20,7 @@ namespace AutoScaleWeb.ucControls
             }
             set
             {
-                //the markup sets ID before the control tree is built (Mono): that is the control's own ID
+                //Mono在子控件建立前按标记设置ID: 那是控件自身的ID
                 if (this.hidID == null) { base.ID = value; return; }
                 this.hidID.Value = value;
             }

@@ -5,10 +5,9 @@ using System.Web.UI.WebControls;
 namespace AutoScaleWeb.WebControls
 {
     /// <summary>
-    /// A TreeView that raises TreeNodeCheckChanged as ASP.NET on .NET does: once for each node whose tick the
-    /// posted form changed, after the form has been loaded (RaisePostDataChangedEvent). Mono's TreeView raises it
-    /// from the TreeNode.Checked setter: also when the code ticks a node it binds, and while it is still walking
-    /// the tree in LoadPostData, so a handler that rebuilds the tree (Roles.aspx) recurses or breaks the walk.
+    /// 与.NET上的ASP.NET一样引发TreeNodeCheckChanged的TreeView: 表单载入后(RaisePostDataChangedEvent),
+    /// 回发表单改变了勾选的节点各引发一次. Mono的TreeView在TreeNode.Checked的setter中引发: 代码绑定时勾选节点也引发,
+    /// 且在LoadPostData遍历树的途中引发, 重建树的处理(Roles.aspx)会因此递归或打断遍历.
     /// </summary>
     public class CheckTreeView : TreeView
     {
@@ -60,7 +59,7 @@ namespace AutoScaleWeb.WebControls
             {
                 base.OnTreeNodeCheckChanged(e);
             }
-            // else: a tick set by the code, which raises nothing on .NET
+            // 否则: 代码设定的勾选, 在.NET上不引发事件
         }
     }
 }

@@ -6,7 +6,7 @@ using AutoScaleWeb.DAL.AWS;
 namespace AutoScaleWeb.BLL.AWS
 {
     /// <summary>
-    /// Business logic: passes each call to D_Formula
+    /// 业务逻辑: 各方法转交D_Formula
     /// </summary>
     public class B_Formula
     {

@@ -7,7 +7,7 @@ using AutoScaleWeb.DAL.AWS;
 namespace AutoScaleWeb.BLL.AWS
 {
     /// <summary>
-    /// Business logic: passes each call to D_Reports
+    /// 业务逻辑: 各方法转交D_Reports
     /// </summary>
     public class B_Reports
     {

@@ -4,7 +4,7 @@ using AutoScaleWeb.DAL.MWS;
 namespace AutoScaleWeb.BLL.MWS
 {
     /// <summary>
-    /// Business logic: passes each call to D_Rpt_DataCollection
+    /// 业务逻辑: 各方法转交D_Rpt_DataCollection
     /// </summary>
     public class B_Rpt_DataCollection
     {

@@ -4,7 +4,7 @@ using AutoScaleWeb.DAL.MWS;
 namespace AutoScaleWeb.BLL.MWS
 {
     /// <summary>
-    /// Business logic: passes each call to D_Shifts
+    /// 业务逻辑: 各方法转交D_Shifts
     /// </summary>
     public class B_Shifts
     {

@@ -5,7 +5,7 @@ using AutoScaleWeb.DAL.MWS;
 namespace AutoScaleWeb.BLL.MWS
 {
     /// <summary>
-    /// Business logic: passes each call to D_WordBank
+    /// 业务逻辑: 各方法转交D_WordBank
     /// </summary>
     public class B_WordBank
     {

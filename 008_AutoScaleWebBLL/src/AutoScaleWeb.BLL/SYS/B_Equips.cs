@@ -4,7 +4,7 @@ using AutoScaleWeb.DAL.SYS;
 namespace AutoScaleWeb.BLL.SYS
 {
     /// <summary>
-    /// Business logic: passes each call to D_Equips
+    /// 业务逻辑: 各方法转交D_Equips
     /// </summary>
     public class B_Equips
     {

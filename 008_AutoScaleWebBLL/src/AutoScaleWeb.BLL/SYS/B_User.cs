@@ -6,7 +6,7 @@ using AutoScaleWeb.DAL.SYS;
 namespace AutoScaleWeb.BLL.SYS
 {
     /// <summary>
-    /// Business logic: passes each call to D_User
+    /// 业务逻辑: 各方法转交D_User
     /// </summary>
     public class B_User
     {
