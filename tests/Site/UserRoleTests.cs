@@ -246,8 +246,9 @@ namespace AutoScaleWeb.Tests.Site
             browser.Post(new Dictionary<string, string> { { browser.Name("txtRolessNo"), "URGIVE" } }, eventTarget: browser.Name("lbtnRoles"));
             browser.SelectRow("ucUserRoleAdd$gvRoleManage", "URGIVE");
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE UserID='URGIVEU' AND RoleCode='URGIVE'")));
+            Assert.Contains("URGIVEU", browser.Text("gvUserManage"));
+            Assert.DoesNotContain("admin", browser.Text("gvUserManage"));
 
-            browser.Post(null, eventTarget: browser.Name("lbtnUserID"));
             browser.SelectRow("gvUserManage", "URGIVEU");
             browser.SelectRow("cphPageBody$gvRoleManage", "URGIVE");
             Press(browser, "btnDelete");

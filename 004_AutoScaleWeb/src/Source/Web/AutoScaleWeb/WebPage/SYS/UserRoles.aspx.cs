@@ -231,8 +231,8 @@ namespace AutoScaleWeb.WebPage
         {
             try
             {
-                bool flg = true;
-                string Userid = "";
+                bool flg = txtUserID.Text == "";
+                string Userid = txtUserID.Text;
                 string js = webManageService.sysGetUser(Userid,flg);
                 DataTable dt = JsonConvert.DeserializeObject<DataTable>(js);
 
