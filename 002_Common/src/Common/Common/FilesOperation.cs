@@ -40,6 +40,7 @@ namespace Common
                             writer.Write(content);
                         }
                     }
+                    boolRtn = true;
                 }
                 return boolRtn;
             }
