@@ -45,12 +45,11 @@ namespace Common
                     case 8:
                         Int16 minValue = 0, maxValue = 0;
                         //找到高低位数据
-                        if (intValue >= 0)
                         {
-                            maxValue = (Int16)((intValue - 1) / 65535);
-                            minValue = (Int16)((intValue % 65535 - 1));
+                            maxValue = (Int16)(intValue >> 16);
+                            minValue = (Int16)(intValue & 0xFFFF);
 
-                            if (maxValue > 0)//4字节，高4位
+                            if (maxValue != 0)//4字节，高4位
                                 strValue = maxValue.ToString(string.Format("X{0}", 4)) + //"1234"
                                     minValue.ToString(string.Format("X{0}", 4)); //"5678"
                             else
