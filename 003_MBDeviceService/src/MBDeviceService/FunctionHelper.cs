@@ -292,7 +292,7 @@ namespace MBDeviceService
                     switch (strValue.Length)
                     {
                         case 2:
-                            result = System.Convert.ToInt16(strValue, 16);
+                            result = System.Convert.ToSByte(strValue, 16);
                             break;
                         case 4:
                             result = System.Convert.ToInt16(strValue, 16);
@@ -534,6 +534,7 @@ namespace MBDeviceService
                         {
                             //解析
                             var strResult = strSBCollect.ToString();
+                            if (strResult.Length < 20) continue;
                             strSplit = new string[4];
                             strSplit[0] = string.Empty;
                             strSplit[1] = string.Empty;
