@@ -81,14 +81,14 @@ namespace MBDeviceService
                     }
                     for (int index = 0; index <length; index++)
                     {
-                        string realPointValue = realPoint.Substring(0, 5) + "." + ((int.Parse(realPoint) + index) % 16).ToString("X").ToUpper().PadLeft(2, '0');
+                        string realPointValue = realPoint.Substring(0, 5) + "." + ((Convert.ToInt32(realPoint, 16) + index) % 16).ToString("X").ToUpper().PadLeft(2, '0');
                         dicPointValue.Add(realPointValue, (Convert.ToInt32(bitStatus.Substring(bitStatus.Length - (index + 1), 1)) * 1000 + Convert.ToInt32(onBIT)).ToString());
                     }
                     break;
                 case CommandCode.ReadHoldingRegisters:
                     for (int index = 0; index < length; index++)
                     {
-                        dicPointValue.Add((int.Parse(realPoint) + index).ToString("X"), (buffer[9 + index * 2] * 256 + (buffer[10+ index * 2])).ToString());
+                        dicPointValue.Add((Convert.ToInt32(realPoint, 16) + index).ToString("X"), (buffer[9 + index * 2] * 256 + (buffer[10+ index * 2])).ToString());
                     }
 
                     break;
