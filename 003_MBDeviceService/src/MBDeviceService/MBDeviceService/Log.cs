@@ -169,13 +169,14 @@ namespace CommonTLB
                 System.IO.FileInfo file = new System.IO.FileInfo(_currentLogFile);
                 System.IO.StreamWriter w = file.AppendText();
                 textWriterTraceListener = new TextWriterTraceListener(w);
-                Debug.Listeners.Add(textWriterTraceListener);
-                Debug.IndentLevel--;
-                Debug.Indent();
-                Debug.WriteLine(info);
-                Debug.IndentLevel--;
-                Debug.Flush();
-                Debug.Close();
+                Trace.Listeners.Add(textWriterTraceListener);
+                Trace.IndentLevel--;
+                Trace.Indent();
+                Trace.WriteLine(info);
+                Trace.IndentLevel--;
+                Trace.Flush();
+                Trace.Listeners.Remove(textWriterTraceListener);
+                textWriterTraceListener.Close();
             }
             catch
             {
@@ -202,13 +203,14 @@ namespace CommonTLB
                 System.IO.FileInfo file = new System.IO.FileInfo(_currentLogFile);
                 System.IO.StreamWriter w = file.AppendText();
                 textWriterTraceListener = new TextWriterTraceListener(w);
-                Debug.Listeners.Add(textWriterTraceListener);
-                Debug.IndentLevel--;
-                Debug.Indent();
-                Debug.WriteLine(info);
-                Debug.IndentLevel--;
-                Debug.Flush();
-                Debug.Close();
+                Trace.Listeners.Add(textWriterTraceListener);
+                Trace.IndentLevel--;
+                Trace.Indent();
+                Trace.WriteLine(info);
+                Trace.IndentLevel--;
+                Trace.Flush();
+                Trace.Listeners.Remove(textWriterTraceListener);
+                textWriterTraceListener.Close();
                 return true;
             }
             catch
