@@ -103,7 +103,7 @@ namespace AutoScaleWeb.ucControls
                
                  txtFormulaCode.Text="";
                  txtFormulaName.Text="";
-                 ddlFormulaGroup.Text = "";
+                 ddlFormulaGroup.ClearSelection();
             }
             catch (Exception ex)
             {
