@@ -1338,12 +1338,12 @@ namespace AutoScaleWeb.WebPage
                 }
                 int currentID = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[0].ToString());
                 int currentSN = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[1].ToString());
-                int currentPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString());
+                int currentPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString());
                 string currentConfigCode = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString()) ? "" : gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString();
                 selectedIndex--;
                 int neighborID = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[0].ToString());
                 int neighborSN = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[1].ToString());
-                int neighborPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString());
+                int neighborPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString());
                 string neighborConfigCode = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString()) ? "" : gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString();
                 if ((currentConfigCode == "IN2" ? "IN1" : currentConfigCode) == (neighborConfigCode == "IN2" ? "IN1" : neighborConfigCode) && currentPlatformID > neighborPlatformID)
                 {
@@ -1389,12 +1389,12 @@ namespace AutoScaleWeb.WebPage
                 }
                 int currentID = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[0].ToString());
                 int currentSN = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[1].ToString());
-                int currentPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString());
+                int currentPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString());
                 string currentConfigCode = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString()) ? "" : gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString();
                 selectedIndex++;
                 int neighborID = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[0].ToString());
                 int neighborSN = int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[1].ToString());
-                int neighborPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[2].ToString());
+                int neighborPlatformID = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString()) ? 0 : int.Parse(gvProcessEntry.DataKeys[selectedIndex].Values[4].ToString());
                 string neighborConfigCode = string.IsNullOrEmpty(gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString()) ? "" : gvProcessEntry.DataKeys[selectedIndex].Values[3].ToString();
                 if ((currentConfigCode == "IN2" ? "IN1" : currentConfigCode) == (neighborConfigCode == "IN2" ? "IN1" : neighborConfigCode) && currentPlatformID < neighborPlatformID)
                 {
