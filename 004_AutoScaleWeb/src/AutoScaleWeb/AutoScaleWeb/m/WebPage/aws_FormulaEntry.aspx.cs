@@ -220,6 +220,7 @@ namespace AutoScaleWeb.m.WebPage
                 if (FEntry.EntryID == 0)
                 {
                     ShowMsgbox(SysMsg.A0040, UpdatePanel1, "SetTitleClick();");
+                    return;
                 }
                 List<FormulaEntryParamModel> list = new List<FormulaEntryParamModel>() { FEntry };
 
