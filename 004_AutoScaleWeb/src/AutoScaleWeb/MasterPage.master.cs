@@ -30,7 +30,7 @@ namespace AutoScaleWeb.WebPage
         {
             try
             {
-                if ((Session["UserID"] == null) || string.IsNullOrWhiteSpace(Session["MachineName"].ToString()))
+                if ((Session["UserID"] == null) || string.IsNullOrWhiteSpace(Convert.ToString(Session["MachineName"])))
                 {
                     Response.Redirect("~/login.aspx");
                     return;
