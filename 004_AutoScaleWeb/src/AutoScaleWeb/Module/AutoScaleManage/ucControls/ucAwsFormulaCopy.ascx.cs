@@ -137,7 +137,7 @@ namespace AutoScaleWeb.ucControls
                 }
                 txtFormulaCode.Text = "";
                 txtFormulaName.Text = "";
-                ddlFormulaGroup.Text = "";
+                ddlFormulaGroup.ClearSelection();
             }
             catch (Exception ex)
             {
