@@ -88,7 +88,7 @@ namespace AutoScaleWeb.ucControls
                     EditCompleted();
                 }
                 txtFormulaName.Text = "";
-                ddlFormulaGroup.Text = "";
+                ddlFormulaGroup.ClearSelection();
             }
             catch (Exception ex)
             {
