@@ -142,7 +142,7 @@ namespace AutoScaleWeb.page_template
                 Mtd.dtWordBank.Columns.Add("WordCode");
                 Mtd.dtWordBank.Columns.Add("LanguageCode");
                 Mtd.dtWordBank.Columns.Add("LanguageText");
-                if (Mtd.xmlDocWordBank != null)
+                if (Mtd.xmlDocWordBank != null && Mtd.xmlDocWordBank.DocumentElement != null)
                 {
                     //讀取PG/EM字典檔
                     DataTable dt = Mtd.dtWordBank;
@@ -187,7 +187,7 @@ namespace AutoScaleWeb.page_template
             try
             {
                 Mtd.dicMessage = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, string>> { };
-                if (Mtd.xmlDocMessage != null)
+                if (Mtd.xmlDocMessage != null && Mtd.xmlDocMessage.DocumentElement != null)
                 {
                     //讀取PG/EM字典檔
                     System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, string>> dic = Mtd.dicMessage;
@@ -247,7 +247,7 @@ namespace AutoScaleWeb.page_template
                 Mtd.dtMapping.Columns.Add("FormNameText");
                 Mtd.dtMapping.Columns.Add("ControlName");
                 Mtd.dtMapping.Columns.Add("WordCode");
-                if (Mtd.xmlDocMapping != null)
+                if (Mtd.xmlDocMapping != null && Mtd.xmlDocMapping.DocumentElement != null)
                 {
                     //讀取PG/EM語系對應
                     DataTable dtTemp = Mtd.dtMapping;
@@ -308,7 +308,7 @@ namespace AutoScaleWeb.page_template
                 Mtd.dtWordBank_AWS.Columns.Add("WordCode");
                 Mtd.dtWordBank_AWS.Columns.Add("LanguageCode");
                 Mtd.dtWordBank_AWS.Columns.Add("LanguageText");
-                if (Mtd.xmlDocMessage_AWS != null)
+                if (Mtd.xmlDocMessage_AWS != null && Mtd.xmlDocMessage_AWS.DocumentElement != null)
                 {
                     //讀取PG/EM字典檔
                     DataTable dt = Mtd.dtWordBank_AWS;
