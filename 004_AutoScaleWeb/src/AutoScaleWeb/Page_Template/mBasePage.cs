@@ -18,7 +18,7 @@ namespace AutoScaleWeb.page_template
     {
         public WebManageService webManageService = new WebManageService();
         Menu Menu1;
-        protected static string pageId = "";
+        protected string pageId = "";
 
         DataTable dtMenu = new DataTable();
         B_MultiLanguage bMultiLanguage = new B_MultiLanguage();
@@ -58,7 +58,7 @@ namespace AutoScaleWeb.page_template
                         }
                         if (!string.IsNullOrWhiteSpace(slanguage))
                         {
-                            Session["lanhuage"] = slanguage;
+                            Session["language"] = slanguage;
                         }
                     }
                 }
