@@ -235,32 +235,32 @@ namespace AutoScaleWeb.WebPage
                         Session["MachineName"] = ddlMachine.SelectedItem.Text;
 
                         //获取机台是否线上设备
-                        if (drRow[0]["IsOnLineManualScale"] != null)
+                        if (!drRow[0].IsNull("IsOnLineManualScale"))
                         {
                             Session["IsOnLineManualScale"] = Convert.ToBoolean(drRow[0]["IsOnLineManualScale"].ToString());
                         }
                         //获取是否允许删除配方
-                        if (drRow[0]["AllowDeleteFormula"] != null)
+                        if (!drRow[0].IsNull("AllowDeleteFormula"))
                         {
                             Mtd.AllowDeleteFormula = Convert.ToBoolean(drRow[0]["AllowDeleteFormula"].ToString());
                         }
                         //获取当前是否启用恒温加料单一温度
-                        if (drRow[0]["UseConstantTempMixing"] != null)
+                        if (!drRow[0].IsNull("UseConstantTempMixing"))
                         {
                             Mtd.UseConstantTempMixing = Convert.ToBoolean(drRow[0]["UseConstantTempMixing"].ToString());
                         }
                         //获取是否存在胶片称；
-                        if (drRow[0]["RubberScaleExist"] != null)
+                        if (!drRow[0].IsNull("RubberScaleExist"))
                         {
                             Mtd.RubberScaleExist = Convert.ToBoolean(drRow[0]["RubberScaleExist"].ToString());
                         }
                         //获取是否启用自动化管控；
-                        if (drRow[0]["UseAutomaticControl"] != null)
+                        if (!drRow[0].IsNull("UseAutomaticControl"))
                         {
                             Mtd.UseAutomaticControl = Convert.ToBoolean(drRow[0]["UseAutomaticControl"].ToString());
                         }
                         //获取有几个称聚合物称和填料称及称桶方式
-                        if (drRow[0]["ScaleType"] != null)
+                        if (!drRow[0].IsNull("ScaleType"))
                         {
                             Mtd.ScaleType = drRow[0]["ScaleType"].ToString();
                             //将一主称二辅称的类型分别赋值
