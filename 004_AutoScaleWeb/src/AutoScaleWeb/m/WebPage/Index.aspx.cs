@@ -102,38 +102,38 @@ namespace AutoScaleWeb.m.WebPage
                         Session["MachineType"] = Convert.ToInt32(dr[0]["MachineType"].ToString());
                         Session["MachineName"] = ddlMachine.SelectedItem.Text;
 
-                        if (dr[0]["IsOnLineManualScale"] != null)
+                        if (dr[0]["IsOnLineManualScale"] != DBNull.Value)
                         {
                             Session["IsOnLineManualScale"] = Convert.ToBoolean(dr[0]["IsOnLineManualScale"].ToString());
                         }
 
                         //是否允许覆盖在线配方
 
-                        if (dr[0]["AllowDeleteFormula"] != null)
+                        if (dr[0]["AllowDeleteFormula"] != DBNull.Value)
                         {
                             Mtd.AllowDeleteFormula = Convert.ToBoolean(dr[0]["AllowDeleteFormula"].ToString());
                         }
 
                         //密炼进胶温度
 
-                        if (dr[0]["UseConstantTempMixing"] != null)
+                        if (dr[0]["UseConstantTempMixing"] != DBNull.Value)
                         {
                             Mtd.UseConstantTempMixing = Convert.ToBoolean(dr[0]["UseConstantTempMixing"].ToString());
                         }
 
                         //开放炼胶称
 
-                        if (dr[0]["RubberScaleExist"] != null)
+                        if (dr[0]["RubberScaleExist"] != DBNull.Value)
                         {
                             Mtd.RubberScaleExist = Convert.ToBoolean(dr[0]["RubberScaleExist"].ToString());
                         }
 
-                        if (dr[0]["UseAutomaticControl"] != null)
+                        if (dr[0]["UseAutomaticControl"] != DBNull.Value)
                         {
                             Mtd.UseAutomaticControl = Convert.ToBoolean(dr[0]["UseAutomaticControl"].ToString());
                         }
 
-                        if (dr[0]["ScaleType"] != null)
+                        if (dr[0]["ScaleType"] != DBNull.Value)
                         {
                             string st = dr[0]["ScaleType"].ToString();
                             if (st.Length == 1)
