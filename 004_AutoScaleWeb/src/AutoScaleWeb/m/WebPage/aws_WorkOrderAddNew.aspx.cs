@@ -100,7 +100,7 @@ namespace AutoScaleWeb.m.WebPage
                     return;
                 }
 
-                if (ViewState["FormulaEntryInfo"] == null)
+                if (ViewState["FormulaEntryInfo"] == null || ((DataTable)ViewState["FormulaEntryInfo"]).Rows.Count == 0)
                 {
                     string msg = SysMsg.A0066;
                     wucMessageInfo.lblMessageInfo = msg;
