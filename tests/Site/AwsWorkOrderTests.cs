@@ -303,6 +303,16 @@ namespace AutoScaleWeb.Tests.Site
 
             Assert.Equal(500001, Convert.ToInt32(Column("AW-MS2", "SortID")));
             Assert.Equal(500002, Convert.ToInt32(Column("AW-MS1", "SortID")));
+
+            // the first waiting order stays first: it is not swapped with the running order before it
+            InsertOrder("AW-MSR", 2, 5, 1, sortId: -500001);
+            InsertOrder("AW-MS0", 1, 5, sortId: -500000);
+            browser = Open(true, "aws_WorkOrderSort.aspx");
+            up = Regex.Match(browser.Html, "AW-MS0(?:(?!<div class=\"item\">).)*?__doPostBack\\((?:'|&#39;)([^'&]*lbUP)", RegexOptions.Singleline);
+            browser.Post(null, eventTarget: up.Groups[1].Value);
+            Assert.Equal(-500000, Convert.ToInt32(Column("AW-MS0", "SortID")));
+            Assert.Equal(-500001, Convert.ToInt32(Column("AW-MSR", "SortID")));
+            site.Execute("AWS_V5", "DELETE FROM t_MFG_WorkOrder WHERE WorkOrderNo IN ('AW-MSR', 'AW-MS0')");
         }
 
         [Fact]

@@ -65,7 +65,7 @@ namespace AutoScaleWeb.m.WebPage
                 int orderid2 = 0;
                 int orderSortID2 = 0;
 
-                DataTable dtorder = (DataTable)ViewState["dtWO"];
+                DataTable dtorder = new DataView((DataTable)ViewState["dtWO"], "OrderState=1", "", DataViewRowState.CurrentRows).ToTable();
 
                 for (int i = 0; i < dtorder.Rows.Count; i++)
                 {
@@ -105,7 +105,7 @@ namespace AutoScaleWeb.m.WebPage
                 int orderid2 = 0;
                 int orderSortID2 = 0;
 
-                DataTable dtorder = (DataTable)ViewState["dtWO"];
+                DataTable dtorder = new DataView((DataTable)ViewState["dtWO"], "OrderState=1", "", DataViewRowState.CurrentRows).ToTable();
 
                 for (int i = 0; i < dtorder.Rows.Count; i++)
                 {
