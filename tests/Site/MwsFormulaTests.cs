@@ -427,7 +427,9 @@ namespace AutoScaleWeb.Tests.Site
             NewEntry(guid, "N330", 1, 1, 5);
             NewStep(guid, 10);
             site.Execute("AMMWS", "UPDATE t_MFG_FormulaProcess SET ClosingConditionID = 17, MixingTemp = 100 WHERE MFormulaGUID = '" + guid + "' AND ActionID = 10");
+            site.Execute("AMMWS", "UPDATE t_MFG_FormulaProcess SET ClosingConditionID = NULL WHERE MFormulaGUID = '" + guid + "' AND ActionID <> 10");
             Browser b = MobileFormula("MF-M-PRC", "btnProcess", "/m/WebPage/mws_FoProcessEntry.aspx");
+            b.NoError();
             b.Get("/m/WebPage/" + System.Web.HttpUtility.HtmlDecode(Regex.Match(b.Html, "href='(mws_FormulaProcessAdd.aspx\\?[^']*SN=1)'").Groups[1].Value));
             b.Post(new Dictionary<string, string> { { b.Name("ddlAction"), "4" } }, b.Name("btnSave"));
             Assert.Equal("Save succeeded.", b.Text("lblMessage"));

@@ -71,7 +71,7 @@ namespace AutoScaleWeb.m.WebPage
 
                     if (dt.Rows.Count > 0)
                     {
-                        DataRow[] drConfig = dt.Select(string.Format("id={0}", configID));
+                        DataRow[] drConfig = string.IsNullOrWhiteSpace(configID) ? new DataRow[0] : dt.Select(string.Format("id={0}", configID));
 
                         if (drConfig.Length > 0)
                         {
@@ -135,9 +135,12 @@ namespace AutoScaleWeb.m.WebPage
                         ddlClosingCondition.DataSource = dtConfigGroup;
                         ddlClosingCondition.DataBind();
 
-                        string strConfigGroup = string.Format("id ='{0}'", int.Parse(hidClosingConditionID.Value));
-                        int intConfigSN = int.Parse((dtConfigGroup.Select(strConfigGroup))[0]["ConfigSN"].ToString());
-                        ddlClosingCondition.SelectedIndex = intConfigSN;
+                        if (!string.IsNullOrWhiteSpace(hidClosingConditionID.Value))
+                        {
+                            string strConfigGroup = string.Format("id ='{0}'", int.Parse(hidClosingConditionID.Value));
+                            int intConfigSN = int.Parse((dtConfigGroup.Select(strConfigGroup))[0]["ConfigSN"].ToString());
+                            ddlClosingCondition.SelectedIndex = intConfigSN;
+                        }
                     }
 
                     HiddenField hidPlatformID = (HiddenField)item.FindControl("hidPlatformID");
@@ -272,6 +275,10 @@ namespace AutoScaleWeb.m.WebPage
                     if (!string.IsNullOrWhiteSpace(strClosingConditionID))
                     {
                         m.ClosingConditionID = Convert.ToInt32(strClosingConditionID);
+                    }
+                    else
+                    {
+                        m.ClosingConditionID = new FormulaProcessModel().ClosingConditionID;
                     }
 
                     LinkButton btnSave = (LinkButton)sender;
