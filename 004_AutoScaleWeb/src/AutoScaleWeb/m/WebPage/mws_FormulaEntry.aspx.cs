@@ -147,6 +147,7 @@ namespace AutoScaleWeb.m.WebPage
                 if (FormulaEntryM.id == 0)
                 {
                     ShowMsgbox(SysMsg.A0040, UpdatePanel1, "SetTitleClick();"); //请先保存配方参数信息！
+                    return;
                 }
                 List<FormulaEntryModel> FormulaEntryMlist = new List<FormulaEntryModel>();
                 FormulaEntryMlist.Add(FormulaEntryM);
