@@ -53,7 +53,7 @@ namespace AutoScaleWeb.m.WebPage
         {
             try
             {
-                if ((this.Session["UserID"] == null) || string.IsNullOrWhiteSpace(this.Session["MachineName"].ToString()))
+                if ((this.Session["UserID"] == null) || string.IsNullOrWhiteSpace(Convert.ToString(this.Session["MachineName"])))
                 {
                     this.Response.Redirect("../login.aspx");
                 }
