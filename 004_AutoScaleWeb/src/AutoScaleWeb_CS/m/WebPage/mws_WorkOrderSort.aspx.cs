@@ -45,17 +45,18 @@ namespace AutoScaleWeb.m.WebPage
                 int neighbourId = 0;
                 int neighbourSortId = 0;
                 DataTable table = (DataTable) this.ViewState["dtWO"];
-                for (int i = 0; i < table.Rows.Count; i++)
+                DataView rows = new DataView(table, "OrderState=1", "", DataViewRowState.CurrentRows);
+                for (int i = 0; i < rows.Count; i++)
                 {
-                    if (table.Rows[i]["id"].ToString() == id.ToString())
+                    if (rows[i]["id"].ToString() == id.ToString())
                     {
-                        sortId = int.Parse(table.Rows[i]["SortID"].ToString());
-                        if (i == (table.Rows.Count - 1))
+                        sortId = int.Parse(rows[i]["SortID"].ToString());
+                        if (i == (rows.Count - 1))
                         {
                             return;
                         }
-                        neighbourId = int.Parse(table.Rows[i + 1]["id"].ToString());
-                        neighbourSortId = int.Parse(table.Rows[i + 1]["SortID"].ToString());
+                        neighbourId = int.Parse(rows[i + 1]["id"].ToString());
+                        neighbourSortId = int.Parse(rows[i + 1]["SortID"].ToString());
                         this.webManageService.mwsUpdateWorkOrderSort(id, neighbourId, sortId, neighbourSortId);
                         break;
                     }
@@ -77,17 +78,18 @@ namespace AutoScaleWeb.m.WebPage
                 int neighbourId = 0;
                 int neighbourSortId = 0;
                 DataTable table = (DataTable) this.ViewState["dtWO"];
-                for (int i = 0; i < table.Rows.Count; i++)
+                DataView rows = new DataView(table, "OrderState=1", "", DataViewRowState.CurrentRows);
+                for (int i = 0; i < rows.Count; i++)
                 {
-                    if (table.Rows[i]["id"].ToString() == id.ToString())
+                    if (rows[i]["id"].ToString() == id.ToString())
                     {
-                        sortId = int.Parse(table.Rows[i]["SortID"].ToString());
+                        sortId = int.Parse(rows[i]["SortID"].ToString());
                         if (i == 0)
                         {
                             return;
                         }
-                        neighbourId = int.Parse(table.Rows[i - 1]["id"].ToString());
-                        neighbourSortId = int.Parse(table.Rows[i - 1]["SortID"].ToString());
+                        neighbourId = int.Parse(rows[i - 1]["id"].ToString());
+                        neighbourSortId = int.Parse(rows[i - 1]["SortID"].ToString());
                         this.webManageService.mwsUpdateWorkOrderSort(id, neighbourId, sortId, neighbourSortId);
                         break;
                     }
