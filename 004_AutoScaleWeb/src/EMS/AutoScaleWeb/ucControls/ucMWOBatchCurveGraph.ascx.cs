@@ -325,11 +325,11 @@ namespace AutoScaleWeb.ucControls
                     return false;
                 }
                 //MaxXValue
-                MaxXValue = Convert.ToInt32(dtPressure.AsEnumerable().Max(r => r.Field<Int64>("XValues")));
+                MaxXValue = Convert.ToInt32(dtPressure.AsEnumerable().Select(r => r.Field<Int64>("XValues")).DefaultIfEmpty(0).Max());
                 dtMaxData = dtPressure;
                 MaxDataSeriesName = sPressure;
 
-                int tempMaxXValue = Convert.ToInt32(dtSpeed.AsEnumerable().Max(r => r.Field<Int64>("XValues")));
+                int tempMaxXValue = Convert.ToInt32(dtSpeed.AsEnumerable().Select(r => r.Field<Int64>("XValues")).DefaultIfEmpty(0).Max());
                 if (MaxXValue < tempMaxXValue)
                 {
                     MaxXValue = tempMaxXValue;
@@ -337,7 +337,7 @@ namespace AutoScaleWeb.ucControls
                     MaxDataSeriesName = sSpeed;
                 }
 
-                tempMaxXValue = Convert.ToInt32(dtTemperature.AsEnumerable().Max(r => r.Field<Int64>("XValues")));
+                tempMaxXValue = Convert.ToInt32(dtTemperature.AsEnumerable().Select(r => r.Field<Int64>("XValues")).DefaultIfEmpty(0).Max());
                 if (MaxXValue < tempMaxXValue)
                 {
                     MaxXValue = tempMaxXValue;
@@ -345,7 +345,7 @@ namespace AutoScaleWeb.ucControls
                     MaxDataSeriesName = sTemperature;
                 }
 
-                tempMaxXValue = Convert.ToInt32(dtPower.AsEnumerable().Max(r => r.Field<Int64>("XValues")));
+                tempMaxXValue = Convert.ToInt32(dtPower.AsEnumerable().Select(r => r.Field<Int64>("XValues")).DefaultIfEmpty(0).Max());
                 if (MaxXValue < tempMaxXValue)
                 {
                     MaxXValue = tempMaxXValue;
@@ -353,7 +353,7 @@ namespace AutoScaleWeb.ucControls
                     MaxDataSeriesName = sPower;
                 }
 
-                tempMaxXValue = Convert.ToInt32(dtCurrent.AsEnumerable().Max(r => r.Field<Int64>("XValues")));
+                tempMaxXValue = Convert.ToInt32(dtCurrent.AsEnumerable().Select(r => r.Field<Int64>("XValues")).DefaultIfEmpty(0).Max());
                 if (MaxXValue < tempMaxXValue)
                 {
                     MaxXValue = tempMaxXValue;
@@ -361,27 +361,27 @@ namespace AutoScaleWeb.ucControls
                     MaxDataSeriesName = sCurrent;
                 }
 
-                MaxYValue = Convert.ToDecimal(dtPressure.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                MaxYValue = Convert.ToDecimal(dtPressure.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0d).Max());
 
-                decimal tempMaxYValue = Convert.ToDecimal(dtSpeed.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                decimal tempMaxYValue = Convert.ToDecimal(dtSpeed.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0d).Max());
                 if (MaxYValue < tempMaxYValue)
                 {
                     MaxYValue = tempMaxYValue;
                 }
 
-                tempMaxYValue = Convert.ToDecimal(dtTemperature.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                tempMaxYValue = Convert.ToDecimal(dtTemperature.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0d).Max());
                 if (MaxYValue < tempMaxYValue)
                 {
                     MaxYValue = tempMaxYValue;
                 }
 
-                tempMaxYValue = Convert.ToDecimal(dtPower.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                tempMaxYValue = Convert.ToDecimal(dtPower.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0d).Max());
                 if (MaxYValue < tempMaxYValue)
                 {
                     MaxYValue = tempMaxYValue;
                 }
 
-                tempMaxYValue = Convert.ToDecimal(dtCurrent.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                tempMaxYValue = Convert.ToDecimal(dtCurrent.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0d).Max());
                 if (MaxYValue < tempMaxYValue)
                 {
                     MaxYValue = tempMaxYValue;
@@ -485,10 +485,10 @@ namespace AutoScaleWeb.ucControls
 
                 this.lblTotal.Text = "/" + MaxXValue.ToString();
 
-                for (int i = 0; i < iCount - 1; i++)
+                for (int i = 0; i < dtPressure.Rows.Count - 1; i++)
                 {
                     if (dtPressure.Rows[i]["ProcessName"].ToString() != dtPressure.Rows[i + 1]["ProcessName"].ToString()
-                        || i == iCount - 2)
+                        || i == dtPressure.Rows.Count - 2)
                     {
                         DicStripLine.Add(int.Parse(dtPressure.Rows[i]["XValues"].ToString()), dtPressure.Rows[i]["ProcessName"].ToString());
                     }
@@ -934,8 +934,8 @@ namespace AutoScaleWeb.ucControls
                     DataRow[] drbArray = dtMaxData.Select(drbsFilter, "XValues desc");
                     DataRow[] draArray = dtMaxData.Select(draeFilter, "XValues");
 
-                    int intXValueA = int.Parse(drbArray[0]["XValues"].ToString());
-                    int intXValueB = int.Parse(draArray[0]["XValues"].ToString());
+                    int intXValueA = drbArray.Length > 0 ? int.Parse(drbArray[0]["XValues"].ToString()) : int.Parse(draArray[0]["XValues"].ToString());
+                    int intXValueB = draArray.Length > 0 ? int.Parse(draArray[0]["XValues"].ToString()) : intXValueA;
 
                     if (Math.Abs(position - intXValueA) < Math.Abs(position - intXValueB))
                     {
