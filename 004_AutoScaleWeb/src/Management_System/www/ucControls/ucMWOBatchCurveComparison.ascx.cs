@@ -672,8 +672,8 @@ namespace AutoScaleWeb.ucControls
                     DataRow[] drsless = this.dtMaxData.Select(lessthan, "XValues desc");
                     DataRow[] drsgreat = this.dtMaxData.Select(greatthan, "XValues");
 
-                    int lessXvalue = int.Parse(drsless[0]["XValues"].ToString());
-                    int greatXvalue = int.Parse(drsgreat[0]["XValues"].ToString());
+                    int lessXvalue = drsless.Length > 0 ? int.Parse(drsless[0]["XValues"].ToString()) : int.Parse(drsgreat[0]["XValues"].ToString());
+                    int greatXvalue = drsgreat.Length > 0 ? int.Parse(drsgreat[0]["XValues"].ToString()) : lessXvalue;
                     if (Math.Abs(position - lessXvalue) < Math.Abs(position - greatXvalue))
                     {
                         position = lessXvalue;
