@@ -193,6 +193,7 @@ namespace AutoScaleWeb.m.WebPage
                     if (Session["RowNum"] != null)
                     {
                         iRowNum = (int)Session["RowNum"];
+                        ViewState["RowNum"] = iRowNum;
                     }
 
                     txtWorkOrderNo.Text = sWorkOrder;
