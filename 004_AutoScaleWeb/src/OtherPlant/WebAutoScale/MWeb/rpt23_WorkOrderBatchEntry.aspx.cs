@@ -39,7 +39,7 @@ namespace AutoScaleWeb.m.WebPage
                     int iBatch = int.Parse(ViewState["Batch"].ToString());
                     BindBatchComboBox(iBatch);
 
-                    lblWorkOrderEntry.Text = ViewState["WorkOrderNo"] != null ? ViewState["WorkOrderNo"].ToString() : "";
+                    lblWorkOrderEntry.Text = ViewState["WorkOrderNo"] != null ? HttpUtility.HtmlEncode(ViewState["WorkOrderNo"].ToString()) : "";
                 }
             }
             catch (Exception exp) { ShowMsgbox(exp.Message, UpdatePanel1, ""); }
@@ -136,6 +136,7 @@ namespace AutoScaleWeb.m.WebPage
                 }
 
 
+                wucMWoWeighingRecord.dtWoWeighing = weightInfo;
                 ScriptManager.RegisterStartupScript(UpdatePanel1, Page.GetType(), DateTime.Now.Ticks.ToString(), "ExpandSelectedItem('" + btnWeighing.ClientID + "','divWeighing','divMaskWeighing');SetTitleClick();", true);
             }
             catch (Exception exp) { ShowMsgbox(exp.Message, UpdatePanel1, ""); }
