@@ -421,7 +421,8 @@ namespace AutoScaleWeb.WebPage
                 return null;
             }
             string filte1 = string.Format("WordCode ='{0}' and LanguageCode = '{1}'", MenuCode.Replace("'", "''"), lan.Replace("'", "''"));
-            string Menu = dt.Select(filte1)[0]["LanguageText"].ToString();
+            DataRow[] rows = dt.Select(filte1);
+            string Menu = rows.Length > 0 ? rows[0]["LanguageText"].ToString() : MenuCode;
             return Menu;
 
         }
