@@ -293,6 +293,7 @@ namespace AutoScaleWeb.WebPage
                 }
 
                 webManageService.sysUpdateUserRoles(UserID, RoleNo);
+                BindUserRoleInfo();
                 ucMessageInfo.lblMessageInfo = SysMsg.A0054;
                 ScriptManager.RegisterStartupScript(UpdatePanel1, typeof(UpdatePanel), Guid.NewGuid().ToString(), "ShowMessageInfo();", true);
                 BindUserInfo();
@@ -336,6 +337,7 @@ namespace AutoScaleWeb.WebPage
                     string UserID = ViewState["UserID"].ToString();
                     string RoleNo = ViewState["RoleNo"].ToString();
                     webManageService.deleUserRoles(UserID, RoleNo);
+                    BindUserRoleInfo();
                     BindUserInfo();
                     BindRoleInfo();
                 }
