@@ -79,7 +79,7 @@ namespace AutoScaleWeb.ucControls
                 }
                 txtFormulaCode.Text = string.Empty;
                 txtFormulaName.Text = string.Empty;
-                ddlFormulaGroup.Text = string.Empty;
+                ddlFormulaGroup.ClearSelection();
             }
             catch (Exception ex)
             {
