@@ -228,6 +228,17 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleList WHERE RoleNo='URDELR'")));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_UserRoleMap_Web WHERE RoleCode='URDELR'")));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleMenuMap_Web WHERE RoleCode='URDELR'")));
+
+            // a search drops the selection: Delete then removes no role the grid no longer shows
+            Role("URSRCH1");
+            Role("URSRCH2");
+            site.Execute(Web, "UPDATE t_SYS_RoleList SET CreateTime = '2020-01-01' WHERE RoleNo='URSRCH1'");
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtRolesNo"), "URSRCH" } }, eventTarget: browser.Name("lbtnRolesNO"));
+            browser.SelectRow("gvRoleManage", "URSRCH1");
+            browser.Post(new Dictionary<string, string> { { browser.Name("txtRolesNo"), "URSRCH2" } }, eventTarget: browser.Name("lbtnRolesNO"));
+            Press(browser, "btnDelete");
+            Press(browser, "ucDeleteConfirm_btnOK");
+            Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM t_SYS_RoleList WHERE RoleNo IN ('URSRCH1', 'URSRCH2')")));
         }
 
         #endregion

@@ -310,6 +310,7 @@ namespace AutoScaleWeb.WebPage
                 DataTable dtRoleInfo = JsonConvert.DeserializeObject<DataTable>(strJosnRoleInfo);
                 gvRoleManage.DataSource = dtRoleInfo;
                 gvRoleManage.DataBind();
+                this.gvRoleManage.SelectedIndex = -1;
             }
             catch (Exception ex) { ShowSysMsg(ex.Message, UpdatePanel1); };
         }
