@@ -589,8 +589,8 @@ namespace AutoScaleWeb.WebPage
                     string filterexpress2 = "XValues>" + position.ToString();
                     DataRow[] foundrows1 = dtMaxData.Select(filterexpress1, "XValues desc");//leftrows 这个集合里的，应该就是最接近中间一条某个时段的记录
                     DataRow[] foundrows2 = dtMaxData.Select(filterexpress2, "XValues");//Rightrows 这个集合里的，应该就是最接近中间一条某个时段的记录 
-                    int p1 = int.Parse(foundrows1[0]["XValues"].ToString());
                     int p2 = int.Parse(foundrows2[0]["XValues"].ToString());
+                    int p1 = foundrows1.Length > 0 ? int.Parse(foundrows1[0]["XValues"].ToString()) : p2;
                     if (Math.Abs(position - p1) < Math.Abs(position - p2))
                         position = p1;
                     else
@@ -616,7 +616,7 @@ namespace AutoScaleWeb.WebPage
                     int iSelectIndex = Convert.ToInt32(this.ViewState["CurrentCursorX"].ToString());
                     chartCurveGraph_CursorPositionChanging(iSelectIndex);
 
-                    string filePath = System.AppDomain.CurrentDomain.BaseDirectory + "BatchCurve" + "\\";
+                    string filePath = System.AppDomain.CurrentDomain.BaseDirectory + "BatchCurve" + "\\" + Guid.NewGuid().ToString("N") + "\\";
                     if (!System.IO.Directory.Exists(filePath))//不存在则自动创建一个
                     {
                         System.IO.Directory.CreateDirectory(filePath);
@@ -636,6 +636,8 @@ namespace AutoScaleWeb.WebPage
                         SaveFileDialog sfd = new SaveFileDialog();
                         sfd.InitialDirectory = "D:\\File" + "\\BatchCurve\\";
                         sfd.Filter = "Jpeg files (*.Jpeg)|*.Jpeg|Bmp files (*.Bmp)|*.Bmp|Png files (*.Png)|*.Png|Tiff files (*.Tiff)|*.Tiff";
+                        try
+                        {
                         if (sfd.ShowDialog() == DialogResult.OK)
                         {
                             string s1 = sfd.FileName.ToString();
@@ -658,6 +660,11 @@ namespace AutoScaleWeb.WebPage
                                 default:
                                     break;
                             }
+                        }
+                        System.IO.Directory.Delete(filePath.Substring(0, filePath.Length - filename.Length), true);
+                        }
+                        catch (Exception)
+                        {
                         }
                     }));
                     Thread1.IsBackground = true;
