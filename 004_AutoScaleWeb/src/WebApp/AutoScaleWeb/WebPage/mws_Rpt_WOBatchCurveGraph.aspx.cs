@@ -286,10 +286,10 @@ namespace AutoScaleWeb.WebPage
                     return false;
                 }
 
-                MaxXValue = Convert.ToInt32(dtPressure.AsEnumerable().Max(r => r.Field<long>("XValues")));
+                MaxXValue = Convert.ToInt32(dtPressure.AsEnumerable().Select(r => r.Field<long>("XValues")).DefaultIfEmpty(-1).Max());
                 dtMaxData = dtPressure;
                 MaxDataSeriesName = sPressure;
-                var iMax = Convert.ToInt32(dtSpeed.AsEnumerable().Max(r => r.Field<long>("XValues")));
+                var iMax = Convert.ToInt32(dtSpeed.AsEnumerable().Select(r => r.Field<long>("XValues")).DefaultIfEmpty(-1).Max());
                 if (MaxXValue < iMax)
                 {
                     MaxXValue = iMax;
@@ -297,7 +297,7 @@ namespace AutoScaleWeb.WebPage
                     MaxDataSeriesName = sSpeed;
                 }
 
-                iMax = Convert.ToInt32(dtTemperature.AsEnumerable().Max(r => r.Field<long>("XValues")));
+                iMax = Convert.ToInt32(dtTemperature.AsEnumerable().Select(r => r.Field<long>("XValues")).DefaultIfEmpty(-1).Max());
                 if (MaxXValue < iMax)
                 {
                     MaxXValue = iMax;
@@ -305,7 +305,7 @@ namespace AutoScaleWeb.WebPage
                     MaxDataSeriesName = sTemperature;
                 }
 
-                iMax = Convert.ToInt32(dtPower.AsEnumerable().Max(r => r.Field<long>("XValues")));
+                iMax = Convert.ToInt32(dtPower.AsEnumerable().Select(r => r.Field<long>("XValues")).DefaultIfEmpty(-1).Max());
                 if (MaxXValue < iMax)
                 {
                     MaxXValue = iMax;
@@ -313,7 +313,7 @@ namespace AutoScaleWeb.WebPage
                     MaxDataSeriesName = sPower;
                 }
 
-                iMax = Convert.ToInt32(dtCurrent.AsEnumerable().Max(r => r.Field<long>("XValues")));
+                iMax = Convert.ToInt32(dtCurrent.AsEnumerable().Select(r => r.Field<long>("XValues")).DefaultIfEmpty(-1).Max());
                 if (MaxXValue < iMax)
                 {
                     MaxXValue = iMax;
@@ -321,14 +321,14 @@ namespace AutoScaleWeb.WebPage
                     MaxDataSeriesName = sCurrent;
                 }
 
-                MaxYValue = Convert.ToDecimal(dtPressure.AsEnumerable().Max(r => r.Field<double>("YValues")));
-                decimal iMax1 = Convert.ToDecimal(dtSpeed.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                MaxYValue = Convert.ToDecimal(dtPressure.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0).Max());
+                decimal iMax1 = Convert.ToDecimal(dtSpeed.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0).Max());
                 if (MaxYValue < iMax1) MaxYValue = iMax1;
-                iMax1 = Convert.ToDecimal(dtTemperature.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                iMax1 = Convert.ToDecimal(dtTemperature.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0).Max());
                 if (MaxYValue < iMax1) MaxYValue = iMax1;
-                iMax1 = Convert.ToDecimal(dtPower.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                iMax1 = Convert.ToDecimal(dtPower.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0).Max());
                 if (MaxYValue < iMax1) MaxYValue = iMax1;
-                iMax1 = Convert.ToDecimal(dtCurrent.AsEnumerable().Max(r => r.Field<double>("YValues")));
+                iMax1 = Convert.ToDecimal(dtCurrent.AsEnumerable().Select(r => r.Field<double>("YValues")).DefaultIfEmpty(0).Max());
                 if (MaxYValue < iMax1) MaxYValue = iMax1;
 
                 return true;
@@ -411,10 +411,10 @@ namespace AutoScaleWeb.WebPage
                 this.lblTotal.Text = "/" + MaxXValue.ToString();
 
                 #region Create  StripLines
-                for (int i = 0; i < iCount - 1; i++)
+                for (int i = 0; i < dtPressure.Rows.Count - 1; i++)
                 {
                     if (dtPressure.Rows[i]["ProcessName"].ToString() != dtPressure.Rows[i + 1]["ProcessName"].ToString()
-                        || i == iCount - 2)
+                        || i == dtPressure.Rows.Count - 2)
                     {
                         DicStripLine.Add(int.Parse(dtPressure.Rows[i]["XValues"].ToString()), dtPressure.Rows[i]["ProcessName"].ToString());
                     }
@@ -995,7 +995,7 @@ namespace AutoScaleWeb.WebPage
                 int CurrentCursorX = Convert.ToInt32(ViewState["CurrentCursorX"].ToString());
                 chartCurveGraph_CursorPositionChanging(CurrentCursorX);
 
-                string sFilePath = AppDomain.CurrentDomain.BaseDirectory + "BatchCurve\\";
+                string sFilePath = AppDomain.CurrentDomain.BaseDirectory + "BatchCurve\\" + Guid.NewGuid().ToString("N") + "\\";
                 if (!System.IO.Directory.Exists(sFilePath))
                 {
                     System.IO.Directory.CreateDirectory(sFilePath);
@@ -1039,7 +1039,7 @@ namespace AutoScaleWeb.WebPage
                                                 break;
                                         }
                                     }
-
+                                    System.IO.Directory.Delete(sFilePathTemp.Substring(0, sFilePathTemp.Length - sFileName.Length), true);
                                 });
                 th.IsBackground = true;
                 th.SetApartmentState(ApartmentState.STA);
