@@ -167,6 +167,7 @@ namespace AutoScaleWeb.m.WebPage
                     if (Session["RowNum"] != null)
                     {
                         recordNum = (int)Session["RowNum"];
+                        ViewState["RowNum"] = recordNum;
                     }
 
                     txtWorkOrderNo.Text = workOrderNo;
