@@ -20,7 +20,7 @@ namespace AutoScaleWeb.page_template
 {
     public class BasePage : BasePage_MultiLanguage
     {
-        protected static string pageId = "";
+        protected string pageId = "";
         public string[] AuthNOs;
         public int lng_len;
         public WebManageService webManageService = new WebManageService();
