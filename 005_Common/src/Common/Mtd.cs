@@ -102,7 +102,7 @@ namespace AutoScaleWeb.Common
                 dtWordBank_MWS.Columns.Add("LanguageCode");
                 dtWordBank_MWS.Columns.Add("LanguageText");
 
-                if (xmlDocMessage_MWS != null)
+                if (xmlDocMessage_MWS != null && xmlDocMessage_MWS.DocumentElement != null)
                 {
                     System.Xml.XmlNodeList LanguagelstList = xmlDocMessage_MWS.DocumentElement.GetElementsByTagName("Language");
 
@@ -525,7 +525,7 @@ namespace AutoScaleWeb.Common
                 {
                     //加的参数格式要与文件格式一致
                     XmlDocument doc = new XmlDocument();
-                    doc.Load(File.Open("LogDirs.xml", FileMode.Open));
+                    doc.Load(AppDomain.CurrentDomain.BaseDirectory + "LogDirs.xml");
 
 
                     //传找到父节点
@@ -593,7 +593,8 @@ namespace AutoScaleWeb.Common
                 {
                     DeleteEmptyDir(dirs[i], ltDirs);
                 }
-                Directory.Delete(path);
+                if (!ltDirs.Contains(path))
+                    Directory.Delete(path);
             }
             catch (Exception e)
             {
@@ -617,9 +618,10 @@ namespace AutoScaleWeb.Common
             {
                 stream = new MemoryStream();
                 //从stream装载到XmlTextWriter
-                writer = new XmlTextWriter(stream, System.Text.Encoding.Default);
+                writer = new XmlTextWriter(stream, new UTF8Encoding(false));
                 //用WriteXml方法写入文件.
                 xmlDS.WriteXml(writer);
+                writer.Flush();
                 int count = (int)stream.Length;
                 byte[] arr = new byte[count];
                 stream.Seek(0, SeekOrigin.Begin);
