@@ -115,8 +115,8 @@ namespace AutoScaleWeb.DAL.AWS
 
                 StringBuilder sb = new StringBuilder();
 
-                string dateFrom = Convert.ToDateTime(From).ToString(Mtd.DBDateTimeFormat);
-                string dateTo = Convert.ToDateTime(To).ToString(Mtd.DBDateTimeFormat);
+                string dateFrom = From == null ? null : Convert.ToDateTime(From).ToString(Mtd.DBDateTimeFormat);
+                string dateTo = To == null ? null : Convert.ToDateTime(To).ToString(Mtd.DBDateTimeFormat);
                 if (!Mtd.IntegratedDbMode)
                 {
                     sb.AppendLine(string.Format("select top {0} * from (", RowNum));//增加分页
@@ -320,7 +320,7 @@ namespace AutoScaleWeb.DAL.AWS
                              on a.Field<string>("AlarmMsg").Trim() equals w.Field<string>("WordCode").Trim()
                              where w.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
                              join g in dtWordBank.AsEnumerable()
-                             on a.Field<string>("AlarmGroup").Trim() equals g.Field<string>("WordCode").Trim()
+                             on (a.Field<string>("AlarmGroup") ?? string.Empty).Trim() equals g.Field<string>("WordCode").Trim()
                              where g.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
                              orderby a.Field<string>("AlarmTime") descending
                              select new { AlarmGroup = g.Field<string>("LanguageText") == null ? a.Field<string>("AlarmGroup") : g.Field<string>("LanguageText"), AlarmTime = a.Field<string>("AlarmTime"), AlarmCode = a.Field<string>("AlarmCode"), AlarmMsg = w.Field<string>("LanguageText") == null ? a.Field<string>("AlarmMsg") : w.Field<string>("LanguageText"), Notes = a.Field<string>("Notes") }).ToList();
