@@ -181,6 +181,11 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Contains(">Weighing<", browser.Html);
             Assert.DoesNotContain("AR-EL-comm", browser.Html);
 
+            // an alarm the word bank does not know is listed with its own message
+            Sql("INSERT INTO t_SYS_AlarmLog (AlarmTime, AlarmCode, AlarmMsg, AlarmGroup, Notes) VALUES ('2021-03-05 10:00', 'E99', 'AR-EL-raw', '2', 'AR-EL-unknown')");
+            Search(browser, "btnSearch_S", "2021-03-05", "ddlErrorGroup", "2");
+            Assert.Contains(">AR-EL-raw<", browser.Html);
+
             browser = Open("aws_Rpt_ErrorLog.aspx", true);
             Search(browser, "btnQuery", "2021-03-03", "ddlErrorGroup", "");
             Assert.Equal("2", browser.Text("lbRecord"));

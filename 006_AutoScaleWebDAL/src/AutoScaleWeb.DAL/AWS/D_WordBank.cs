@@ -155,17 +155,15 @@ namespace AutoScaleWeb.DAL.AWS
                 var dbTable = db.ExecuteDataTable(sb.ToString());
                 var NameValues =
                     from a in dbTable.AsEnumerable()
-                    join w in dtorigin.AsEnumerable()
-                        on a.Field<string>("AlarmCode").Trim() equals w.Field<string>("WordCode").Trim()
-                    select new { a, w }
-                    into list
-                    where list.w.Field<string>("LanguageCode").Trim() == System.Web.HttpContext.Current.Session["language"].ToString()
-                    select new { list.a, list.w };
+                    join wb in dtorigin.AsEnumerable().Where(x => x.Field<string>("LanguageCode").Trim() == System.Web.HttpContext.Current.Session["language"].ToString())
+                        on a.Field<string>("AlarmCode").Trim() equals wb.Field<string>("WordCode").Trim() into ws
+                    from w in ws.DefaultIfEmpty()
+                    select new { a, w };
 
                 var NameValues2 =
                     from a in NameValues
                     join w in dtorigin.AsEnumerable()
-                        on a.a.Field<string>("AlarmGroup").Trim() equals w.Field<string>("WordCode").Trim()
+                        on (a.a.Field<string>("AlarmGroup") ?? "").Trim() equals w.Field<string>("WordCode").Trim()
                     select new { a, w }
                     into list
                     where list.w.Field<string>("LanguageCode").Trim() == System.Web.HttpContext.Current.Session["language"].ToString()
@@ -177,7 +175,7 @@ namespace AutoScaleWeb.DAL.AWS
                             list.a.a.Field<string>("AlarmGroup") : list.w.Field<string>("LanguageText"),//可能為null值因為舊版PMS中沒有此警報。為0代表無異常，使用原值。
                             AlarmTime = list.a.a.Field<string>("AlarmTime"),
                             AlarmCode = list.a.a.Field<string>("AlarmCode"),
-                            AlarmMsg = list.a.w.Field<string>("LanguageText") == null ?
+                            AlarmMsg = list.a.w == null || list.a.w.Field<string>("LanguageText") == null ?
                             list.a.a.Field<string>("AlarmMsg") : list.a.w.Field<string>("LanguageText"),//可能為null值因為舊版PMS中沒有此警報。為0代表無異常，使用原值。
                             Notes = list.a.a.Field<string>("Notes")
                         };
@@ -214,7 +212,7 @@ namespace AutoScaleWeb.DAL.AWS
                      from t_SYS_AlarmLog t1
                      left join t_SYS_WordBank t2
                      on t2.WordCode = t1.AlarmGroup and t2.WordGroup='AlarmGroup'
-                     where AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom, DateTo);
+                     where AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom.ToString(Mtd.DBDateTimeFormat, DateTimeFormatInfo.InvariantInfo), DateTo.ToString(Mtd.DBDateTimeFormat, DateTimeFormatInfo.InvariantInfo));
 
                 }
                 else
@@ -225,13 +223,13 @@ namespace AutoScaleWeb.DAL.AWS
                      from [PMS].[dbo].[t_SYS_AlarmLog] t1
                      left join AWS_V5.dbo.t_SYS_WordBank t2
                      on t2.WordCode = t1.AlarmGroup and t2.WordGroup='AlarmGroup'
-                     where t1.Corp='{2}' and t1.MachineID={3} and AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom, DateTo, SqlEscape(Corp), MachineID);
+                     where t1.Corp='{2}' and t1.MachineID={3} and AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom.ToString(Mtd.DBDateTimeFormat, DateTimeFormatInfo.InvariantInfo), DateTo.ToString(Mtd.DBDateTimeFormat, DateTimeFormatInfo.InvariantInfo), SqlEscape(Corp), MachineID);
                 }
 
                 if (!string.IsNullOrWhiteSpace(AlarmGroup))
                     sb.AppendFormat(" and AlarmGroup='{0}'", SqlEscape(AlarmGroup));
 
-                sb.AppendLine(")a");
+                sb.AppendLine(")a order by AlarmTime desc");
 
                 var dbTable = db.ExecuteDataTable(sb.ToString());
                 var NameValues =
@@ -246,7 +244,7 @@ namespace AutoScaleWeb.DAL.AWS
                 var NameValues2 =
                     from a in NameValues
                     join w in dtorigin.AsEnumerable()
-                            on a.a.Field<string>("AlarmGroup").Trim() equals w.Field<string>("WordCode").Trim()
+                            on (a.a.Field<string>("AlarmGroup") ?? "").Trim() equals w.Field<string>("WordCode").Trim()
                     select new { a, w }
                     into list
                     where list.w.Field<string>("LanguageCode").Trim() ==
