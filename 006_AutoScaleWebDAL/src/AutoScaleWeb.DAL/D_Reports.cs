@@ -36,7 +36,7 @@ namespace AutoScaleWeb.DAL.MWS
                     strSql.AppendLine(@" select t1.WorkOrderNo,t2.LineID,t2.TargetBatchNum,t2.FinishBatchNum,t2.StartTime,t2.FinishTime,convert(varchar(20),t2.FormDate,23) WorkOrderDate,t3.FormulaCode,t3.FormulaName");
                     strSql.AppendLine(@" ,t5.MaterialTotalWeight,ISNULL(t4.TotalWeight,0) FinishWeight ");
                     strSql.AppendLine(string.Format(@" from (select distinct WorkOrderNo from t_MFG_WorkOrderCompletionBarcode {0}) t1 "
-                                        , string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode) ? string.Format("where CreateTime >= '{0}' and CreateTime <= '{1}'", strFormDateFrom.ToString(), strFormDateTo.ToString()) : ""));
+                                        , string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode) && strFormDateFrom != null ? string.Format("where CreateTime >= '{0}' and CreateTime <= '{1}'", strFormDateFrom.ToString(), strFormDateTo.ToString()) : ""));
                     strSql.AppendLine(@" left join t_MFG_WorkOrder t2 on t1.WorkOrderNo = t2.WorkOrderNo ");
                     strSql.AppendLine(@" left join t_MFG_Formula t3 on t2.FormulaGUID=t3.GUID ");
                     strSql.AppendLine(@" left join (select WorkOrderNo,Sum(isnull(WeighingValue,0)) TotalWeight from t_MFG_WeighingRecord group by WorkOrderNo) t4 on t1.WorkOrderNo = t4.WorkOrderNo ");
@@ -65,7 +65,7 @@ namespace AutoScaleWeb.DAL.MWS
                     strSql.AppendLine(@"     select distinct WorkOrderNo ");
                     strSql.AppendLine(@"     from [PMS].[dbo].[t_MFG_ZWorkOrderCompletionBarcode] ");
                     strSql.AppendLine(string.Format(@"     where Corp='{0}' and MachineID={1}", EscapeSql(Corp), MachineID));
-                    if (string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode))
+                    if (string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode) && strFormDateFrom != null)
                         strSql.AppendLine(string.Format(@"   and CreateTime >= '{0}' and CreateTime <= '{1}'", strFormDateFrom.ToString(), strFormDateTo.ToString()));
                     strSql.AppendLine(@" ) t1");
                     strSql.AppendLine(@" left join AMMWS.dbo.t_MFG_WorkOrder t2 on t1.WorkOrderNo = t2.WorkOrderNo ");
@@ -637,7 +637,7 @@ namespace AutoScaleWeb.DAL.MWS
                         where w.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
 
                         join g in dtAllLanguageWordBank.AsEnumerable()
-                        on a.Field<string>("AlarmGroup").Trim() equals g.Field<string>("WordCode").Trim()
+                        on (a.Field<string>("AlarmGroup") ?? "").Trim() equals g.Field<string>("WordCode").Trim()
                         where g.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
                         orderby a.Field<string>("AlarmTime") descending
 
@@ -986,7 +986,7 @@ namespace AutoScaleWeb.DAL.MWS
                 DataTable dtCondition = db.ExecuteDataTable(strSql.ToString());
                 foreach (DataRow dr in dtRetval.Rows)
                 {
-                    DataRow[] conditionRows = dtCondition.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
+                    DataRow[] conditionRows = string.IsNullOrWhiteSpace(dr["Condition"].ToString()) ? new DataRow[0] : dtCondition.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
                     if (conditionRows.Length > 0)
                     {
                         var rows = dtAllLanguageWordBank.Select(string.Format("WordCode='{0}' and LanguageCode='{1}'", conditionRows[0]["LanguageWordCode"].ToString(), HttpContext.Current.Session["language"].ToString()));
