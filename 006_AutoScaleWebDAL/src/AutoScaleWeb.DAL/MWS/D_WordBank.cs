@@ -187,7 +187,7 @@ namespace AutoScaleWeb.DAL.MWS
                      from t_SYS_AlarmLog t1
                      left join t_SYS_WordBank t2
                      on t2.WordCode = t1.AlarmGroup and t2.WordGroup='AlarmGroup'
-                     where AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom,DateTo);
+                     where AlarmTime >= '{0}' and AlarmTime <= '{1}' ", DateFrom.ToString(Common.Mtd.DBDateTimeFormat),DateTo.ToString(Common.Mtd.DBDateTimeFormat));
                 }
                 else
                 {
@@ -197,11 +197,11 @@ namespace AutoScaleWeb.DAL.MWS
                      from [PMS].[dbo].[t_SYS_ZAlarmLog] t1
                      left join OBVOVEX.dbo.t_SYS_WordBank t2
                      on t2.WordCode = t1.AlarmGroup and t2.WordGroup='AlarmGroup'
-                     where Corp='{2}' and MachineID={3} and AlarmTime >= '{0}' and AlarmTime <= '{1}' ",DateFrom,DateTo,EscapeSql(Corp),MachineID);
+                     where Corp='{2}' and MachineID={3} and AlarmTime >= '{0}' and AlarmTime <= '{1}' ",DateFrom.ToString(Common.Mtd.DBDateTimeFormat),DateTo.ToString(Common.Mtd.DBDateTimeFormat),EscapeSql(Corp),MachineID);
                 }
                 if (!string.IsNullOrWhiteSpace(AlarmGroup))
                     sb.AppendFormat(" and AlarmGroup='{0}'", EscapeSql(AlarmGroup));
-                sb.AppendLine(")a");
+                sb.AppendLine(")a order by AlarmTime desc");
 
                 DataTable dt = db.ExecuteDataTable(sb.ToString());
 
@@ -210,13 +210,13 @@ namespace AutoScaleWeb.DAL.MWS
                  join w in dtWordBank_MWS.AsEnumerable()
                   on a.Field<string>("AlarmMsg").Trim() equals w.Field<string>("WordCode").Trim()
                  where w.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
-                 join g in dtWordBank_MWS.AsEnumerable()
-                     on a.Field<string>("AlarmGroup").Trim() equals g.Field<string>("WordCode").Trim()
-                 where g.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
+                 join g in dtWordBank_MWS.AsEnumerable().Where(x => x.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim())
+                     on (a.Field<string>("AlarmGroup") ?? "").Trim() equals g.Field<string>("WordCode").Trim() into gj
+                 from g in gj.DefaultIfEmpty()
                  orderby a.Field<string>("AlarmTime") descending
                  select new
                  {
-                     AlarmGroup = (g.Field<string>("LanguageText") != null ? g.Field<string>("LanguageText") : a.Field<string>("AlarmGroup")),
+                     AlarmGroup = (g != null && g.Field<string>("LanguageText") != null ? g.Field<string>("LanguageText") : a.Field<string>("AlarmGroup")),
                      AlarmTime = (a.Field<string>("AlarmTime")),
                      AlarmCode = (a.Field<string>("AlarmCode")),
                      AlarmMsg = (w.Field<string>("LanguageText") != null ? w.Field<string>("LanguageText") : a.Field<string>("AlarmMsg")),
@@ -282,13 +282,13 @@ namespace AutoScaleWeb.DAL.MWS
                  join w in dtWordBank_MWS.AsEnumerable()
                   on a.Field<string>("AlarmCode").Trim() equals w.Field<string>("WordCode").Trim()
                  where w.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
-                 join g in dtWordBank_MWS.AsEnumerable()
-                     on a.Field<string>("AlarmGroup").Trim() equals g.Field<string>("WordCode").Trim()
-                 where g.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim()
+                 join g in dtWordBank_MWS.AsEnumerable().Where(x => x.Field<string>("LanguageCode").Trim() == HttpContext.Current.Session["language"].ToString().Trim())
+                     on (a.Field<string>("AlarmGroup") ?? "").Trim() equals g.Field<string>("WordCode").Trim() into gj
+                 from g in gj.DefaultIfEmpty()
                  orderby a.Field<string>("AlarmTime") descending
                  select new
                  {
-                    AlarmGroup = (g.Field<string>("LanguageText") != null ? g.Field<string>("LanguageText") : a.Field<string>("AlarmGroup")),
+                    AlarmGroup = (g != null && g.Field<string>("LanguageText") != null ? g.Field<string>("LanguageText") : a.Field<string>("AlarmGroup")),
                     AlarmTime = (a.Field<string>("AlarmTime")),
                     AlarmCode = (a.Field<string>("AlarmCode")),
                     AlarmMsg = (w.Field<string>("LanguageText") != null ? w.Field<string>("LanguageText") : a.Field<string>("AlarmMsg")),
