@@ -314,7 +314,7 @@ namespace AutoScaleWeb.DAL.SYS
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine("select t2.id, t2.MenuText  from  t_SYS_RoleMenuMap_Web  t1  ");
-                sb.AppendLine("left join  t_SYS_Menu_Web t2 on  t2.id = t1.MenuID");
+                sb.AppendLine("inner join  t_SYS_Menu_Web t2 on  t2.id = t1.MenuID");
                 sb.AppendLine(string.Format(" and (t2.MachineType='{0}' or t2.MachineType='ALL')", SqlText(MachineType)));
                 sb.AppendLine(string.Format("where roleCode ='{0}' and ToolbarAuth is null", SqlText(RoleNo)));
                 sb.AppendLine("order by SortCode");
@@ -342,7 +342,7 @@ namespace AutoScaleWeb.DAL.SYS
                 sb.Clear();
                 foreach (var item in lt)
                 {
-                    sb.AppendFormat("insert into t_SYS_RoleMenuMap_Web (RoleCode,MenuCode) values('{0}','{1}')", SqlText(item.roleName), SqlText(item.MenuID));
+                    sb.AppendFormat("insert into t_SYS_RoleMenuMap_Web (RoleCode,MenuID) values('{0}','{1}')", SqlText(RoleName), SqlText(item.MenuID));
                     arl.Add(sb.ToString());
                     sb.Clear();
                 }
