@@ -82,7 +82,9 @@ namespace AutoScaleWeb.DAL.AWS
                         sbSQL.AppendLine(" left join t_MFG_Formula t3 on t3.[GUID]=t1.FormulaGUID");
                         sbSQL.AppendLine(string.Format(" where t1.ProductNo like '%{0}%' ", SqlText(ProductNo)));
                         if (From != null)
-                            sbSQL.AppendLine(string.Format(" and FormDate>='{0}' and FormDate<='{1}' ", timeFrom, timeTo));
+                            sbSQL.AppendLine(string.Format(" and FormDate>='{0}' ", timeFrom));
+                        if (From != null && To != null)
+                            sbSQL.AppendLine(string.Format(" and FormDate<='{0}' ", timeTo));
                         if (ltState != null && ltState.Count > 0)
                             sbSQL.AppendLine(string.Format(" and OrderState in ({0}) ", sState));
 
@@ -126,7 +128,9 @@ namespace AutoScaleWeb.DAL.AWS
                         sbSQL.AppendLine(" left join AWS_V5.dbo.t_MFG_Formula t3 on t3.[GUID]=t1.FormulaGUID");
                         sbSQL.AppendLine(string.Format(" where t1.ProductNo like '%{0}%' ", SqlText(ProductNo)));
                         if (From != null)
-                            sbSQL.AppendLine(string.Format(" and FormDate>='{0}' and FormDate<='{1}' ", timeFrom, timeTo));
+                            sbSQL.AppendLine(string.Format(" and FormDate>='{0}' ", timeFrom));
+                        if (From != null && To != null)
+                            sbSQL.AppendLine(string.Format(" and FormDate<='{0}' ", timeTo));
                         if (ltState != null && ltState.Count > 0)
                             sbSQL.AppendLine(string.Format(" and OrderState in ({0}) ", sState));
                         sbSQL.AppendLine(string.Format(" and t1.BU_Code='{0}' and t1.MachineID={1} ", SqlText(Corp), MachineID));
