@@ -179,7 +179,7 @@ namespace AutoScaleWeb.DAL.AWS
                     strSql.AppendLine(string.Format(" ,DropDiff*{0} DropDiff,Inching*{0} Inching,t1.UpdateTime,t1.CreateTime,PartName", gainValue));
                     strSql.AppendLine(" from t_MFG_FormulaEntry t1 ");
                     strSql.AppendLine( " left join  AWS_V5.dbo.t_MFG_FormulaParameter t2");
-                    strSql.AppendLine(string.Format(" on t1.MaterialNo=t2.MaterialNo and t2.FormulaCode='{0}' and t2.FormulaVersion='{1}' ", SqlStr(fm.FormulaCode), ""));
+                    strSql.AppendLine(string.Format(" on t1.MaterialNo=t2.MaterialNo and t2.FormulaCode='{0}' and t2.FormulaVersion='{1}' ", SqlStr(fm.FormulaCode), SqlStr(fm.FormulaVersion)));
                     strSql.AppendLine(" left join t_BAS_Buckets t3 on t1.MaterialNo=t3.PartNo");
                     strSql.AppendFormat(" left join t_BAS_Parts t4 on t1.MaterialNo=t4.PartNo where t1.MFormulaGUID='{0}'", SqlStr(fm.GUID));
                 }
@@ -190,7 +190,7 @@ namespace AutoScaleWeb.DAL.AWS
                     strSql.AppendLine(string.Format(" ,DropDiff*{0} DropDiff,Inching*{0} Inching,t1.UpdateTime,t1.CreateTime", gainValue));
                     strSql.AppendLine(" from AWS_V5.dbo.t_MFG_FormulaEntry t1 ");
                     strSql.AppendLine( " left join AWS_V5.dbo.t_MFG_FormulaParameter t2");
-                    strSql.AppendLine(string.Format(" on t1.MaterialNo=t2.MaterialNo and t2.FormulaCode='{0}' and t2.FormulaVersion='{1}' ", SqlStr(fm.FormulaCode), ""));
+                    strSql.AppendLine(string.Format(" on t1.MaterialNo=t2.MaterialNo and t2.FormulaCode='{0}' and t2.FormulaVersion='{1}' ", SqlStr(fm.FormulaCode), SqlStr(fm.FormulaVersion)));
                     strSql.AppendLine(string.Format(" and t2.Corp='{0}' and t2.MachineID={1}", SqlStr(fm.Corp), fm.MachineID));
                     strSql.AppendLine(" left join AWS_V5.dbo.t_BAS_Buckets t3 on t1.MaterialNo=t3.PartNo");
                     strSql.AppendLine(" and t3.Corp=t2.Corp and t3.MachineID=t2.MachineID");
