@@ -527,9 +527,9 @@ namespace AutoScaleWeb.WebPage
                 if (this.ViewState["SelectedIndex"] == null) { return; }
 
                 int iSelectedIndex = (int)this.ViewState["SelectedIndex"];
-                string formulaGuid = gvWorkOrder.DataKeys[iSelectedIndex].Values[1].ToString();
+                string workOrderNo = gvWorkOrder.DataKeys[iSelectedIndex].Values[1].ToString();
 
-                DataTable _dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(formulaGuid));
+                DataTable _dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(workOrderNo));
                 ucMwsWorkOrderProcess.dtProcess = _dt;
                 ScriptManager.RegisterStartupScript(UpdatePanelWork, typeof(UpdatePanel), Guid.NewGuid().ToString(), "ShowDivProcess();", true);
             }
@@ -652,9 +652,9 @@ namespace AutoScaleWeb.WebPage
                 if (this.ViewState["SelectedIndex"] == null) { return; }
 
                 int iSelectedIndex = (int)this.ViewState["SelectedIndex"];
-                string formulaGuid = gvWorkOrder.DataKeys[iSelectedIndex].Values[1].ToString();
+                string workOrderNo = gvWorkOrder.DataKeys[iSelectedIndex].Values[1].ToString();
 
-                DataTable _dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(formulaGuid));
+                DataTable _dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(workOrderNo));
                 ucMwsWorkOrderProcess.dtProcess = _dt;
             }
             catch (Exception ex)

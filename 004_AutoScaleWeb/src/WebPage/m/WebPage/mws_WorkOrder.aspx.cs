@@ -106,8 +106,8 @@ namespace AutoScaleWeb.m.WebPage
             try
             {
                 Button btn = (Button)sender;
-                string strformulaGUID = btn.CommandArgument;
-                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(strformulaGUID));
+                string strWorkOrderNo = btn.CommandArgument;
+                DataTable dt = JsonConvert.DeserializeObject<DataTable>(webManageService.mwsGetProcessEntryByFormula(strWorkOrderNo));
                 wucFormulaProcess.dtProcess = dt;
                 ScriptManager.RegisterStartupScript(UpdatePanel1, this.Page.GetType(), DateTime.Now.Ticks.ToString(),
                            "SetDeleteLink('" + SysMsg.A0053 + "');ExpandSelectedItem('" + btn.ClientID + "','divProcess','divMaskProcess');", true);
