@@ -45,16 +45,14 @@ namespace Common
                     case 8:
                         Int16 minValue = 0, maxValue = 0;
                         //找到高低位数据
-                        {
-                            maxValue = (Int16)(intValue >> 16);
-                            minValue = (Int16)(intValue & 0xFFFF);
+                        maxValue = (Int16)(intValue >> 16);
+                        minValue = (Int16)(intValue & 0xFFFF);
 
-                            if (maxValue != 0)//4字节，高4位
-                                strValue = maxValue.ToString(string.Format("X{0}", 4)) + //"1234"
-                                    minValue.ToString(string.Format("X{0}", 4)); //"5678"
-                            else
-                                strValue = ((Int16)intValue).ToString(string.Format("X{0}", Length));
-                        }
+                        if (maxValue != 0)//4字节，高4位
+                            strValue = maxValue.ToString(string.Format("X{0}", 4)) + //"1234"
+                                minValue.ToString(string.Format("X{0}", 4)); //"5678"
+                        else
+                            strValue = ((Int16)intValue).ToString(string.Format("X{0}", Length));
                         break;
                     default:
                         strValue = strValue.PadLeft(Length, '0');

@@ -638,30 +638,30 @@ namespace AutoScaleWeb.WebPage
                         sfd.Filter = "Jpeg files (*.Jpeg)|*.Jpeg|Bmp files (*.Bmp)|*.Bmp|Png files (*.Png)|*.Png|Tiff files (*.Tiff)|*.Tiff";
                         try
                         {
-                        if (sfd.ShowDialog() == DialogResult.OK)
-                        {
-                            string s1 = sfd.FileName.ToString();
-                            string s2 = s1.Substring(0, s1.LastIndexOf("."));
-                            string s3 = s1.Substring(s1.LastIndexOf(".") + 1).ToUpper();
-                            switch (s3)
+                            if (sfd.ShowDialog() == DialogResult.OK)
                             {
-                                case "JPEG":
-                                    System.IO.File.Copy(filePath, s2 + ".Jpeg", true);
-                                    break;
-                                case "BMP":
-                                    System.IO.File.Copy(filePath, s2 + ".BMP", true);
-                                    break;
-                                case "PNG":
-                                    System.IO.File.Copy(filePath, s2 + ".PNG", true);
-                                    break;
-                                case "TIFF":
-                                    System.IO.File.Copy(filePath, s2 + ".TIFF", true);
-                                    break;
-                                default:
-                                    break;
+                                string s1 = sfd.FileName.ToString();
+                                string s2 = s1.Substring(0, s1.LastIndexOf("."));
+                                string s3 = s1.Substring(s1.LastIndexOf(".") + 1).ToUpper();
+                                switch (s3)
+                                {
+                                    case "JPEG":
+                                        System.IO.File.Copy(filePath, s2 + ".Jpeg", true);
+                                        break;
+                                    case "BMP":
+                                        System.IO.File.Copy(filePath, s2 + ".BMP", true);
+                                        break;
+                                    case "PNG":
+                                        System.IO.File.Copy(filePath, s2 + ".PNG", true);
+                                        break;
+                                    case "TIFF":
+                                        System.IO.File.Copy(filePath, s2 + ".TIFF", true);
+                                        break;
+                                    default:
+                                        break;
+                                }
                             }
-                        }
-                        System.IO.Directory.Delete(filePath.Substring(0, filePath.Length - filename.Length), true);
+                            System.IO.Directory.Delete(filePath.Substring(0, filePath.Length - filename.Length), true);
                         }
                         catch (Exception)
                         {
