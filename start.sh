@@ -24,10 +24,7 @@ pids+=($!)
 (cd 003_MBDeviceService/bin/Debug && MONO_IOMAP=all exec mono MBDeviceService.exe --console) > "$run/mbdeviceservice.log" 2>&1 &
 pids+=($!)
 
-# the curve pages' export opens a Windows Forms save dialog on the server: it gets a virtual display
-Xvfb :${DISPLAY_NO:-77} -nolisten tcp > "$run/xvfb.log" 2>&1 &
-pids+=($!)
-(cd 004_AutoScaleWeb/web && DISPLAY=:${DISPLAY_NO:-77} MONO_IOMAP=all exec fastcgi-mono-server4 /applications=/:"$root/004_AutoScaleWeb/web" /socket=tcp:127.0.0.1:$fcgi) > "$run/fastcgi.log" 2>&1 &
+(cd 004_AutoScaleWeb/web && MONO_IOMAP=all exec fastcgi-mono-server4 /applications=/:"$root/004_AutoScaleWeb/web" /socket=tcp:127.0.0.1:$fcgi) > "$run/fastcgi.log" 2>&1 &
 pids+=($!)
 sed -e "s#@RUN@#$run#g" -e "s#@PORT@#$port#g" -e "s#@FCGI@#$fcgi#g" host/nginx.conf > "$run/nginx.conf"
 nginx -c "$run/nginx.conf" -p "$run" > "$run/nginx.log" 2>&1 &

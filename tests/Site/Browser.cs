@@ -19,6 +19,7 @@ namespace AutoScaleWeb.Tests.Site
         private readonly CookieContainer cookies = new CookieContainer();
         public string Url { get; private set; }
         public string Html { get; private set; }
+        public WebHeaderCollection Headers { get; private set; }
 
         public Browser(string baseUrl)
         {
@@ -195,6 +196,7 @@ namespace AutoScaleWeb.Tests.Site
                     using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                         Html = reader.ReadToEnd();
                     Url = url;
+                    Headers = response.Headers;
                     if (code >= 400) throw new Exception("HTTP " + code + " on " + url + "\n" + Html);
                     return Html;
                 }

@@ -196,12 +196,17 @@ namespace AutoScaleWeb.Tests.Site
             Assert.Equal("/20", b.Text("lblTotal"));
             b.Post(null, b.Name("btnAdd"));
             Assert.Equal("10", Value(b, "txtCurrentCursorX"));
+            // the export comes to the browser as a download, not to a dialog on the server
             b.Post(null, b.Name("btnExport"));
-            Assert.Contains(wo, b.Text("chartCurveGraph"));
+            Assert.Matches("^attachment; filename=BatchCurveGraph_\\d{8}_\\d{6}\\.Jpeg$", b.Headers["Content-Disposition"]);
+            Assert.Contains("JFIF", b.Html.Substring(0, 12));
 
             b.Get("/WebPage/mws_Rpt_WOBatchCurveComparison.aspx?WorkOrderNo1=" + wo + "&Batch1=1&FCode1=F1&FName1=N1&WorkOrderNo2="
                 + wo + "&Batch2=2&FCode2=F1&FName2=N1&CurveType=Pressure&CurveTypeText=Pressure");
             Assert.Equal(2, Regex.Matches(b.Html, "<polyline").Count);
+            b.Post(null, b.Name("btnExport"));
+            Assert.Matches("^attachment; filename=BatchCurveComparison_\\d{8}_\\d{6}\\.Jpeg$", b.Headers["Content-Disposition"]);
+            Assert.Contains("JFIF", b.Html.Substring(0, 12));
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace AutoScaleWeb.Tests.Site
         public string WebRoot { get; private set; }
         private readonly string work;
         private readonly SqlStandIn sql;
-        private Process device, display, fastcgi, nginx;
+        private Process device, fastcgi, nginx;
 
         public SiteFixture()
         {
@@ -41,12 +41,8 @@ namespace AutoScaleWeb.Tests.Site
             File.WriteAllText(Path.Combine(WebRoot, "web.config"), config);
 
             int fcgiPort = SqlStandIn.FreePort(), webPort = SqlStandIn.FreePort();
-            // the curve pages' export opens a Windows Forms save dialog on the server: it gets a virtual display
-            int screen = 100 + fcgiPort % 800;
-            display = Start("Xvfb", ":" + screen + " -nolisten tcp", work, "xvfb.log");
             var fcgiInfo = Info("fastcgi-mono-server4", string.Format("/applications=/:\"{0}\" /socket=tcp:127.0.0.1:{1}", WebRoot, fcgiPort), WebRoot);
             fcgiInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
-            fcgiInfo.EnvironmentVariables["DISPLAY"] = ":" + screen;
             fastcgi = Start(fcgiInfo, "fastcgi.log");
             string nginxConf = File.ReadAllText(Path.Combine(Root, "host/nginx.conf"))
                 .Replace("@RUN@", work).Replace("@PORT@", webPort.ToString()).Replace("@FCGI@", fcgiPort.ToString());
@@ -95,7 +91,7 @@ namespace AutoScaleWeb.Tests.Site
         {
             // nginx -s stop ends nginx's master and its worker; a kill would end only the master
             try { Process.Start(Info("nginx", string.Format("-s stop -c \"{0}\" -p \"{1}\"", Path.Combine(work, "nginx.conf"), work), work)).WaitForExit(5000); nginx.WaitForExit(5000); } catch { }
-            foreach (var p in new[] { nginx, fastcgi, display, device })
+            foreach (var p in new[] { nginx, fastcgi, device })
             {
                 try { if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(5000); } } catch { }
             }

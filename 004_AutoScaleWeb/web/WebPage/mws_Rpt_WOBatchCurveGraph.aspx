@@ -39,6 +39,9 @@
             <%-- pressed by ShowMessageBtn() to show the message after the page has loaded --%>
             <asp:LinkButton ID="btnMessage" runat="server" CssClass="hidden" OnClick="btnMessage_Click" CausesValidation="false"></asp:LinkButton>
         </ContentTemplate>
+        <Triggers>
+            <asp:PostBackTrigger ControlID="btnExport" />
+        </Triggers>
     </asp:UpdatePanel>
     <uc:ucMessageInfo ID="ucMessageInfo" runat="server" OnCancelCompleted="ucMessageInfo_CancelCompleted" />
 </asp:Content>

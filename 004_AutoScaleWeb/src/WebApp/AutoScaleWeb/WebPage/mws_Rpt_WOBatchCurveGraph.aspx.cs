@@ -1008,42 +1008,13 @@ namespace AutoScaleWeb.WebPage
                 string sFileName = "BatchCurveGraph_" + DateTime.Now.ToString("yyyyMMdd") + "_" + DateTime.Now.ToString("HHmmss") + ".Jpeg";
                 sFilePath += sFileName;
                 chartCurveGraph.SaveImage(sFilePath, ChartImageFormat.Jpeg);
-                string sFilePathTemp = sFilePath;
 
-                Thread th = new Thread(() =>
-                                {
-                                    System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
-                                    saveFileDialog1.InitialDirectory = @"D:\File\BatchCurve\";
-                                    saveFileDialog1.Filter = "Jpeg files (*.Jpeg)|*.Jpeg|Bmp files (*.Bmp)|*.Bmp|Png files (*.Png)|*.Png|Tiff files (*.Tiff)|*.Tiff";
-                                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
-                                    {
-                                        string filePathNameSuffix = saveFileDialog1.FileName.ToString();
-                                        string filePathNamePrefix = filePathNameSuffix.Substring(0, filePathNameSuffix.LastIndexOf("."));
-                                        string fileType = filePathNameSuffix.Substring(filePathNameSuffix.LastIndexOf(".") + 1).ToUpper();
-
-                                        switch (fileType)
-                                        {
-                                            case "JPEG":
-                                                System.IO.File.Copy(sFilePathTemp, filePathNamePrefix + ".Jpeg", true);
-                                                break;
-                                            case "BMP":
-                                                System.IO.File.Copy(sFilePathTemp, filePathNamePrefix + ".BMP", true);
-                                                break;
-                                            case "PNG":
-                                                System.IO.File.Copy(sFilePathTemp, filePathNamePrefix + ".PNG", true);
-                                                break;
-                                            case "TIFF":
-                                                System.IO.File.Copy(sFilePathTemp, filePathNamePrefix + ".TIFF", true);
-                                                break;
-                                            default:
-                                                break;
-                                        }
-                                    }
-                                    System.IO.Directory.Delete(sFilePathTemp.Substring(0, sFilePathTemp.Length - sFileName.Length), true);
-                                });
-                th.IsBackground = true;
-                th.SetApartmentState(ApartmentState.STA);
-                th.Start();
+                Response.Clear();
+                Response.ContentType = "image/jpeg";
+                Response.AddHeader("Content-Disposition", "attachment; filename=" + sFileName);
+                Response.BinaryWrite(System.IO.File.ReadAllBytes(sFilePath));
+                System.IO.Directory.Delete(sFilePath.Substring(0, sFilePath.Length - sFileName.Length), true);
+                Response.End();
             }
             catch (Exception ex)
             {

@@ -631,45 +631,12 @@ namespace AutoScaleWeb.WebPage
                     filePath = filePath + filename;
                     chartCurveGraph.SaveImage(filePath, System.Web.UI.DataVisualization.Charting.ChartImageFormat.Jpeg);
 
-                    Thread Thread1 = new Thread(new ThreadStart(delegate
-                    {
-                        SaveFileDialog sfd = new SaveFileDialog();
-                        sfd.InitialDirectory = "D:\\File" + "\\BatchCurve\\";
-                        sfd.Filter = "Jpeg files (*.Jpeg)|*.Jpeg|Bmp files (*.Bmp)|*.Bmp|Png files (*.Png)|*.Png|Tiff files (*.Tiff)|*.Tiff";
-                        try
-                        {
-                            if (sfd.ShowDialog() == DialogResult.OK)
-                            {
-                                string s1 = sfd.FileName.ToString();
-                                string s2 = s1.Substring(0, s1.LastIndexOf("."));
-                                string s3 = s1.Substring(s1.LastIndexOf(".") + 1).ToUpper();
-                                switch (s3)
-                                {
-                                    case "JPEG":
-                                        System.IO.File.Copy(filePath, s2 + ".Jpeg", true);
-                                        break;
-                                    case "BMP":
-                                        System.IO.File.Copy(filePath, s2 + ".BMP", true);
-                                        break;
-                                    case "PNG":
-                                        System.IO.File.Copy(filePath, s2 + ".PNG", true);
-                                        break;
-                                    case "TIFF":
-                                        System.IO.File.Copy(filePath, s2 + ".TIFF", true);
-                                        break;
-                                    default:
-                                        break;
-                                }
-                            }
-                            System.IO.Directory.Delete(filePath.Substring(0, filePath.Length - filename.Length), true);
-                        }
-                        catch (Exception)
-                        {
-                        }
-                    }));
-                    Thread1.IsBackground = true;
-                    Thread1.SetApartmentState(ApartmentState.STA);
-                    Thread1.Start();
+                    Response.Clear();
+                    Response.ContentType = "image/jpeg";
+                    Response.AddHeader("Content-Disposition", "attachment; filename=" + filename);
+                    Response.BinaryWrite(System.IO.File.ReadAllBytes(filePath));
+                    System.IO.Directory.Delete(filePath.Substring(0, filePath.Length - filename.Length), true);
+                    Response.End();
                 }
             }
             catch (Exception ex)
